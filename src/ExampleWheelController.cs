@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class ExampleWheelController : MonoBehaviour
+{
+	private static class Uniforms
+	{
+		internal static readonly int _MotionAmount = Shader.PropertyToID("_MotionAmount");
+	}
+	public float acceleration;
+
+	public Renderer motionVectorRenderer;
+
+	private Rigidbody m_Rigidbody;
+
+	private void Start()
+	{
+		m_Rigidbody = GetComponent<Rigidbody>();
+		// Raised from Unity's low default cap so the wheel can spin fast enough for the blur
+		// below.
+		m_Rigidbody.maxAngularVelocity = 100f;
+	}
+
+	private void Update()
+	{
+		// Up wins; holding both arrows applies only the up torque.
+		if (Input.GetKey(KeyCode.UpArrow))
+		{
+			m_Rigidbody.AddRelativeTorque(new Vector3(-1f * acceleration, 0f, 0f), ForceMode.Acceleration);
+		}
+		else if (Input.GetKey(KeyCode.DownArrow))
+		{
+			m_Rigidbody.AddRelativeTorque(new Vector3(1f * acceleration, 0f, 0f), ForceMode.Acceleration);
+		}
+		// Spin scaled by the 100 cap: -10 rad/s on x gives 0.1, clamped to ±0.25.
+		float y = (0f - m_Rigidbody.angularVelocity.x) / 100f;
+		if ((bool)motionVectorRenderer)
+		{
+			motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(y, -0.25f, 0.25f));
+		}
+	}
+}
