@@ -1,0 +1,140 @@
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>
+    /// The prefabs: "FadeEffect" and "CTools" in Resources, and the fighters, guitars, effects and
+    /// other prefabs that CTools holds. They are assets: built once, cloned by Instantiate.
+    /// </summary>
+    static class Prefabs
+    {
+        public static GameObject FadeEffect()
+        {
+            GameObject root = UI("FadeEffect");
+            Image(root.transform, "screen");
+            root.Add<FadeEffect>();
+            return root;
+        }
+
+        public static GameObject CTools()
+        {
+            GameObject root = Obj("CTools");
+            CTools c = root.Add<CTools>();
+            c.font = new Font();
+            c.characters = Fighters.All();
+            c.guitars = new[] { Guitar("guitar_flying_v"), Guitar("guitar_explorer"), Guitar("guitar_bass") };
+            c.maps = new string[0];
+            c.hit_effect_1 = Effect("hit_effect_1", 0.5f);
+            c.hit_effect_2 = Effect("hit_effect_2", 0.5f);
+            c.hit_effect_3 = Effect("hit_effect_3", 0.5f);
+            c.counter_effect_1 = Effect("counter_effect_1", 0.5f);
+            c.spakrs_effect_1 = Effect("spakrs_effect_1", 0.4f);
+            c.stun_effect_1 = Effect("stun_effect_1", 0.5f);
+            c.death_effect_1 = Effect("death_effect_1", 0.5f);
+            c.moshEffect = MoshEffect();
+            c.finalAttackHold_fx = Obj("finalAttackHold_fx");
+            c.finalAttackCharge_fx = Obj("finalAttackCharge_fx");
+            c.objectDisappear_fx = Obj("objectDisappear_fx");
+            c.death_warterfall_fx = Obj("death_warterfall_fx");
+            c.guitar_thunder_sprites = Sprites("guitar_thunder", 3);
+            c.body_shocked_standard = Sprite("body_shocked_standard");
+            c.hand_shocked_standard = Sprite("hand_shocked_standard");
+            c.fire_small = Sprites("fire_small", 2);
+            c.fire_medium = Sprites("fire_medium", 2);
+            c.fire_big = Sprites("fire_big", 2);
+            c.unlocked_character = Sprite("unlocked_character");
+            c.unlocked_story = Sprite("unlocked_story");
+            c.unlocked_music = Sprite("unlocked_music");
+            c.unlocked_stage = Sprite("unlocked_stage");
+            c.hit_sounds = new[] { Clip("hit_1", 0.3f), Clip("hit_2", 0.3f), Clip("hit_3", 0.3f) };
+            c.defense_sound = Clip("defense", 0.3f);
+            c.jump_sound = Clip("jump", 0.2f);
+            c.final_charge_used = Clip("final_charge_used", 0.5f);
+            c.show_score_sound = Clip("show_score", 0.3f);
+            c.armor_fx = Clip("armor_fx", 0.5f);
+            c.selectButton = Clip("select_button", 0.1f);
+            c.clickButton = Clip("click_button", 0.1f);
+            c.backButton = Clip("back_button", 0.1f);
+            c.endGameReef = Clip("end_game_reef", 3f);
+            c.gameVoices = new ExternalVoices
+            {
+                crowd_cheer_sound = Clip("crowd_cheer", 1.5f),
+                killStreakSounds = new[] { Clip("double_kill", 1f), Clip("triple_kill", 1f), Clip("multi_kill", 1f) },
+                killStreakGrowlSounds = new[] { Clip("double_kill_growl", 1f), Clip("triple_kill_growl", 1f), Clip("multi_kill_growl", 1f) }
+            };
+            c.gamepadIcons = GamepadIcons();
+            c.announcerVoices = new AnnouncerVoices
+            {
+                startup = Clip("announcer_startup", 1.5f),
+                choose_character = Clip("announcer_choose_character", 1.5f),
+                starting_song = Clip("announcer_starting_song", 3.15f),
+                the_winner_is = Clip("announcer_the_winner_is", 1.5f),
+                adventure = Clip("announcer_adventure", 1f),
+                credits = Clip("announcer_credits", 1f),
+                settings = Clip("announcer_settings", 1f),
+                goodbye = Clip("announcer_goodbye", 1.5f)
+            };
+            return root;
+        }
+
+        static GamepadIconsManager GamepadIcons()
+        {
+            int layouts = System.Enum.GetValues(typeof(KeyboardLayout)).Length;
+            return new GamepadIconsManager
+            {
+                b_up = Sprite("b_up"),
+                b_down = Sprite("b_down"),
+                b_right = Sprite("b_right"),
+                b_left = Sprite("b_left"),
+                b_noButton = Sprite("b_noButton"),
+                b_start = Sprite("b_start"),
+                b_up_keyboard = Sprites("b_up_keyboard", layouts),
+                b_down_keyboard = Sprite("b_down_keyboard"),
+                b_right_keyboard = Sprites("b_right_keyboard", layouts),
+                b_left_keyboard = Sprites("b_left_keyboard", layouts),
+                b_slide_keyboard = Sprites("b_slide_keyboard", layouts),
+                b_space = Sprite("b_space"),
+                b_esc = Sprite("b_esc"),
+                b_noKey = Sprite("b_noKey"),
+                keyboard_icon = Sprite("keyboard_icon"),
+                gamepad_icon = Sprite("gamepad_icon")
+            };
+        }
+
+        /// <summary>
+        /// A guitar: its sprite on the root, Guitar as the instrument, and the swing trail.
+        /// </summary>
+        static GameObject Guitar(string name)
+        {
+            GameObject g = Obj(name);
+            g.Add<SpriteRenderer>(r => r.sprite = Sprite(name));
+            SpriteObj(g.transform, "movement_effect").enabled = false;
+            g.Add<Guitar>(i => i.trailFrames = Sprites(name + "_trail", 3));
+            return g;
+        }
+
+        /// <summary>
+        /// A particle effect that lasts the given time.
+        /// </summary>
+        static GameObject Effect(string name, float duration)
+        {
+            GameObject e = Obj(name);
+            e.Add<ParticleSystem>(p =>
+            {
+                p.duration = duration;
+                p.loop = false;
+            });
+            return e;
+        }
+
+        static GameObject MoshEffect()
+        {
+            GameObject e = Obj("moshEffect");
+            Obj("particles", e.transform).Add<ParticleSystem>(p => p.duration = 0.5f);
+            SpriteObj(e.transform, "glow");
+            return e;
+        }
+    }
+}

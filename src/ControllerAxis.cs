@@ -1,0 +1,7 @@
+public enum ControllerAxis
+{
+    LeftStickX,
+    LeftStickY,
+    RightStickX,
+    RightStickY
+}

@@ -1,0 +1,5 @@
+public enum NoteType
+{
+    standard = 0,
+    longnote = 1
+}

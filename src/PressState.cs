@@ -1,0 +1,5 @@
+public enum PressState
+{
+    pressed,
+    released
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class ScoreboardElevator : Stage
+{
+    public void ShowScores() { throw new NotImplementedException(); }
+}
