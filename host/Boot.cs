@@ -9,8 +9,24 @@ namespace Host
     /// </summary>
     static class Boot
     {
+        /// <summary>
+        /// Kept across scenes (DontDestroyOnLoad), with its language files from Resources.
+        /// </summary>
+        static void Localization()
+        {
+            Obj("LocalizationManager").Add<LocalizationManager>(l =>
+            {
+                foreach (languages language in System.Enum.GetValues(typeof(languages)))
+                {
+                    TextAsset file = Resources.Load<TextAsset>("lang/" + language);
+                    if (file != null) l.languageFiles.Add(file);
+                }
+            });
+        }
+
         public static void LoadingScreen2()
         {
+            Localization();
             Transform canvas = UI("Canvas").transform;
             LoadingScreen2 loading = UI("Loading", canvas).Add<LoadingScreen2>();
             loading.character1 = Image(canvas, "character1", 0, 100, false);
@@ -25,6 +41,7 @@ namespace Host
 
         public static void LoadingScreen()
         {
+            Localization();
             Transform canvas = UI("Canvas").transform;
             LoadingScreen loading = UI("Loading", canvas).Add<LoadingScreen>();
             loading.loadingText = Text(canvas, "loadingText", "LOADING...", 0, -200);

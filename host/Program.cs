@@ -48,6 +48,7 @@ namespace Host
                     Console.WriteLine("Can't read: " + line);
                 }
             }
+            Engine.Shutdown();
             return 0;
         }
 

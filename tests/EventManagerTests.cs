@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("in-process engine")]
     public class EventManagerTests
     {
         [Fact]

@@ -72,6 +72,15 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The program's end: every object is destroyed, with OnDisable and OnDestroy, as Unity
+        /// does when the application quits.
+        /// </summary>
+        public static void Shutdown()
+        {
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+        }
+
+        /// <summary>
         /// One frame of 1/60 s: fixed steps with physics, Start, Update, coroutines, scene loads,
         /// animation and audio, LateUpdate, destruction, end-of-frame coroutines.
         /// </summary>

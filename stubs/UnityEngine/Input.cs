@@ -13,14 +13,16 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> previous = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
 
         /// <summary>
-        /// For the start: holds or releases a key from the next frame on.
+        /// For the start: holds or releases a key from the next frame on. A key released and held
+        /// again between two frames is pressed again.
         /// </summary>
         public static void SetKey(KeyCode key, bool isHeld)
         {
             if (isHeld) held.Add(key);
-            else held.Remove(key);
+            else if (held.Remove(key)) released.Add(key);
         }
 
         internal static void BeginFrame()
@@ -29,8 +31,9 @@ namespace UnityEngine
             up.Clear();
             foreach (KeyCode k in held)
             {
-                if (!previous.Contains(k)) down.Add(k);
+                if (!previous.Contains(k) || released.Contains(k)) down.Add(k);
             }
+            released.Clear();
             foreach (KeyCode k in previous)
             {
                 if (!held.Contains(k)) up.Add(k);

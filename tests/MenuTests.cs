@@ -1,0 +1,93 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Jobs 3 to 6: the main menu, the settings, the save file and the cheat codes, run from the
+    /// start.
+    /// </summary>
+    public class MenuTests
+    {
+        const string ToMenu = "wait 3; press Space; wait 3; ";
+
+        static string Turn(string key, int times)
+        {
+            string s = "";
+            for (int i = 0; i < times; i++) s += "press " + key + "; wait 0.6; ";
+            return s;
+        }
+
+        static string Type(string word)
+        {
+            string s = "";
+            foreach (char c in word) s += "press " + char.ToUpper(c) + "; ";
+            return s;
+        }
+
+        [Fact]
+        public void TheDiscOpensTheCreditsCancelGoesBackAndExitQuits()
+        {
+            string output = Start.Run(ToMenu + Turn("RightArrow", 3) + "press Space; wait 1; look; press Escape; wait 1; look; "
+                + Turn("RightArrow", 2) + "press Space; wait 0.5; " + Turn("RightArrow", 1) + "press Space; wait 3; look");
+            Assert.Contains("screens: Title Credits", Start.Look(output, 1));
+            Assert.Contains("Thanks for playing!", Start.Look(output, 1));
+            Assert.Contains("screens: Title MainMenu", Start.Look(output, 2));
+            Assert.Contains("OpenURL: https://store.steampowered.com/", output);
+            Assert.Contains("Application.Quit", output);
+            Assert.Equal("", Start.Look(output, 3));
+        }
+
+        [Fact]
+        public void ALanguagePickedInSettingsShowsAtOnceAndAtTheNextStart()
+        {
+            string data = Start.NewDataFolder();
+            string output = Start.Run(ToMenu + Turn("RightArrow", 2) + "press Space; wait 1; press Space; wait 0.2; press DownArrow; wait 0.2; press Space; wait 0.5; look; "
+                + "press DownArrow; wait 0.2; press Space; wait 0.2; press DownArrow; wait 0.2; press DownArrow; wait 0.2; press Space; wait 0.5; press Escape; wait 1", data);
+            Assert.Contains("Language/Label: Italian", Start.Look(output, 1));
+            Assert.Contains("content/Title: Impostazioni", Start.Look(output, 1));
+            string next = Start.Run(ToMenu + Turn("RightArrow", 2) + "press Space; wait 1; look", data);
+            Assert.Contains("Language/Label: Italian", Start.Look(next, 1));
+            Assert.Contains("Quality/Label: Low", Start.Look(next, 1));
+            Assert.Contains("Rebind/Text: Riassegna controller principale", Start.Look(next, 1));
+        }
+
+        [Fact]
+        public void AJunkSaveLogsTheErrorAndAFreshSaveIsWritten()
+        {
+            string data = Start.NewDataFolder();
+            string file = Path.Combine(data, "saves", "irfam_data.csd");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "junk");
+            string output = Start.Run("wait 3; look", data);
+            Assert.Contains("Error: Local file is corrupted or has been substituted!", output);
+            using (FileStream f = File.OpenRead(file))
+            {
+#pragma warning disable SYSLIB0011
+                Assert.IsType<SavableData>(new BinaryFormatter().Deserialize(f));
+#pragma warning restore SYSLIB0011
+            }
+        }
+
+        [Fact]
+        public void TheUnlockCodeShowsThePopupsAndTheDeleteCodeClearsTheSave()
+        {
+            string data = Start.NewDataFolder();
+            string output = Start.Run(ToMenu + Type("corvolock") + "wait 2; press Space; wait 2; look", data);
+            Assert.Contains("USELESS STUFF UNLOCKED", output);
+            Assert.Contains("unlockedText: A new story has been unlocked!", Start.Look(output, 1));
+            string cleared = Start.Run(ToMenu + Type("deleteall") + "wait 1", data);
+            Assert.Contains("Data clear!", cleared);
+            string after = Start.Run(ToMenu + "look", data);
+            Assert.Contains("screens: Title MainMenu", Start.Look(after, 1));
+        }
+
+        [Fact]
+        public void AWrongKeyRestartsTheCodeSequence()
+        {
+            string output = Start.Run(ToMenu + Type("corvx") + Type("olock") + "wait 1");
+            Assert.DoesNotContain("USELESS STUFF UNLOCKED", output);
+        }
+    }
+}
