@@ -28,6 +28,8 @@ namespace Host
             GameObject map = Obj("map");
             GameObject mapUp = Obj("map_up");
             GameObject monitor = Obj("monitor");
+            Lobby.Map(map.transform, mapUp.transform);
+            Lobby.Monitor(monitor);
 
             GameObject canvas = UI("Canvas");
             CanvasMenu menu = canvas.Add<CanvasMenu>();
@@ -49,6 +51,9 @@ namespace Host
             Settings(screens, menu);
             Credits(screens, menu, music);
             AdventureMenu(screens);
+            Lobby.BattleMenu(screens, music);
+            Lobby.MatchSelection(screens);
+            Lobby.TutorialRoom(screens);
             UnlockedStuff(screens);
         }
 

@@ -25,7 +25,18 @@ namespace Host
             c.font = new Font();
             c.characters = Fighters.All();
             c.guitars = new[] { Guitar("guitar_flying_v"), Guitar("guitar_explorer"), Guitar("guitar_bass") };
+            c.items = Items.Build();
+            c.tomatoItem = Items.tomato;
             c.maps = new string[0];
+            c.notePrefab = Note();
+            c.lobbyDialoguePanel = LobbyDialogue();
+            root.Add<DifficultySettings>(d =>
+            {
+                // A note hit on time (value 0.5) scores highest; easier levels forgive more.
+                d.noteScore_EasyMode = new AnimationCurve(new Keyframe(0, 0.4f), new Keyframe(0.5f, 1), new Keyframe(1, 0.4f));
+                d.noteScore_NormalMode = new AnimationCurve(new Keyframe(0, 0.15f), new Keyframe(0.5f, 1), new Keyframe(1, 0.15f));
+                d.noteScore_HardMode = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
+            });
             c.hit_effect_1 = Effect("hit_effect_1", 0.5f);
             c.hit_effect_2 = Effect("hit_effect_2", 0.5f);
             c.hit_effect_3 = Effect("hit_effect_3", 0.5f);
@@ -77,6 +88,28 @@ namespace Host
                 goodbye = Clip("announcer_goodbye", 1.5f)
             };
             return root;
+        }
+
+        /// <summary>
+        /// A note on the music sheet: its image, and the direction sprites of a final attack.
+        /// </summary>
+        static GameObject Note()
+        {
+            GameObject n = UI("note");
+            n.Add<Image>(i => i.sprite = Sprite("note"));
+            n.Add<DisplayedNote>(d => d.upDownLeftRight_noteSprites = new[] { Sprite("note_up"), Sprite("note_down"), Sprite("note_left"), Sprite("note_right") });
+            return n;
+        }
+
+        /// <summary>
+        /// The speech bubble over a fighter who has just joined the lobby.
+        /// </summary>
+        static GameObject LobbyDialogue()
+        {
+            GameObject d = Obj("lobbyDialoguePanel");
+            SpriteObj(d.transform, "bubble", 0, 2.6f);
+            d.Add<LobbyDialogue>(l => l.texts = new[] { WorldText(d.transform, "text", "", 0, 2.6f) });
+            return d;
         }
 
         static GamepadIconsManager GamepadIcons()

@@ -130,7 +130,9 @@ namespace Host
 
         /// <summary>
         /// What the screen shows: the menu's open screens, the selected UI object, every shown
-        /// text (UI Text and world TextMesh) with its object path, and the pads.
+        /// text (UI Text and world TextMesh, not hidden, transparent or scaled to nothing) with its
+        /// object path (world texts inside the camera's view), the notes on the music sheet, the
+        /// sounds playing and the pads.
         /// </summary>
         static void Look()
         {
@@ -149,12 +151,21 @@ namespace Host
             s.AppendLine("selected: " + (selected ? Path(selected.transform) : "none"));
             foreach (GameObject go in Engine.AllSceneObjects())
             {
-                if (!go.activeInHierarchy) continue;
+                Vector3 scale = go.transform.lossyScale;
+                if (!go.activeInHierarchy || Math.Abs(scale.x) < 0.01f || Math.Abs(scale.y) < 0.01f) continue;
                 Text text = go.GetComponent<Text>();
                 if (text != null && text.enabled && text.color.a > 0.01f && text.text.Length > 0) s.AppendLine(Path(go.transform) + Turned(go.transform) + ": " + Flat(text.text));
                 TextMesh mesh = go.GetComponent<TextMesh>();
-                if (mesh != null && mesh.color.a > 0.01f && mesh.text.Length > 0) s.AppendLine(Path(go.transform) + ": " + Flat(mesh.text));
+                if (mesh != null && mesh.color.a > 0.01f && mesh.text.Length > 0 && InView(go.transform.position)) s.AppendLine(Path(go.transform) + ": " + Flat(mesh.text));
             }
+            StringBuilder notes = new StringBuilder();
+            foreach (GameObject go in Engine.AllSceneObjects())
+            {
+                DisplayedNote note = go.GetComponent<DisplayedNote>();
+                Image image = go.GetComponent<Image>();
+                if (note != null && go.activeInHierarchy && image != null && image.color.a > 0.01f) notes.Append(" " + (note.noteTime - MusicSheet.clipTime).ToString("+0.00;-0.00"));
+            }
+            if (notes.Length > 0) s.AppendLine("notes (s to the line):" + notes);
             StringBuilder sounds = new StringBuilder();
             foreach (GameObject go in Engine.AllSceneObjects())
             {
@@ -167,6 +178,18 @@ namespace Host
             string pads = SteamClient.Describe();
             if (pads.Length > 0) s.AppendLine(pads);
             Console.Write(s.ToString());
+        }
+
+        /// <summary>
+        /// World texts show only inside the main camera's view.
+        /// </summary>
+        static bool InView(Vector3 p)
+        {
+            Camera cam = Camera.main;
+            if (cam == null) return true;
+            Vector3 c = cam.transform.position;
+            float halfHeight = cam.orthographicSize, halfWidth = halfHeight * Screen.width / Screen.height;
+            return Math.Abs(p.x - c.x) <= halfWidth && Math.Abs(p.y - c.y) <= halfHeight;
         }
 
         static string Path(Transform t)

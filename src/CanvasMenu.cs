@@ -747,7 +747,7 @@ public class CanvasMenu : MonoBehaviour
 
         // Items spawned in the tutorial are destroyed and the shared list is cleared before
         // returning to the battle menu.
-        for (int i = 0; i < Item.itemsOnStage.Count; i++) GameObject.Destroy(Item.itemsOnStage[i]);
+        for (int i = 0; i < Item.itemsOnStage.Count; i++) GameObject.Destroy(Item.itemsOnStage[i].gameObject);
         Item.itemsOnStage.Clear();
 
         MusicSheetTutorial.Deactivate();
