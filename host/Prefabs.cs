@@ -10,6 +10,8 @@ namespace Host
     /// </summary>
     static class Prefabs
     {
+        public static GameObject spaceCake;
+
         public static GameObject FadeEffect()
         {
             GameObject root = UI("FadeEffect");
@@ -27,7 +29,20 @@ namespace Host
             c.guitars = new[] { Guitar("guitar_flying_v"), Guitar("guitar_explorer"), Guitar("guitar_bass") };
             c.items = Items.Build();
             c.tomatoItem = Items.tomato;
-            c.maps = new string[0];
+            c.maps = Arena.maps;
+            c.musics = new[]
+            {
+                Song("Metal Opening", 20, false, Difficulty.easy, "metal_opening", 8, 6),
+                Song("Thunder Road", 40, true, Difficulty.normal, "thunder_road", 12, 10, 28, 8)
+            };
+            c.inGameCanvas = InGameCanvas();
+            c.stage_elevator_standard = StageElevator();
+            c.scoreboard_elevator_standard = ScoreboardElevator();
+            c.podiumScore = PodiumScore();
+            c.crowdToStageLauncher = CrowdLauncher();
+            c.shoot_effect_1 = Obj("shoot_effect_1").With<SpriteRenderer>(r => r.sprite = Sprite("shoot")).With<Shoot>();
+            c.death_icon = Image(null, "death_icon").gameObject;
+            spaceCake = Obj("SpaceCake").With<SpriteRenderer>(r => r.sprite = Sprite("space_cake")).With<SpaceCake>();
             c.notePrefab = Note();
             c.lobbyDialoguePanel = LobbyDialogue();
             root.Add<DifficultySettings>(d =>
@@ -88,6 +103,114 @@ namespace Host
                 goodbye = Clip("announcer_goodbye", 1.5f)
             };
             return root;
+        }
+
+        /// <summary>
+        /// A song: a silent clip of the given length, its note mapping (a MIDI file in
+        /// Resources/midi) and its refrains as pairs of start and duration.
+        /// </summary>
+        static GameMusic Song(string name, float length, bool locked, Difficulty difficulty, string mapping, params float[] refrains)
+        {
+            GameMusic m = new GameMusic
+            {
+                name = name,
+                track = Clip(mapping, length),
+                mustBeUnlocked = locked,
+                trackDifficulty = difficulty,
+                midiMappingName = mapping,
+                refrains = new MusicRefrain[refrains.Length / 2]
+            };
+            for (int i = 0; i < m.refrains.Length; i++) m.refrains[i] = new MusicRefrain { time = refrains[2 * i], duration = refrains[2 * i + 1] };
+            return m;
+        }
+
+        /// <summary>
+        /// The match HUD: a card per player (ScoreManager) under one parent, with the curtain,
+        /// the winner's text and figure and the level result used by the results.
+        /// </summary>
+        static GameObject InGameCanvas()
+        {
+            GameObject root = UI("inGameCanvas");
+            Transform hud = UI("hud", root.transform).transform;
+            for (int i = 0; i < 4; i++) PlayerCard(hud, i);
+            GameObject sipario = UI("sipario", hud, 0, 250, false);
+            Image(sipario.transform, "sipario_left");
+            Image(sipario.transform, "sipario_right");
+            Image(hud, "sipario_bg", 0, 0, false);
+            GameObject winner = UI("winner_text", hud, 0, 350, false);
+            Text(UI("banner", winner.transform).transform, "winner_text");
+            GameObject character = UI("character1", hud, 0, -200, false);
+            character.Add<Image>();
+            character.Add<SpriteFramedAnimation>(a => a.frames = new Sprite[0]);
+            Animation(character, ("winner_dance", 1f));
+            Image(character.transform, "instrument");
+            Image(character.transform, "hand");
+            GameObject level = Text(hud, "level_passed", "", 0, 150).gameObject;
+            Animation(level, ("level_result", 1f));
+            level.SetActive(false);
+            return root;
+        }
+
+        static void PlayerCard(Transform hud, int id)
+        {
+            GameObject p = UI("Player" + (id + 1), hud, 0, -440);
+            ScoreManager sm = p.Add<ScoreManager>(s => s.playerID = id);
+            sm.card = (RectTransform)UI("card", p.transform).transform;
+            sm.card.gameObject.Add<Image>();
+            foreach (string label in new[] { "name", "kills", "Deaths", "Played", "Score" }) Text(sm.card, label);
+            Text(Text(sm.card, "position").transform, "color");
+            sm.card_cover = (RectTransform)Image(p.transform, "card_cover").transform;
+            sm.finalAttackChargeMax = Image(p.transform, "finalAttackChargeMax");
+            sm.LplusRfinal = Image(p.transform, "LplusRfinal");
+            sm.guitarIcon = Image(Image(p.transform, "guitar").transform, "guitarIcon");
+            sm.pressToExit = UI("pressToExit", p.transform, 0, 60).With<Image>().Add<FlashingGamepadIcon>(f => f.button = ControllerButton.Accept);
+            UI("deaths", p.transform, 0, 40);
+            Image(p.transform, "TABAttack", 0, 0, false);
+            Text(p.transform, "life", "", 0, -30);
+        }
+
+        /// <summary>
+        /// A lit stage that comes down over the arena: a drop-through platform with its light.
+        /// </summary>
+        static GameObject StageElevator()
+        {
+            GameObject e = Obj("stage_elevator_standard");
+            SpriteObj(e.transform, "elevator");
+            e.Add<BoxCollider2D>(b => b.size = new Vector2(3, 0.4f));
+            e.Add<PlatformEffector2D>(p => p.colliderMask = ~(1 << 1));
+            e.Add<StageElevator>(s => s.light = SpriteObj(e.transform, "light", 0, 2).gameObject);
+            return e;
+        }
+
+        static GameObject ScoreboardElevator()
+        {
+            GameObject e = Obj("scoreboard_elevator_standard");
+            SpriteObj(e.transform, "scoreboard");
+            e.Add<BoxCollider2D>(b => b.size = new Vector2(3, 0.4f));
+            e.Add<ScoreboardElevator>(s => s.light = SpriteObj(e.transform, "light", 0, 2).gameObject);
+            return e;
+        }
+
+        /// <summary>
+        /// The sign over a fighter with its place at the end.
+        /// </summary>
+        static GameObject PodiumScore()
+        {
+            GameObject p = Obj("podiumScore");
+            p.Add<AudioSource>();
+            Transform places = Obj("places", p.transform).transform;
+            string[] names = { "1st", "2nd", "3rd", "4th" };
+            foreach (string n in names) WorldText(places, n, n).gameObject.SetActive(false);
+            p.Add<PodiumScore>(s => s.orderedWinSound = new[] { Clip("win_1st"), Clip("win_2nd"), Clip("win_3rd"), Clip("win_4th") });
+            return p;
+        }
+
+        static GameObject CrowdLauncher()
+        {
+            GameObject l = Obj("crowdToStageLauncher");
+            CrowdToStageLauncher c = l.Add<CrowdToStageLauncher>();
+            c.hand = SpriteObj(l.transform, "hands", 0, 0.5f).transform;
+            return l;
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ namespace Host
             Engine.RegisterScene("LoadingScreen2", Boot.LoadingScreen2);
             Engine.RegisterScene("LoadingScreen", Boot.LoadingScreen);
             Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+            Arena.Register();
         }
     }
 }

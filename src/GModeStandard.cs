@@ -32,6 +32,7 @@ public class GModeStandard : GMode
     }
     private void FixedUpdate()
     {
+        PowerUpCheck();
     }
     private void Update()
     {

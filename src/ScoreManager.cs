@@ -684,8 +684,13 @@ public class ScoreManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Shows the score (the fighter's life) on the "life" label beside the player's name.
+    /// </summary>
     private void UpdateMusicScore()
     {
+        Transform life = transform.Find("life");
+        if (life) life.GetComponent<Text>().text = Language.life() + ": " + (int)musicScore + "%";
     }
     Gradient gradient = new Gradient();
     #endregion
