@@ -163,7 +163,7 @@ namespace Host
             {
                 DisplayedNote note = go.GetComponent<DisplayedNote>();
                 Image image = go.GetComponent<Image>();
-                if (note != null && go.activeInHierarchy && image != null && image.color.a > 0.01f) notes.Append(" " + (note.noteTime - MusicSheet.clipTime).ToString("+0.00;-0.00"));
+                if (note != null && go.activeInHierarchy && image != null && image.color.a > 0.01f) notes.Append(" " + Signed(note.noteTime - MusicSheet.clipTime));
             }
             if (notes.Length > 0) s.AppendLine("notes (s to the line):" + notes);
             StringBuilder sounds = new StringBuilder();
@@ -177,6 +177,7 @@ namespace Host
             if (sounds.Length > 0) s.AppendLine("playing:" + sounds);
             string pads = SteamClient.Describe();
             if (pads.Length > 0) s.AppendLine(pads);
+            s.AppendLine("== end of look ==");
             Console.Write(s.ToString());
         }
 
@@ -190,6 +191,12 @@ namespace Host
             Vector3 c = cam.transform.position;
             float halfHeight = cam.orthographicSize, halfWidth = halfHeight * Screen.width / Screen.height;
             return Math.Abs(p.x - c.x) <= halfWidth && Math.Abs(p.y - c.y) <= halfHeight;
+        }
+
+        static string Signed(float seconds)
+        {
+            double rounded = Math.Round(seconds, 2);
+            return (rounded >= 0 ? "+" : "") + rounded.ToString("0.00");
         }
 
         static string Path(Transform t)

@@ -12,9 +12,9 @@ namespace Tests
     [Collection("in-process engine")]
     public class SaveAndSettingsRulesTests
     {
-        static SaveAndSettingsRulesTests()
+        public SaveAndSettingsRulesTests()
         {
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Start.NewDataFolder());
+            InProcess.Boot();
         }
 
         [Fact]

@@ -1,0 +1,87 @@
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Jobs 9, 10 and 13 from the start: the match settings, a whole match with a pad player
+    /// against an AI, and the judging of a note.
+    /// </summary>
+    public class BattleTests
+    {
+        const string ToSettings = "wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; "
+            + "press RightArrow 0.3; wait 0.3; press C; wait 0.5; press LeftArrow 2; wait 2; ";
+
+        static string Keys(string key, int times)
+        {
+            string s = "";
+            for (int i = 0; i < times; i++) s += "press " + key + "; wait 0.3; ";
+            return s;
+        }
+
+        [Fact]
+        public void SettingsCycleRefuseLockedChoicesAndStartTheChosenArena()
+        {
+            string output = Start.Run(ToSettings + Keys("RightArrow", 2) + "look; " + Keys("DownArrow", 1) + Keys("RightArrow", 2) + Keys("DownArrow", 1) + Keys("RightArrow", 2)
+                + Keys("DownArrow", 2) + "press Space; wait 2; look; " + Keys("UpArrow", 4) + Keys("RightArrow", 1) + Keys("DownArrow", 1) + Keys("RightArrow", 1)
+                + Keys("DownArrow", 3) + "press Space; wait 3; look");
+            Assert.Contains("Music_slct/Text: ???", Start.Look(output, 1));
+            Assert.Contains("monitor/body: Locked", Start.Look(output, 1));
+            Assert.Contains("Stage_slct/Text: ???", Start.Look(output, 2));
+            Assert.Contains("Difficulty_slct/Text: EASY", Start.Look(output, 2));
+            Assert.Contains("screens: Title MatchSelection", Start.Look(output, 2));
+            Assert.Contains("scene Arena_3", Start.Look(output, 3));
+            Assert.Contains("songName: ", Start.Look(output, 3));
+        }
+
+        [Fact]
+        public void AMatchPlaysTheSongShowsTheResultsSavesAndReturnsToTheLobby()
+        {
+            string data = Start.NewDataFolder();
+            string move = "wait 0.3; ";
+            string output = Start.Run("wait 3; pad 1 pause_menu; wait 3; pad 1 jump; wait 1.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; "
+                + "pad 1 move 1 0 0.3; wait 0.3; pad 1 attack_1; wait 0.5; pad 1 move -1 0 2; wait 2; "
+                + "pad 1 move 1 0 0.1; " + move + "pad 1 move 0 -1 0.1; " + move + "pad 1 move 1 0 0.1; " + move
+                + "pad 1 move 0 -1 0.1; " + move + "pad 1 move 0 -1 0.1; " + move + "pad 1 move 0 -1 0.1; " + move
+                + "pad 1 jump; wait 12; look; wait 24; look; pad 1 jump; wait 4; look", data);
+            string match = Start.Look(output, 1), results = Start.Look(output, 2);
+            Assert.Contains("scene Arena_1", match);
+            Assert.Contains("hud/Player1/card/name: Lady Metal", match);
+            Assert.Matches(@"notes \(s to the line\): [-+]\d", match);
+            Assert.Matches(@"pad 1: connected, LED \d+,\d+,\d+", match);
+            Assert.Contains("winner_text: EPIC NICO WINS", results);
+            Assert.Contains("hud/Player4/card/Score: Fans: 100% / [Score: 45]", results);
+            Assert.Contains("hud/Player1/card/Deaths: Deaths: 1", results);
+            Assert.Contains("hud/Player4/card/kills: Kills: 1", results);
+            Assert.Contains("hud/Player4/card/Played: Played: 100%", results);
+            Assert.Contains("hud/Player4/card/position: 1", results);
+            Assert.Contains("screens: Title BattleMenu", Start.Look(output, 3));
+            Assert.Equal(1, Statistics(data).concertNormalWon);
+        }
+
+        static PlayStatistics Statistics(string data)
+        {
+            using (FileStream f = File.OpenRead(Path.Combine(data, "saves", "irfam_data.csd")))
+            {
+#pragma warning disable SYSLIB0011
+                object save = new BinaryFormatter().Deserialize(f);
+#pragma warning restore SYSLIB0011
+                return (PlayStatistics)typeof(SavableData).GetField("playStatistics", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(save);
+            }
+        }
+
+        [Fact]
+        public void AnAttackOnATutorialNoteIsRatedOverTheFighter()
+        {
+            using (Session s = new Session())
+            {
+                s.Send("wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; press RightArrow 1.2; wait 2.1");
+                float next = Session.NextNote(s.Look());
+                s.Send("wait " + (next - 1f / 60).ToString(System.Globalization.CultureInfo.InvariantCulture) + "; press C; wait 0.1");
+                Assert.Contains("LadyMetal(Clone)/indicator/noteText: PERFECT", s.Look());
+            }
+        }
+    }
+}

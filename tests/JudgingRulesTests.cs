@@ -1,0 +1,104 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The rules a match rests on: a note's window and value, the difficulty curves, the order of
+    /// the results, the notes read from a song's mapping.
+    /// </summary>
+    [Collection("in-process engine")]
+    public class JudgingRulesTests
+    {
+        public JudgingRulesTests()
+        {
+            InProcess.Boot();
+        }
+
+        static DisplayedNote Note(float time, float previous, float next)
+        {
+            GameObject go = new GameObject("note", typeof(RectTransform));
+            go.AddComponent<Image>();
+            DisplayedNote note = go.AddComponent<DisplayedNote>();
+            note.thisNote = new MusicNote(time, NoteType.standard);
+            note.previousNote = previous < 0 ? null : new MusicNote(previous, NoteType.standard);
+            note.nextNote = next < 0 ? null : new MusicNote(next, NoteType.standard);
+            note.noteTime = time;
+            return note;
+        }
+
+        [Fact]
+        public void TheWindowIsHalfTheNearerGapCappedAndRaisedToTheDifficultysFloor()
+        {
+            DisplayedNote close = Note(10f, 9.6f, 11f), lonely = Note(10f, -1, -1), wide = Note(10f, 9f, 10.8f);
+            DifficultySettings.instance.difficulty = Difficulty.normal;
+            close.CalculateRange();
+            lonely.CalculateRange();
+            wide.CalculateRange();
+            Assert.Equal(0.28f, close.noteRange, 3);
+            Assert.Equal(0.7f, lonely.noteRange, 3);
+            Assert.Equal(0.4f, wide.noteRange, 3);
+            DifficultySettings.instance.difficulty = Difficulty.easy;
+            close.CalculateRange();
+            Assert.Equal(0.35f, close.noteRange, 3);
+            DifficultySettings.instance.difficulty = Difficulty.hard;
+            close.CalculateRange();
+            Assert.Equal(0.22f, close.noteRange, 3);
+            DifficultySettings.instance.difficulty = Difficulty.normal;
+        }
+
+        [Fact]
+        public void ANoteIsWorthOneAtTheEarlyEdgeAHalfOnTimeAndNothingOutsideItsWindow()
+        {
+            DisplayedNote note = Note(10f, -1, -1);
+            note.noteRange = 0.4f;
+            Assert.Equal(1f, note.GetNoteValueAtTime(9.6f), 3);
+            Assert.Equal(0.5f, note.GetNoteValueAtTime(10f), 3);
+            Assert.Equal(0.25f, note.GetNoteValueAtTime(10.2f), 3);
+            Assert.Equal(0f, note.GetNoteValueAtTime(10.41f), 3);
+            Assert.Equal(0f, note.GetNoteValueAtTime(9.5f), 3);
+            Assert.Equal(1f, note.GetNoteScoreAtTime(10f), 3);
+        }
+
+        [Fact]
+        public void TheCurveOfTheDifficultyTurnsAValueIntoAScoreThatIsHighestOnTime()
+        {
+            DifficultySettings.instance.difficulty = Difficulty.hard;
+            Assert.Equal(1f, DifficultySettings.NoteValueToScoreMultiplier(0.5f), 3);
+            Assert.Equal(0f, DifficultySettings.NoteValueToScoreMultiplier(0f), 3);
+            float hardEdge = DifficultySettings.NoteValueToScoreMultiplier(0.8f);
+            DifficultySettings.instance.difficulty = Difficulty.easy;
+            Assert.True(DifficultySettings.NoteValueToScoreMultiplier(0.8f) > hardEdge);
+            DifficultySettings.instance.difficulty = Difficulty.normal;
+        }
+
+        [Fact]
+        public void ResultsGoByScoreAndTiesByTheShareOfNotesPlayed()
+        {
+            MusicSheet.song = CTools.instance.musics[1];
+            CharacterInterface a = GMode.AddAI(0, new Vector3(-2, 0, 0)), b = GMode.AddAI(1, Vector3.zero), c = GMode.AddAI(2, new Vector3(2, 0, 0));
+            FieldInfo played = typeof(CharacterInterface).GetField("totalScore", BindingFlags.Instance | BindingFlags.NonPublic);
+            played.SetValue(b, 1);
+            c.AddKill();
+            Assert.Equal(a.score, b.score);
+            Assert.Equal(new[] { c, b, a }, GMode.GetSortedPlayersByHigherScore());
+            foreach (CharacterInterface f in new[] { a, b, c }) Object.Destroy(f.gameObject);
+            Engine.Step();
+        }
+
+        [Fact]
+        public void TheShippedMappingGivesItsNoteOnsInSecondsInOrderShiftedByTheDelay()
+        {
+            MusicNote[] notes = MidiTools.MidiReader.GetMusicNoteArray("metal_opening", 0.25f);
+            Assert.Equal(27, notes.Length);
+            Assert.Equal(1.25f, notes[0].time, 3);
+            Assert.Equal(1.75f, notes[1].time, 3);
+            Assert.Equal(3.25f, notes[3].time, 3);
+            Assert.Equal(18.25f, notes[26].time, 3);
+            Assert.All(notes, n => Assert.Equal(NoteType.standard, n.noteTime));
+            Assert.Empty(MidiTools.MidiReader.GetMusicNoteArray("no_such_song", 0));
+        }
+    }
+}
