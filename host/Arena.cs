@@ -20,7 +20,16 @@ namespace Host
         {
             Engine.RegisterScene("Arena_1", () => Build(16, new[] { -4f, 4f }, 2.2f));
             Engine.RegisterScene("Arena_2", () => Build(14, new[] { 0f }, 2.5f));
-            Engine.RegisterScene("Arena_3", () => Build(18, new[] { -6f, 0f, 6f }, 2.3f));
+            Engine.RegisterScene("Arena_3", () =>
+            {
+                Build(18, new[] { -6f, 0f, 6f }, 2.3f);
+                // Over the middle platform the air lifts whoever stands in it.
+                Obj("NoGravityZone", GameObject.Find("stage").transform, 0, 4.5f).With<BoxCollider2D>(b =>
+                {
+                    b.size = new Vector2(3, 3);
+                    b.isTrigger = true;
+                }).Add<NoGravityZone>();
+            });
         }
 
         static void Build(float width, float[] platforms, float platformHeight)
@@ -89,9 +98,20 @@ namespace Host
             borders.borderDown = (RectTransform)Image(borders.transform, "borderDown", 0, -540, false).transform;
         }
 
+        /// <summary>
+        /// The final attack's overlay: the attacker, up to three caught fighters, the note
+        /// feedback.
+        /// </summary>
         static void FinalGUI(Transform canvas)
         {
-            UI("FinalGUIManager", canvas).Add<FinalGUIManager>();
+            GameObject f = UI("FinalGUIManager", canvas, 0, 150);
+            GameObject overlay = UI("overlay", f.transform);
+            overlay.Add<Image>();
+            FinalGUIManager m = f.Add<FinalGUIManager>();
+            m.overlay = overlay;
+            m.attackerName = Text(overlay.transform, "attacker", "", -400, 0);
+            m.defenderNames = new[] { Text(overlay.transform, "defender1", "", 400, 60), Text(overlay.transform, "defender2", "", 400, 0), Text(overlay.transform, "defender3", "", 400, -60) };
+            m.noteFeedback = Text(overlay.transform, "feedback", "", 0, -100);
         }
 
         /// <summary>

@@ -163,7 +163,11 @@ namespace Host
             {
                 DisplayedNote note = go.GetComponent<DisplayedNote>();
                 Image image = go.GetComponent<Image>();
-                if (note != null && go.activeInHierarchy && image != null && image.color.a > 0.01f) notes.Append(" " + Signed(note.noteTime - MusicSheet.clipTime));
+                if (note != null && go.activeInHierarchy && image != null && image.color.a > 0.01f)
+                {
+                    notes.Append(" " + Signed(note.noteTime - MusicSheet.clipTime));
+                    if (image.sprite != null && image.sprite.name != "note") notes.Append(" " + image.sprite.name);
+                }
             }
             if (notes.Length > 0) s.AppendLine("notes (s to the line):" + notes);
             StringBuilder sounds = new StringBuilder();

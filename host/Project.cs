@@ -14,6 +14,14 @@ namespace Host
         {
             LayerMask.SetLayerName(8, "NonTrepassable");
             LayerMask.SetLayerName(9, "Character");
+            LayerMask.SetLayerName(10, "Item");
+            // Fighters collide with each other on layer 9 and pass through everyone on layer 1;
+            // items touch only the stage.
+            Physics2D.IgnoreLayerCollision(1, 9);
+            Physics2D.IgnoreLayerCollision(1, 1);
+            Physics2D.IgnoreLayerCollision(10, 9);
+            Physics2D.IgnoreLayerCollision(10, 1);
+            Physics2D.IgnoreLayerCollision(10, 10);
 
             Resources.Register("FadeEffect", Engine.BuildAsset(Prefabs.FadeEffect));
             Resources.Register("CTools", Engine.BuildAsset(Prefabs.CTools));

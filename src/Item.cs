@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Something a fighter can pick up, hold, throw and use on the beat. Every item registers itself
-/// in itemsOnStage while it exists. Using it heals and/or armours its holder; once its uses are
-/// spent the holder drops it for good.
+/// in itemsOnStage while it exists. Using it heals or armours its holder, or strikes an enemy;
+/// once its uses are spent the holder drops it for good.
 /// </summary>
 public class Item : MonoBehaviour
 {
@@ -17,6 +17,10 @@ public class Item : MonoBehaviour
     public float armorDuration = 0;
     public float armorMaxThrow = 3f;
     public int uses = 1;
+    /// <summary>
+    /// An item that carries a LightningBoltManager strikes the nearest enemy in bolt range.
+    /// </summary>
+    public float boltDamage = 0;
 
     private CharacterInterface holder;
 
@@ -104,6 +108,10 @@ public class Item : MonoBehaviour
         {
             character.GiveArmor(armorMaxThrow, armorDuration, CharacterInterface.defaultMaterial);
         }
+        if (boltDamage > 0)
+        {
+            Strike(character);
+        }
         uses--;
         if (uses <= 0)
         {
@@ -111,14 +119,25 @@ public class Item : MonoBehaviour
         }
     }
 
+    private void Strike(CharacterInterface character)
+    {
+        CharacterInterface enemy = character.GetEnemyInBoltRange();
+        if (enemy != null)
+        {
+            GetComponent<LightningBoltManager>().Fulminate(enemy.gameObject, 0.5f);
+            enemy.ThrowAndLock(new Vector2(Mathf.Sign(enemy.transform.position.x - character.transform.position.x) * 3f, 3f), 0.5f, HitType.electric_hit);
+            enemy.GiveDamage(boltDamage, character);
+        }
+    }
+
     /// <summary>
-    /// The AI drinks a healing item once it has lost a fifth of its life, and puts armour on at
-    /// once.
+    /// The AI drinks a healing item once it has lost a fifth of its life, puts armour on at
+    /// once, and strikes when an enemy is in bolt range.
     /// </summary>
     public bool TryAIUse(AIController ai)
     {
         CharacterInterface character = ai.GetComponent<CharacterInterface>();
-        if ((heal > 0 && character.characterLife <= 80) || armorDuration > 0)
+        if ((heal > 0 && character.characterLife <= 80) || armorDuration > 0 || (boltDamage > 0 && character.GetEnemyInBoltRange() != null))
         {
             Use(character);
             return true;

@@ -21,5 +21,36 @@ namespace Tests
             CTools tools = CTools.instance;
             for (int i = 0; i < PlayerSelecter.configurations.Length; i++) PlayerSelecter.configurations[i] = new PlayerConfiguration(i);
         }
+
+        public static void Run(float seconds)
+        {
+            for (int i = 0; i < (int)Math.Round(seconds * 60); i++) Engine.Step();
+        }
+
+        /// <summary>
+        /// An arena match with fighters for the first slots (AI-spawned, then with their AI
+        /// switched off so only the test moves them), run until the song plays.
+        /// </summary>
+        public static CharacterInterface[] Match(int fighters)
+        {
+            Boot();
+            MatchSettings.configuration = new MatchConfiguration(0, 0);
+            MatchSettings.storyCharacter = CharacterName.Unknown;
+            for (int i = 0; i < PlayerSelecter.configurations.Length; i++)
+            {
+                PlayerSelecter.configurations[i] = new PlayerConfiguration(i);
+                PlayerSelecter.configurations[i].isAI = i < fighters;
+            }
+            // Arenas are entered from the main menu and read what it leaves behind.
+            Engine.LoadScene("MainMenu");
+            Engine.LoadScene("Arena_1");
+            // Without their AI the fighters count as players with no pad, which pauses a match;
+            // the pause menu goes.
+            UnityEngine.Object.Destroy(GameObject.Find("PauseMenu"));
+            for (int i = 0; i < 600 && !MusicSheet.IsActive(); i++) Engine.Step();
+            CharacterInterface[] all = CharacterInterface.characters.ToArray();
+            foreach (CharacterInterface c in all) c.GetComponent<AIController>().enabled = false;
+            return all;
+        }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for Unity's 2D physics, kept plain: bodies fall with gravity and move by their velocity,
-// solid colliders without a body (floors, walls) stop them, one-way platforms (PlatformEffector2D)
-// hold them only from above and only for the layers in the effector's mask, triggers call
-// OnTriggerEnter2D and OnTriggerStay2D, and the queries test axis-aligned boxes by layer mask.
-// Shapes ignore rotation, and bodies do not push each other.
+// solid colliders (floors, walls, and other bodies) stop them unless their layers ignore each
+// other, one-way platforms (PlatformEffector2D) hold them only from above and only for the layers
+// in the effector's mask, triggers call OnTriggerEnter2D and OnTriggerStay2D, and the queries
+// test axis-aligned boxes by layer mask. Shapes ignore rotation; a body stepping into another
+// moves itself out, it does not push the other.
 using System;
 using System.Collections.Generic;
 
@@ -15,10 +16,23 @@ namespace UnityEngine
         const float skin = 1e-4f;
 
         static readonly List<Collider2D> colliders = new List<Collider2D>();
+        static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Add(Collider2D c) { colliders.Add(c); }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            if (ignore) ignoredLayerPairs.Add(key);
+            else ignoredLayerPairs.Remove(key);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
+        }
         internal static void Add(Rigidbody2D b) { bodies.Add(b); }
 
         static bool Live(Component c)
@@ -81,6 +95,7 @@ namespace UnityEngine
             }
 
             float bottomBefore = own.Count > 0 ? Union(own).min.y : 0;
+            bool rounded = own.Exists(c => c is CapsuleCollider2D || c is CircleCollider2D);
             t.position += new Vector3(0, v.y * dt, 0);
             if (own.Count > 0)
             {
@@ -95,7 +110,13 @@ namespace UnityEngine
                         if ((e.colliderMask & (1 << body.gameObject.layer)) == 0) continue;
                         if (e.useOneWay && (v.y > 0 || bottomBefore < s.max.y - 0.05f)) continue;
                     }
-                    if (v.y <= 0 && b.center.y >= s.center.y || e != null)
+                    bool roundTop = solid is CapsuleCollider2D || solid is CircleCollider2D;
+                    if (rounded && (roundTop || b.center.x < s.min.x || b.center.x > s.max.x) && b.center.y >= s.center.y)
+                    {
+                        // A rounded bottom slides off a corner, or off another rounded body.
+                        t.position += new Vector3(b.center.x < s.center.x ? s.min.x - b.max.x : s.max.x - b.min.x, 0, 0);
+                    }
+                    else if (v.y <= 0 && b.center.y >= s.center.y || e != null)
                     {
                         t.position += new Vector3(0, s.max.y - b.min.y, 0);
                         if (v.y < 0) v.y = 0;
@@ -111,14 +132,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Solid colliders that stop a body: not triggers, not on a moving body, not the body's
-        /// own, and on a layer whose effector mask (if any) lets it collide.
+        /// Solid colliders that stop a body: not triggers, not the body's own, on a layer that
+        /// collides with the body's, and not on a body that is not simulated.
         /// </summary>
         static bool Blocks(Collider2D solid, Rigidbody2D body, List<Collider2D> own)
         {
             if (solid.isTrigger || own.Contains(solid)) return false;
+            if (GetIgnoreLayerCollision(body.gameObject.layer, solid.gameObject.layer)) return false;
             Rigidbody2D other = solid.attachedRigidbody;
-            if (other != null && !other.isKinematic) return false;
+            if (other != null && !other.simulated) return false;
             return solid.transform.root != body.transform.root;
         }
 

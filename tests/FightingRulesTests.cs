@@ -1,0 +1,132 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The rules fights rest on, in an arena match run in this process: damage, deaths and kills,
+    /// the score, the shield, the final attack's notes, the kill-streak voices, the AI's
+    /// difficulty.
+    /// </summary>
+    [Collection("in-process engine")]
+    public class FightingRulesTests
+    {
+        [Fact]
+        public void DamageIsClampedHealsWhenNegativeAndSparesTheImmortal()
+        {
+            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface a = f[0], b = f[1];
+            a.GiveDamage(30, b);
+            Assert.Equal(70f, a.characterLife, 3);
+            a.GiveDamage(200, b);
+            Assert.Equal(0f, a.characterLife, 3);
+            a.GiveDamage(-150, null);
+            Assert.Equal(100f, a.characterLife, 3);
+            a.SetImmortal(1);
+            a.GiveDamage(40, b);
+            Assert.Equal(100f, a.characterLife, 3);
+        }
+
+        [Fact]
+        public void ADeathCreditsTheRecentAttackerOnceAndTheScoreCountsBoth()
+        {
+            CharacterInterface[] f = InProcess.Match(3);
+            CharacterInterface a = f[0], b = f[1], c = f[2];
+            a.GiveDamage(10, b);
+            a.KillAndRespawn();
+            Assert.Equal(1, a.deaths);
+            Assert.Equal(1, b.kills);
+            Assert.Equal(100f, a.characterLife, 3);
+            a.KillAndRespawn();
+            Assert.Equal(1, a.deaths);
+            InProcess.Run(2.1f);
+            c.GiveDamage(10, b);
+            InProcess.Run(6.1f);
+            c.KillAndRespawn();
+            Assert.Equal(1, c.deaths);
+            Assert.Equal(1, b.kills);
+            int played = (int)(b.GetPlayedSongPercent() * 30);
+            Assert.Equal(15 + played, b.score);
+            Assert.Equal(-5, a.score);
+            Assert.Equal(0, a.positiveScore);
+        }
+
+        [Fact]
+        public void AShieldTurnsBlowsOnlyAboveThreeQuartersPrecision()
+        {
+            CharacterInterface a = InProcess.Match(1)[0];
+            Assert.False(a.isValidShield(0.75f));
+            Assert.True(a.isValidShield(0.76f));
+        }
+
+        [Fact]
+        public void TheFinalAttacksNotesHurtTheCaughtOnlyInTheirDirection()
+        {
+            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface a = f[0], b = f[1];
+            a.transform.position = new Vector3(-3, 0, 0);
+            a.transform.localScale = Vector3.one;
+            b.transform.position = new Vector3(-1.4f, 0, 0);
+            InProcess.Run(0.1f);
+            a.finalAttackCharge = 1;
+            a.DoFinalAttack();
+            for (int i = 0; i < 600 && !FinalGUIManager.isActive; i++) Engine.Step();
+            Assert.True(FinalGUIManager.isActive);
+            Assert.Equal("Lady Metal", FinalGUIManager.instance.attackerName.text);
+            Assert.Equal("Michael Stoner", FinalGUIManager.instance.defenderNames[0].text);
+
+            OnNote();
+            FinalAttackNote right = MusicSheet.GetCurrentNote().finalAttackNoteType;
+            float life = b.characterLife;
+            a.FinalAttackNotePlayed(right);
+            Assert.True(b.characterLife < life - 10);
+            Assert.StartsWith(right.ToString().Substring(5), FinalGUIManager.instance.noteFeedback.text);
+
+            InProcess.Run(0.3f);
+            OnNote();
+            life = b.characterLife;
+            a.FinalAttackNotePlayed((FinalAttackNote)(((int)MusicSheet.GetCurrentNote().finalAttackNoteType + 1) % 4));
+            Assert.Equal(life, b.characterLife, 3);
+            Assert.Equal("MISSED", FinalGUIManager.instance.noteFeedback.text);
+
+            InProcess.Run(7.5f);
+            Assert.False(FinalGUIManager.isActive);
+        }
+
+        static void OnNote()
+        {
+            for (int i = 0; i < 120 && Math.Abs(MusicSheet.clipTime - MusicSheet.GetCurrentNoteTime()) > 0.01f; i++) Engine.Step();
+        }
+
+        [Fact]
+        public void KillStreakVoicesQueueOneAfterAnotherAndLongStreaksUseTheLastClip()
+        {
+            InProcess.Boot();
+            ExternalVoices voices = CTools.instance.gameVoices;
+            FieldInfo next = typeof(ExternalVoices).GetField("nextFreeTime", BindingFlags.Instance | BindingFlags.NonPublic);
+            next.SetValue(voices, 0f);
+            voices.PlayKillStreakSound(1, false);
+            voices.PlayKillStreakSound(9, true);
+            Assert.Equal(Time.time + voices.killStreakSounds[0].length + voices.killStreakGrowlSounds[2].length, (float)next.GetValue(voices), 3);
+            Assert.Throws<IndexOutOfRangeException>(() => voices.PlayKillStreakSound(0, false));
+        }
+
+        [Fact]
+        public void TheAIsDifficultyFollowsTheSettingUnlessForcedAndStaysWithinAHundred()
+        {
+            AIController ai = InProcess.Match(1)[0].GetComponent<AIController>();
+            DifficultySettings.instance.difficulty = Difficulty.easy;
+            Assert.Equal(0, ai.GetDifficultyValue());
+            DifficultySettings.instance.difficulty = Difficulty.hard;
+            Assert.Equal(60, ai.GetDifficultyValue());
+            DifficultySettings.instance.difficulty = Difficulty.normal;
+            Assert.Equal(30, ai.GetDifficultyValue());
+            ai.SetDifficultyForThisAI(150);
+            Assert.Equal(100, ai.GetDifficultyValue());
+            ai.SetDifficultyForThisAI(-5);
+            Assert.Equal(30, ai.GetDifficultyValue());
+        }
+    }
+}
