@@ -28,10 +28,10 @@ namespace Tests
         }
 
         /// <summary>
-        /// An arena match with fighters for the first slots (AI-spawned, then with their AI
-        /// switched off so only the test moves them), run until the song plays.
+        /// An arena match with AI fighters in the first slots, run until the song plays; unless
+        /// asked to keep it, their AI is then switched off so only the test moves them.
         /// </summary>
-        public static CharacterInterface[] Match(int fighters)
+        public static CharacterInterface[] Match(int fighters, bool keepAI = false)
         {
             Boot();
             MatchSettings.configuration = new MatchConfiguration(0, 0);
@@ -46,10 +46,10 @@ namespace Tests
             Engine.LoadScene("Arena_1");
             // Without their AI the fighters count as players with no pad, which pauses a match;
             // the pause menu goes.
-            UnityEngine.Object.Destroy(GameObject.Find("PauseMenu"));
+            if (!keepAI) UnityEngine.Object.Destroy(GameObject.Find("PauseMenu"));
             for (int i = 0; i < 600 && !MusicSheet.IsActive(); i++) Engine.Step();
             CharacterInterface[] all = CharacterInterface.characters.ToArray();
-            foreach (CharacterInterface c in all) c.GetComponent<AIController>().enabled = false;
+            foreach (CharacterInterface c in all) c.GetComponent<AIController>().enabled = keepAI;
             return all;
         }
     }

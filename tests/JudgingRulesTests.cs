@@ -77,15 +77,14 @@ namespace Tests
         [Fact]
         public void ResultsGoByScoreAndTiesByTheShareOfNotesPlayed()
         {
+            CharacterInterface[] f = InProcess.Match(3);
+            CharacterInterface a = f[0], b = f[1], c = f[2];
             MusicSheet.song = CTools.instance.musics[1];
-            CharacterInterface a = GMode.AddAI(0, new Vector3(-2, 0, 0)), b = GMode.AddAI(1, Vector3.zero), c = GMode.AddAI(2, new Vector3(2, 0, 0));
             FieldInfo played = typeof(CharacterInterface).GetField("totalScore", BindingFlags.Instance | BindingFlags.NonPublic);
             played.SetValue(b, 1);
             c.AddKill();
             Assert.Equal(a.score, b.score);
             Assert.Equal(new[] { c, b, a }, GMode.GetSortedPlayersByHigherScore());
-            foreach (CharacterInterface f in new[] { a, b, c }) Object.Destroy(f.gameObject);
-            Engine.Step();
         }
 
         [Fact]
