@@ -1,6 +1,3 @@
-using System.IO;
-using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace Tests
@@ -45,7 +42,7 @@ namespace Tests
                 + "pad 1 move 1 0 0.3; wait 0.3; pad 1 attack_1; wait 0.5; pad 1 move -1 0 2; wait 2; "
                 + "pad 1 move 1 0 0.1; " + move + "pad 1 move 0 -1 0.1; " + move + "pad 1 move 1 0 0.1; " + move
                 + "pad 1 move 0 -1 0.1; " + move + "pad 1 move 0 -1 0.1; " + move + "pad 1 move 0 -1 0.1; " + move
-                + "pad 1 jump; wait 12; look; wait 24; look; pad 1 jump; wait 4; look", data);
+                + "pad 1 jump; wait 12; look; wait 24; look; pad 1 jump 0.1; wait 4; look", data);
             string match = Start.Look(output, 1), results = Start.Look(output, 2);
             Assert.Contains("scene Arena_1", match);
             Assert.Contains("hud/Player1/card/name: Lady Metal", match);
@@ -58,18 +55,7 @@ namespace Tests
             Assert.Matches(@"hud/Player4/card/Played: Played: [1-9]\d*%", results);
             Assert.Matches(@"hud/Player[14]/card/position: 1", results);
             Assert.Contains("screens: Title BattleMenu", Start.Look(output, 3));
-            Assert.Equal(1, Statistics(data).concertNormalWon);
-        }
-
-        static PlayStatistics Statistics(string data)
-        {
-            using (FileStream f = File.OpenRead(Path.Combine(data, "saves", "irfam_data.csd")))
-            {
-#pragma warning disable SYSLIB0011
-                object save = new BinaryFormatter().Deserialize(f);
-#pragma warning restore SYSLIB0011
-                return (PlayStatistics)typeof(SavableData).GetField("playStatistics", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(save);
-            }
+            Assert.Equal(1, SaveFile.Field<PlayStatistics>(SaveFile.Read(data), "playStatistics").concertNormalWon);
         }
 
         [Fact]

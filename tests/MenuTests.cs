@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace Tests
@@ -62,12 +61,7 @@ namespace Tests
             File.WriteAllText(file, "junk");
             string output = Start.Run("wait 3; look", data);
             Assert.Contains("Error: Local file is corrupted or has been substituted!", output);
-            using (FileStream f = File.OpenRead(file))
-            {
-#pragma warning disable SYSLIB0011
-                Assert.IsType<SavableData>(new BinaryFormatter().Deserialize(f));
-#pragma warning restore SYSLIB0011
-            }
+            Assert.IsType<SavableData>(SaveFile.Read(data));
         }
 
         [Fact]

@@ -1,6 +1,3 @@
-using System.IO;
-using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,18 +28,7 @@ namespace Tests
             Assert.DoesNotContain("PAUSE", Start.Look(output, 4));
             Assert.NotEqual(Regex.Match(later, "notes.*").Value, Regex.Match(Start.Look(output, 4), "notes.*").Value);
             Assert.Contains("screens: Title LoginScreen", Start.Look(output, 5));
-            Assert.Equal(-0.01f, Settings(data).syncError, 3);
-        }
-
-        static GameSettings Settings(string data)
-        {
-            using (FileStream f = File.OpenRead(Path.Combine(data, "saves", "irfam_data.csd")))
-            {
-#pragma warning disable SYSLIB0011
-                object save = new BinaryFormatter().Deserialize(f);
-#pragma warning restore SYSLIB0011
-                return (GameSettings)typeof(SavableData).GetField("settings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(save);
-            }
+            Assert.Equal(-0.01f, SaveFile.Field<GameSettings>(SaveFile.Read(data), "settings").syncError, 3);
         }
     }
 
