@@ -54,6 +54,7 @@ namespace Host
             Lobby.BattleMenu(screens, music);
             Lobby.MatchSelection(screens);
             Lobby.TutorialRoom(screens);
+            SongEditor(screens);
             UnlockedStuff(screens);
         }
 
@@ -215,6 +216,24 @@ namespace Host
             GameObject player2 = UI("player2", content, 700, -400);
             player2.Add<Image>();
             adventure.player2Text = Text(player2.transform, "player2Text");
+        }
+
+        /// <summary>
+        /// The song editor: the song's title with buttons to pick the song, record (its label
+        /// says Record or Stop) and export.
+        /// </summary>
+        static void SongEditor(Transform canvas)
+        {
+            Transform content = Screen(canvas, "SongEditor");
+            SongEditor editor = content.parent.gameObject.Add<SongEditor>();
+            editor.title = Text(content, "title", "", 0, 300);
+            Button record = Button(content, "Record", null, 0, 100, editor, "StartStopRecording");
+            editor.recText = record.transform.GetChild(0).GetComponent<Text>();
+            editor.recText.text = "Record";
+            record.gameObject.Add<FirstActiveButton>();
+            Button(content, "LeftSong", null, -300, 300, editor, "LeftSong").transform.GetChild(0).GetComponent<Text>().text = "<";
+            Button(content, "RightSong", null, 300, 300, editor, "RightSong").transform.GetChild(0).GetComponent<Text>().text = ">";
+            Button(content, "Export", null, 0, -100, editor, "ExportCurrent").transform.GetChild(0).GetComponent<Text>().text = "Export";
         }
 
         static void UnlockedStuff(Transform canvas)

@@ -48,12 +48,12 @@ public class GameMusic {
 		string output = "";
 		string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop); //For testing purpose
 		string filename = songName + ".mkm";
-		Debug.Log ("Saving to " + folder + "\\" + filename);
+		Debug.Log ("Saving to " + Path.Combine(folder, filename));
 		output = JsonHelper.ToJson (notesArray, false);
-		if (File.Exists (folder + "\\" + filename)) {
-			File.Delete(folder + "\\" + filename);
+		if (File.Exists (Path.Combine(folder, filename))) {
+			File.Delete(Path.Combine(folder, filename));
 		}
-		StreamWriter writer = File.CreateText (folder + "\\" + filename);
+		StreamWriter writer = File.CreateText (Path.Combine(folder, filename));
 		writer.Write (output);
 		writer.Close ();
 		return folder;
