@@ -50,11 +50,19 @@ namespace Host
             foreach (float x in platforms) Platform("platform", world, x, platformHeight, 3);
             SpriteObj(world, "stage_out", 0, -1.5f);
             SpriteObj(world, "stage_out_2", 0, 6);
+            SpriteObj(world, "background", 0, 2).gameObject.Add<ScaleWithCameraFOV>();
+            Transform spot = Obj("spotlight", world, 0, 0).transform;
+            spot.gameObject.Add<SpriteRenderer>(r => r.sprite = Sprite("spotlight"));
+            spot.gameObject.Add<WobblePath>(w => w.offset = new Vector3(0, 6, 0));
 
             GameObject crowd = Obj("crowd", world, 0, -6);
             Crowd c = crowd.Add<Crowd>();
             c.people = new Transform[6];
-            for (int i = 0; i < c.people.Length; i++) c.people[i] = SpriteObj(crowd.transform, "fan_" + i, -width / 2 + i * width / 5, 0).transform;
+            for (int i = 0; i < c.people.Length; i++)
+            {
+                c.people[i] = SpriteObj(crowd.transform, "fan_" + i, -width / 2 + i * width / 5, 0).transform;
+                c.people[i].gameObject.Add<RandomSprite>(r => r.sprites = Sprites("fan_look", 4));
+            }
 
             GModeStandard mode = Obj("GameMode").Add<GModeStandard>();
             mode.map_width = width;

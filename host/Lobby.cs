@@ -104,7 +104,13 @@ namespace Host
             Solid("wall_left", map, -10.25f, 5, 0.5f, 12);
             Solid("wall_right", map, 30.25f, 5, 0.5f, 12);
             Platform("platform", map, -3, 2, 3);
-            SpriteObj(mapUp, "foreground", 0, 5);
+            // The foreground fades out while map_up is raised over the monitor.
+            SpriteObj(mapUp, "foreground", 0, 5).gameObject.Add<FadeSpriteOnHeight>(f =>
+            {
+                f.direction = DisableDirecion.Up;
+                f.height = 8;
+            });
+            SpriteObj(map, "gear", -9, 4).gameObject.Add<MetalgearAnimator>();
 
             Van(map);
             AIButton(map, "AI_add", 3, AIAdder.AInumber.add);
@@ -113,6 +119,14 @@ namespace Host
             LobbyDescriptionText description = WorldText(map, "LobbyDescription", "", 0, 4.5f).gameObject.Add<LobbyDescriptionText>();
             GameObject warning = WorldText(map, "addAIWarning", "", 3.7f, 2.5f).gameObject;
             warning.Add<Translator>(t => t.translationID = "add_cpu");
+            warning.Add<FlashingText>();
+            // The lobby's signs show only while the map is up on screen.
+            map.gameObject.Add<DisableObjectsOnHeight>(d =>
+            {
+                d.direction = DisableDirecion.underHeight;
+                d.height = -3;
+                d.gObjects = new[] { description.gameObject };
+            });
             description.addAIWarning = warning;
             GameObject waiting = Obj("waitingPlayerNum", map, -7.5f, 3.5f);
             WorldText(waiting.transform, "count", "");
@@ -161,6 +175,15 @@ namespace Host
             v.insideColl = Trigger(Obj("inside", van.transform, 0, 1), 2, 2);
             v.wheels = SpriteObj(van.transform, "wheels", 0, 0.2f);
             v.wheelsAnim = Sprites("wheels", 3);
+            // The spare wheel on the van's back spins with the up and down arrows.
+            GameObject spare = SpriteObj(van.transform, "spare_wheel", -1, 1).gameObject;
+            spare.Add<Rigidbody>();
+            spare.Add<ExampleWheelController>(w =>
+            {
+                w.acceleration = 10;
+                w.motionVectorRenderer = spare.GetComponent<SpriteRenderer>();
+                w.motionVectorRenderer.material = new Material();
+            });
             Animation(van, ("van_start", 1.5f));
         }
 

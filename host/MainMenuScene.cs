@@ -107,6 +107,12 @@ namespace Host
                 MenuItem(vinyl.vinylPivot, "Exit", "exit", menu, "ExitGame")
             };
             vinyl.menus[4].transform.GetChild(0).GetComponent<Text>().text = "Song Editor";
+            // Consoles and phones have no quitting from the menu.
+            vinyl.gameObject.Add<DisactiveIfPlatform>(d =>
+            {
+                d.enableOnSwitch = d.enableOnAndroid = false;
+                d.objects = new[] { vinyl.menus[6].gameObject };
+            });
             vinyl.menus[4].gameObject.Add<EnableIfDemo>(e => e.availability = EnableIfDemo.enableIfDemo.unavailableInDemo);
             Text(content, "DemoInfo", "", 0, -450, "unaviable_in_demo").gameObject
                 .Add<EnableIfDemo>(e => e.availability = EnableIfDemo.enableIfDemo.availableInDemo);

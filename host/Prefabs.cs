@@ -63,7 +63,8 @@ namespace Host
             c.finalAttackHold_fx = Obj("finalAttackHold_fx");
             c.finalAttackCharge_fx = Obj("finalAttackCharge_fx");
             c.objectDisappear_fx = Obj("objectDisappear_fx");
-            c.death_warterfall_fx = Obj("death_warterfall_fx");
+            c.death_warterfall_fx = Obj("death_warterfall_fx").With<SelfDestroy>();
+            c.dialoguePanel = DialoguePanel();
             c.guitar_thunder_sprites = Sprites("guitar_thunder", 3);
             c.body_shocked_standard = Sprite("body_shocked_standard");
             c.hand_shocked_standard = Sprite("hand_shocked_standard");
@@ -222,6 +223,21 @@ namespace Host
             n.Add<Image>(i => i.sprite = Sprite("note"));
             n.Add<DisplayedNote>(d => d.upDownLeftRight_noteSprites = new[] { Sprite("note_up"), Sprite("note_down"), Sprite("note_left"), Sprite("note_right") });
             return n;
+        }
+
+        /// <summary>
+        /// The older in-world dialogue panel: text, name, icon and a cursor.
+        /// </summary>
+        static GameObject DialoguePanel()
+        {
+            GameObject d = Obj("dialoguePanel");
+            WorldText(d.transform, "text", "");
+            WorldText(d.transform, "name", "", 0, 0.6f);
+            SpriteObj(d.transform, "icon", -2, 0.3f);
+            SpriteObj(d.transform, "icon_bg", -2, 0.3f);
+            Obj("dialogue_cursor", d.transform);
+            d.Add<Dialogue>();
+            return d;
         }
 
         /// <summary>
