@@ -14,11 +14,6 @@ namespace Steamworks
 
         private readonly DispatchDelegate func;
 
-        static Callback()
-        {
-            CallbackQueue.RegisterClear(Clear);
-        }
-
         private Callback(DispatchDelegate func)
         {
             this.func = func;
@@ -49,27 +44,16 @@ namespace Steamworks
         {
             CallbackQueue.Enqueue(() => Dispatch(param));
         }
-
-        internal static void Clear()
-        {
-            handlers.Clear();
-        }
     }
 
     // The pending deliveries of every payload type, in the order they were queued.
     internal static class CallbackQueue
     {
         private static readonly List<Action> pending = new List<Action>();
-        private static readonly List<Action> clears = new List<Action>();
 
         internal static void Enqueue(Action delivery)
         {
             pending.Add(delivery);
-        }
-
-        internal static void RegisterClear(Action clear)
-        {
-            clears.Add(clear);
         }
 
         // Runs the deliveries queued so far. Ones queued while running wait for the next call.
@@ -80,16 +64,6 @@ namespace Steamworks
             foreach (Action delivery in batch)
             {
                 delivery();
-            }
-        }
-
-        // Drops pending deliveries and every registered handler.
-        internal static void Reset()
-        {
-            pending.Clear();
-            foreach (Action clear in clears.ToArray())
-            {
-                clear();
             }
         }
     }

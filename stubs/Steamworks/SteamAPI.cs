@@ -64,10 +64,5 @@ namespace Steamworks
             }
             return true;
         }
-
-        public static bool StoreStats()
-        {
-            return true;
-        }
     }
 }

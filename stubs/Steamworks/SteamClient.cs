@@ -25,8 +25,6 @@ namespace Steamworks
             public byte ledR;
             public byte ledG;
             public byte ledB;
-            public ushort rumbleLeft;
-            public ushort rumbleRight;
             public ControllerActionSetHandle_t actionSet;
         }
 
@@ -74,12 +72,6 @@ namespace Steamworks
             pad.analog[action] = new float[] { x, y };
         }
 
-        public static bool IsConnected(int n)
-        {
-            Pad pad;
-            return pads.TryGetValue(n, out pad) && pad.connected;
-        }
-
         // Queues an overlay change; the next SteamAPI.RunCallbacks() delivers it.
         public static void SetOverlay(bool active)
         {
@@ -114,27 +106,6 @@ namespace Steamworks
                 }
             }
             return text.ToString();
-        }
-
-        // The unlocked achievement ids, in unlock order.
-        public static IEnumerable<string> Achievements
-        {
-            get { return achievements.ToArray(); }
-        }
-
-        // Restores the defaults: a running, logged-on client with no pads, no achievements,
-        // no registered callbacks and nothing queued.
-        public static void Reset()
-        {
-            running = true;
-            loggedOn = true;
-            personaName = "Player";
-            steamID = 76561190000000001;
-            pads.Clear();
-            connectionOrder.Clear();
-            achievements.Clear();
-            CallbackQueue.Reset();
-            SteamController.Shutdown();
         }
 
         internal static bool AddAchievement(string id)

@@ -169,14 +169,9 @@ namespace Steamworks
             }
         }
 
+        // The virtual pads have no motors; a rumble changes nothing.
         public static void TriggerVibration(ControllerHandle_t c, ushort left, ushort right)
         {
-            SteamClient.Pad pad = SteamClient.Find(c);
-            if (pad != null)
-            {
-                pad.rumbleLeft = left;
-                pad.rumbleRight = right;
-            }
         }
 
         private static bool IsActive()

@@ -25,11 +25,6 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return go.GetComponents<T>();
@@ -38,11 +33,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return go.GetComponentInParent<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return go.GetComponentInChildren<T>();
         }
 
         /// <summary>
@@ -83,13 +73,6 @@ namespace UnityEngine
 
         internal override bool isEnabled { get { return enabledValue; } }
 
-        /// <summary>
-        /// Sets the switch without calling OnEnable or OnDisable, for objects being built.
-        /// </summary>
-        internal void SetEnabledSilently(bool value)
-        {
-            enabledValue = value;
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -104,9 +87,5 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
     }
 }

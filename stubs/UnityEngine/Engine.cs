@@ -286,11 +286,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMessage(MonoBehaviour mb, string message)
-        {
-            return FindMessage(mb.GetType(), message) != null;
-        }
-
         /// <summary>
         /// Calls a Unity message; an exception is logged and the game goes on, as in Unity.
         /// </summary>
