@@ -10,7 +10,7 @@ namespace Tests
     /// </summary>
     public class AdventureTests
     {
-        const string ToAdventure = "wait 3; press Space; wait 3; press RightArrow; wait 0.6; press Space; wait 1.5; ";
+        const string ToAdventure = Typed.ToMainMenu + "press RightArrow; wait 0.6; press Space; wait 1.5; ";
 
         /// <summary>
         /// Defends on every note until the song is over, which outplays the first opponent.
@@ -90,8 +90,7 @@ namespace Tests
             SavableData save = new SavableData();
             SaveFile.Field<GameSettings>(save, "settings").enableRandomDialoges = true;
             SaveFile.Write(data, save);
-            string output = Start.Run("wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; "
-                + "press RightArrow 0.3; wait 0.3; press C; wait 0.5; press LeftArrow 2; wait 2; press DownArrow; wait 0.3; press DownArrow; wait 0.3; "
+            string output = Start.Run(Typed.Joined + Typed.AddAIAndBoard + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; "
                 + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; press Space; wait 5.5; look", data);
             Assert.Matches(@"DialogueCanvas/characterName: (Lady Metal|Epic Nico)", Start.Look(output, 1));
             Assert.Contains("DialogueCanvas/chat: ", Start.Look(output, 1));

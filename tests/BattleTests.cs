@@ -8,22 +8,14 @@ namespace Tests
     /// </summary>
     public class BattleTests
     {
-        const string ToSettings = "wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; "
-            + "press RightArrow 0.3; wait 0.3; press C; wait 0.5; press LeftArrow 2; wait 2; ";
-
-        static string Keys(string key, int times)
-        {
-            string s = "";
-            for (int i = 0; i < times; i++) s += "press " + key + "; wait 0.3; ";
-            return s;
-        }
+        const string ToSettings = Typed.Joined + Typed.AddAIAndBoard;
 
         [Fact]
         public void SettingsCycleRefuseLockedChoicesAndStartTheChosenArena()
         {
-            string output = Start.Run(ToSettings + Keys("RightArrow", 2) + "look; " + Keys("DownArrow", 1) + Keys("RightArrow", 2) + Keys("DownArrow", 1) + Keys("RightArrow", 2)
-                + Keys("DownArrow", 2) + "press Space; wait 2; look; " + Keys("UpArrow", 4) + Keys("RightArrow", 1) + Keys("DownArrow", 1) + Keys("RightArrow", 1)
-                + Keys("DownArrow", 3) + "press Space; wait 3; look");
+            string output = Start.Run(ToSettings + Typed.Keys("RightArrow", 2) + "look; " + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 2) + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 2)
+                + Typed.Keys("DownArrow", 2) + "press Space; wait 2; look; " + Typed.Keys("UpArrow", 4) + Typed.Keys("RightArrow", 1) + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 1)
+                + Typed.Keys("DownArrow", 3) + "press Space; wait 3; look");
             Assert.Contains("Music_slct/Text: ???", Start.Look(output, 1));
             Assert.Contains("monitor/body: Locked", Start.Look(output, 1));
             Assert.Contains("Stage_slct/Text: ???", Start.Look(output, 2));
@@ -63,7 +55,7 @@ namespace Tests
         {
             using (Session s = new Session())
             {
-                s.Send("wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; press RightArrow 1.2; wait 2.1");
+                s.Send(Typed.Joined + "press RightArrow 1.2; wait 2.1");
                 float next = Session.NextNote(s.Look());
                 s.Send("wait " + (next - 1f / 60).ToString(System.Globalization.CultureInfo.InvariantCulture) + "; press C; wait 0.1");
                 Assert.Contains("LadyMetal(Clone)/indicator/noteText: PERFECT", s.Look());

@@ -10,17 +10,13 @@ namespace Tests
     /// </summary>
     public class FightTests
     {
-        const string KeyboardJoins = "wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; ";
-        const string ToMetalFactory = "press RightArrow; wait 0.3; press DownArrow; wait 0.3; press RightArrow; wait 0.3; "
-            + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; press DownArrow; wait 0.3; press Space; ";
-
         [Fact]
         public void APlayerWhoAttacksOnANoteDamagesTheOtherPlayer()
         {
             using (Session s = new Session())
             {
-                s.Send(KeyboardJoins + "pad 1 pause_menu; wait 0.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; "
-                    + "pad 1 move -1 0 2; press LeftArrow 2; wait 2; " + ToMetalFactory + "wait 4; press RightArrow 0.35; wait 0.3");
+                s.Send(Typed.Joined + "pad 1 pause_menu; wait 0.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; "
+                    + "pad 1 move -1 0 2; press LeftArrow 2; wait 2; " + Typed.StartMetalFactory + "wait 4; press RightArrow 0.35; wait 0.3");
                 string before = s.Look();
                 Assert.Contains("hud/Player2/life: Life: 100%", before);
                 s.Send("wait " + (Session.NextNote(before) - 1f / 60).ToString(CultureInfo.InvariantCulture) + "; press C; wait 0.2");
@@ -32,8 +28,8 @@ namespace Tests
         [Fact]
         public void AIsLeftAloneFightAndScore()
         {
-            string output = Start.Run(KeyboardJoins + "press RightArrow 0.3; wait 0.3; press C; wait 0.6; press C; wait 0.6; press LeftArrow 2; wait 2; "
-                + ToMetalFactory + "wait 36; look");
+            string output = Start.Run(Typed.Joined + "press RightArrow 0.3; wait 0.3; press C; wait 0.6; press C; wait 0.6; press LeftArrow 2; wait 2; "
+                + Typed.StartMetalFactory + "wait 36; look");
             string results = Start.Look(output, 1);
             Assert.Matches(@"hud/Player3/card/Played: Played: [1-9]\d*%", results);
             Assert.Matches(@"hud/Player4/card/Played: Played: [1-9]\d*%", results);

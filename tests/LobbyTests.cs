@@ -9,15 +9,10 @@ namespace Tests
     /// </summary>
     public class LobbyTests
     {
-        /// <summary>
-        /// From boot to the lobby, where the keyboard player takes fighter, outfit and guitar.
-        /// </summary>
-        const string Joined = "wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; ";
-
         [Fact]
         public void AJoinedPlayerAndAnAIInTheVanOpenTheMatchSettings()
         {
-            string output = Start.Run(Joined + "look; press RightArrow 0.3; wait 0.3; press C; wait 0.5; look; press LeftArrow 2; wait 2; look");
+            string output = Start.Run(Typed.Joined + "look; press RightArrow 0.3; wait 0.3; press C; wait 0.5; look; press LeftArrow 2; wait 2; look");
             Assert.Contains("LadyMetal(Clone)/lobbyDialoguePanel(Clone)/text: Metal is my weapon.", Start.Look(output, 1));
             Assert.Contains("playing: announcer_LadyMetal", Start.Look(output, 1));
             Assert.Contains("PlayerSelecter4/name: AI 1", Start.Look(output, 2));
@@ -28,7 +23,7 @@ namespace Tests
         [Fact]
         public void TheTutorialRoomOpensWhenAllStandAtItsDoorAndClosesAtItsExit()
         {
-            string output = Start.Run(Joined + "press RightArrow 1.2; wait 2; look; press LeftArrow 0.5; wait 2; look");
+            string output = Start.Run(Typed.Joined + "press RightArrow 1.2; wait 2; look; press LeftArrow 0.5; wait 2; look");
             Assert.Contains("Steam: achievement unlocked: tutorial_room", output);
             Assert.Contains("screens: Title TutorialRoom", Start.Look(output, 1));
             Assert.Contains("station_attack/prompt/hint: Hit the ATTACK in time with music", Start.Look(output, 1));
@@ -39,7 +34,7 @@ namespace Tests
         [Fact]
         public void LockedFightersShowQuestionMarksAndCannotBeTakenAndTheChoiceWraps()
         {
-            string output = Start.Run("wait 3; press Space; wait 3; press Space; wait 1.5; press LeftArrow; wait 0.2; look; "
+            string output = Start.Run(Typed.ToMainMenu + "press Space; wait 1.5; press LeftArrow; wait 0.2; look; "
                 + "press Space; wait 0.2; press Space; wait 0.2; press Space; wait 0.5; look; "
                 + "press LeftArrow; wait 0.2; press LeftArrow; wait 0.2; look");
             Assert.Contains("PlayerSelecter1/Selection_character: ???", Start.Look(output, 1));
@@ -50,7 +45,7 @@ namespace Tests
         [Fact]
         public void OneReadyPlayerWaitsAndAIButtonsFillFromTheLastSlotAndFreeTheFirstAISlot()
         {
-            string output = Start.Run(Joined + "press LeftArrow 2; wait 2; look; "
+            string output = Start.Run(Typed.Joined + "press LeftArrow 2; wait 2; look; "
                 + "pad 1 pause_menu; wait 0.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; "
                 + "pad 1 move 1 0 0.3; wait 0.3; pad 1 attack_1; wait 0.6; pad 1 attack_1; wait 0.6; look; "
                 + "pad 1 move 1 0 0.2; wait 0.2; pad 1 attack_1; wait 0.6; look");

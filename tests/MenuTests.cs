@@ -9,14 +9,6 @@ namespace Tests
     /// </summary>
     public class MenuTests
     {
-        const string ToMenu = "wait 3; press Space; wait 3; ";
-
-        static string Turn(string key, int times)
-        {
-            string s = "";
-            for (int i = 0; i < times; i++) s += "press " + key + "; wait 0.6; ";
-            return s;
-        }
 
         static string Type(string word)
         {
@@ -28,8 +20,8 @@ namespace Tests
         [Fact]
         public void TheDiscOpensTheCreditsCancelGoesBackAndExitQuits()
         {
-            string output = Start.Run(ToMenu + Turn("RightArrow", 3) + "press Space; wait 1; look; press Escape; wait 1; look; "
-                + Turn("RightArrow", 2) + "press Space; wait 0.5; " + Turn("RightArrow", 1) + "press Space; wait 3; look");
+            string output = Start.Run(Typed.ToMainMenu + Typed.Keys("RightArrow", 3, 0.6f) + "press Space; wait 1; look; press Escape; wait 1; look; "
+                + Typed.Keys("RightArrow", 2, 0.6f) + "press Space; wait 0.5; " + Typed.Keys("RightArrow", 1, 0.6f) + "press Space; wait 3; look");
             Assert.Contains("screens: Title Credits", Start.Look(output, 1));
             Assert.Contains("Thanks for playing!", Start.Look(output, 1));
             Assert.Contains("screens: Title MainMenu", Start.Look(output, 2));
@@ -42,11 +34,11 @@ namespace Tests
         public void ALanguagePickedInSettingsShowsAtOnceAndAtTheNextStart()
         {
             string data = Start.NewDataFolder();
-            string output = Start.Run(ToMenu + Turn("RightArrow", 2) + "press Space; wait 1; press Space; wait 0.2; press DownArrow; wait 0.2; press Space; wait 0.5; look; "
+            string output = Start.Run(Typed.ToMainMenu + Typed.Keys("RightArrow", 2, 0.6f) + "press Space; wait 1; press Space; wait 0.2; press DownArrow; wait 0.2; press Space; wait 0.5; look; "
                 + "press DownArrow; wait 0.2; press Space; wait 0.2; press DownArrow; wait 0.2; press DownArrow; wait 0.2; press Space; wait 0.5; press Escape; wait 1", data);
             Assert.Contains("Language/Label: Italian", Start.Look(output, 1));
             Assert.Contains("content/Title: Impostazioni", Start.Look(output, 1));
-            string next = Start.Run(ToMenu + Turn("RightArrow", 2) + "press Space; wait 1; look", data);
+            string next = Start.Run(Typed.ToMainMenu + Typed.Keys("RightArrow", 2, 0.6f) + "press Space; wait 1; look", data);
             Assert.Contains("Language/Label: Italian", Start.Look(next, 1));
             Assert.Contains("Quality/Label: Low", Start.Look(next, 1));
             Assert.Contains("Rebind/Text: Riassegna controller principale", Start.Look(next, 1));
@@ -68,19 +60,19 @@ namespace Tests
         public void TheUnlockCodeShowsThePopupsAndTheDeleteCodeClearsTheSave()
         {
             string data = Start.NewDataFolder();
-            string output = Start.Run(ToMenu + Type("corvolock") + "wait 2; press Space; wait 2; look", data);
+            string output = Start.Run(Typed.ToMainMenu + Type("corvolock") + "wait 2; press Space; wait 2; look", data);
             Assert.Contains("USELESS STUFF UNLOCKED", output);
             Assert.Contains("unlockedText: A new story has been unlocked!", Start.Look(output, 1));
-            string cleared = Start.Run(ToMenu + Type("deleteall") + "wait 1", data);
+            string cleared = Start.Run(Typed.ToMainMenu + Type("deleteall") + "wait 1", data);
             Assert.Contains("Data clear!", cleared);
-            string after = Start.Run(ToMenu + "look", data);
+            string after = Start.Run(Typed.ToMainMenu + "look", data);
             Assert.Contains("screens: Title MainMenu", Start.Look(after, 1));
         }
 
         [Fact]
         public void AWrongKeyRestartsTheCodeSequence()
         {
-            string output = Start.Run(ToMenu + Type("corvx") + Type("olock") + "wait 1");
+            string output = Start.Run(Typed.ToMainMenu + Type("corvx") + Type("olock") + "wait 1");
             Assert.DoesNotContain("USELESS STUFF UNLOCKED", output);
         }
     }

@@ -14,9 +14,7 @@ namespace Tests
         public void PauseStopsTheSongKeepsTheSyncOffsetResumesAndQuitsToTheMenu()
         {
             string data = Start.NewDataFolder();
-            string output = Start.Run("wait 3; press Space; wait 3; press Space; wait 1.5; press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; "
-                + "press RightArrow 0.3; wait 0.3; press C; wait 0.5; press LeftArrow 2; wait 2; press RightArrow; wait 0.3; press DownArrow; wait 0.3; "
-                + "press RightArrow; wait 0.3; press DownArrow; wait 0.3; press DownArrow; wait 0.3; press DownArrow; wait 0.3; press Space; wait 6; "
+            string output = Start.Run(Typed.Joined + Typed.AddAIAndBoard + Typed.StartMetalFactory + "wait 6; "
                 + "press Escape; wait 0.2; look; wait 1; look; press DownArrow; wait 0.2; press RightArrow; wait 0.2; press RightArrow; wait 0.2; look; "
                 + "press UpArrow; wait 0.2; press Space; wait 0.5; look; wait 25; press Escape; wait 0.2; press DownArrow; wait 0.2; press DownArrow; wait 0.2; "
                 + "press DownArrow; wait 0.2; press Space; wait 3; look", data);

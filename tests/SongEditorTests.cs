@@ -21,12 +21,9 @@ namespace Tests
         {
             string home = Start.NewDataFolder();
             Directory.CreateDirectory(Path.Combine(home, "Desktop"));
-            string output = Start.Run("wait 3; press Space; wait 3; press RightArrow; wait 0.6; press RightArrow; wait 0.6; press RightArrow; wait 0.6; press RightArrow; wait 0.6; "
-                + "press Space; wait 1; look; press Space; wait 1.2; press C; wait 0.6; press Z; wait 0.6; press C; wait 0.5; press Space; wait 0.5; press Escape; wait 1.5; "
-                + "press LeftArrow; wait 0.6; press LeftArrow; wait 0.6; press LeftArrow; wait 0.6; press LeftArrow; wait 0.6; press Space; wait 1.5; "
-                + "press Space; wait 0.2; press Space; wait 0.2; press Space; wait 1; press RightArrow 0.3; wait 0.3; press C; wait 0.5; press LeftArrow 2; wait 2; "
-                + "press RightArrow; wait 0.3; press DownArrow; wait 0.3; press RightArrow; wait 0.3; press DownArrow; wait 0.3; press DownArrow; wait 0.3; "
-                + "press DownArrow; wait 0.3; press Space; wait 4.5; look", null, null, ("HOME", home));
+            string output = Start.Run(Typed.ToMainMenu + Typed.Keys("RightArrow", 4, 0.6f) + "press Space; wait 1; look; "
+                + "press Space; wait 1.2; press C; wait 0.6; press Z; wait 0.6; press C; wait 0.5; press Space; wait 0.5; press Escape; wait 1.5; "
+                + Typed.Keys("LeftArrow", 4, 0.6f) + Typed.JoinLobby + Typed.AddAIAndBoard + Typed.StartMetalFactory + "wait 4.5; look", null, null, ("HOME", home));
             Assert.Contains("SongEditor/content/title: Metal Opening", Start.Look(output, 1));
 
             JsonElement items = JsonDocument.Parse(File.ReadAllText(Path.Combine(home, "Desktop", "metal_opening.mkm"))).RootElement.GetProperty("Items");
