@@ -120,13 +120,6 @@ namespace Host
             GameObject warning = WorldText(map, "addAIWarning", "", 3.7f, 2.5f).gameObject;
             warning.Add<Translator>(t => t.translationID = "add_cpu");
             warning.Add<FlashingText>();
-            // The lobby's signs show only while the map is up on screen.
-            map.gameObject.Add<DisableObjectsOnHeight>(d =>
-            {
-                d.direction = DisableDirecion.underHeight;
-                d.height = -3;
-                d.gObjects = new[] { description.gameObject };
-            });
             description.addAIWarning = warning;
             GameObject waiting = Obj("waitingPlayerNum", map, -7.5f, 3.5f);
             WorldText(waiting.transform, "count", "");
@@ -138,6 +131,13 @@ namespace Host
             wait.playerInsideCounter = Obj("playerInsideCounter", wait.transform, 0, 2.5f);
             WorldText(wait.playerInsideCounter.transform, "count", "");
             WorldText(wait.transform, "sign", "", 0, 3.2f).gameObject.Add<Translator>(t => t.translationID = "tutorial");
+            // The lobby's signs show only while the map is up on screen.
+            map.gameObject.Add<DisableObjectsOnHeight>(d =>
+            {
+                d.direction = DisableDirecion.underHeight;
+                d.height = -3;
+                d.gObjects = new[] { description.gameObject, map.Find("AI_add/label").gameObject, map.Find("AI_remove/label").gameObject, wait.transform.Find("sign").gameObject };
+            });
 
             TutorialRoomExitZone exit = Obj("TutorialRoomExitZone", map, 11, 1).Add<TutorialRoomExitZone>();
             exit.insideColl = Trigger(exit.gameObject, 1.4f, 2);
