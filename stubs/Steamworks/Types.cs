@@ -52,11 +52,6 @@ namespace Steamworks
         {
             m_ControllerActionSetHandle = value;
         }
-
-        public override string ToString()
-        {
-            return m_ControllerActionSetHandle.ToString();
-        }
     }
 
     public struct ControllerDigitalActionHandle_t
@@ -67,11 +62,6 @@ namespace Steamworks
         {
             m_ControllerDigitalActionHandle = value;
         }
-
-        public override string ToString()
-        {
-            return m_ControllerDigitalActionHandle.ToString();
-        }
     }
 
     public struct ControllerAnalogActionHandle_t
@@ -81,11 +71,6 @@ namespace Steamworks
         public ControllerAnalogActionHandle_t(ulong value)
         {
             m_ControllerAnalogActionHandle = value;
-        }
-
-        public override string ToString()
-        {
-            return m_ControllerAnalogActionHandle.ToString();
         }
     }
 
@@ -114,11 +99,6 @@ namespace Steamworks
         public static explicit operator ulong(CSteamID id)
         {
             return id.m_SteamID;
-        }
-
-        public override string ToString()
-        {
-            return m_SteamID.ToString();
         }
     }
 

@@ -57,7 +57,7 @@ namespace UnityEngine
             {
                 if (Live(body) && body.simulated && !body.isKinematic) Move(body, live, dt);
             }
-            Triggers(new List<Collider2D>(LiveColliders()));
+            Triggers(live);
         }
 
         static void Move(Rigidbody2D body, List<Collider2D> live, float dt)
