@@ -38,7 +38,7 @@ namespace Host
             cam.tag = "MainCamera";
             cam.transform.position = new Vector3(0, 0, -10);
             cam.Add<Camera>(c => c.orthographicSize = 5);
-            cam.Add<PostProcessingBehaviour>(p => p.profile = new PostProcessingProfile());
+            cam.Add<PostProcessingBehaviour>(p => p.profile = Project.postProcessing);
             cam.Add<AudioListener>();
             cam.Add<GameCamera>();
             Obj("EventSystem").Add<EventSystem>();

@@ -18,7 +18,7 @@ namespace Host
             GameObject cam = Obj("Main Camera", null, 0, 0);
             cam.tag = "MainCamera";
             cam.Add<Camera>(c => c.orthographicSize = 5.4f);
-            cam.Add<PostProcessingBehaviour>(p => p.profile = new PostProcessingProfile());
+            cam.Add<PostProcessingBehaviour>(p => p.profile = Project.postProcessing);
             cam.Add<AudioListener>();
             Obj("EventSystem").Add<EventSystem>();
             GameObject managers = Obj("Managers");

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 
 namespace Host
@@ -129,10 +130,11 @@ namespace Host
         }
 
         /// <summary>
-        /// What the screen shows: the menu's open screens, the selected UI object, every shown
-        /// text (UI Text and world TextMesh, not hidden, transparent or scaled to nothing) with its
-        /// object path (world texts inside the camera's view), the notes on the music sheet, the
-        /// sounds playing and the pads.
+        /// What the screen shows: the menu's open screens, the selected UI object, the camera's
+        /// post-processing (bloom and grain on or off), every shown text (UI Text and world
+        /// TextMesh, not hidden, transparent or scaled to nothing) with its object path (world
+        /// texts inside the camera's view), the notes on the music sheet, the sounds playing and
+        /// the pads.
         /// </summary>
         static void Look()
         {
@@ -149,6 +151,8 @@ namespace Host
             }
             GameObject selected = EventSystem.current ? EventSystem.current.currentSelectedGameObject : null;
             s.AppendLine("selected: " + (selected ? Path(selected.transform) : "none"));
+            PostProcessingBehaviour post = Camera.main != null ? Camera.main.GetComponent<PostProcessingBehaviour>() : null;
+            if (post != null && post.enabled) s.AppendLine("post-processing: bloom " + (post.profile.bloom.enabled ? "on" : "off") + ", grain " + (post.profile.grain.enabled ? "on" : "off"));
             foreach (GameObject go in Engine.AllSceneObjects())
             {
                 Vector3 scale = go.transform.lossyScale;

@@ -1,14 +1,21 @@
 using UnityEngine;
+using UnityEngine.PostProcessing;
 
 namespace Host
 {
     /// <summary>
     /// What a Unity project's settings and build list hold: the user layers, the Resources
-    /// prefabs and the scenes, each scene built in code.
+    /// prefabs, the post-processing profile asset and the scenes, each scene built in code.
     /// </summary>
     static class Project
     {
         public const string BootScene = "LoadingScreen2";
+
+        /// <summary>
+        /// The one profile asset every scene's camera uses, so the quality set on one camera holds
+        /// in every scene.
+        /// </summary>
+        public static readonly PostProcessingProfile postProcessing = new PostProcessingProfile();
 
         public static void Register()
         {
