@@ -88,7 +88,8 @@ namespace Host
         }
 
         /// <summary>
-        /// pad N ACTION [S], pad N move X Y [S], pad N off, pad N on.
+        /// pad N ACTION [S], pad N move X Y [S], pad N hold ACTION, pad N release ACTION, pad N hold
+        /// move X Y, pad N release move, pad N off, pad N on.
         /// </summary>
         static void Pad(string[] w)
         {
@@ -97,6 +98,12 @@ namespace Host
             {
                 if (w[2] == "on") SteamClient.Connect(n);
                 else SteamClient.Disconnect(n);
+            }
+            else if (w[2] == "hold" || w[2] == "release")
+            {
+                bool hold = w[2] == "hold";
+                if (w[3] == "move") SteamClient.SetAnalog(n, "Move", hold ? float.Parse(w[4]) : 0, hold ? float.Parse(w[5]) : 0);
+                else SteamClient.SetAction(n, w[3], hold);
             }
             else if (w[2] == "move")
             {
