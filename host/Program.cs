@@ -140,8 +140,8 @@ namespace Host
         /// What the screen shows: the menu's open screens, the selected UI object, the camera's
         /// post-processing (bloom and grain on or off), every shown text (UI Text and world
         /// TextMesh, not hidden, transparent or scaled to nothing) with its object path (world
-        /// texts inside the camera's view), the notes on the music sheet, the sounds playing and
-        /// the pads.
+        /// texts inside the camera's view), the notes on the music sheet, the sounds playing (played
+        /// clips and one-shots) and the pads.
         /// </summary>
         static void Look()
         {
@@ -187,6 +187,7 @@ namespace Host
                 foreach (AudioSource a in go.GetComponents<AudioSource>())
                 {
                     if (a.isPlaying && go.activeInHierarchy) sounds.Append(" " + a.clip.name);
+                    foreach ((AudioClip clip, float left) in a.oneShots) sounds.Append(" " + clip.name);
                 }
             }
             if (sounds.Length > 0) s.AppendLine("playing:" + sounds);

@@ -1,6 +1,7 @@
 // Stand-ins for Unity's built-in components: renderers and text meshes (they keep what they show,
 // nothing is drawn), the camera, particle systems, legacy animation (clips with lengths, played
-// in game time) and audio (silent clips whose playback time runs while playing).
+// in game time) and audio (silent clips whose playback time runs while playing; a one-shot runs for
+// its clip's length).
 using System;
 using System.Collections.Generic;
 
@@ -232,6 +233,11 @@ namespace UnityEngine
         [NonSerialized] bool playing;
         [NonSerialized] float position;
 
+        /// <summary>
+        /// The one-shots playing, each with its time left.
+        /// </summary>
+        [NonSerialized] internal readonly List<(AudioClip clip, float left)> oneShots = new List<(AudioClip clip, float left)>();
+
         public bool isPlaying { get { return playing; } }
 
         public float time
@@ -248,6 +254,7 @@ namespace UnityEngine
         internal override void InternalDisable()
         {
             playing = false;
+            oneShots.Clear();
         }
 
         public void Play()
@@ -260,19 +267,27 @@ namespace UnityEngine
         {
             playing = false;
             position = 0;
+            oneShots.Clear();
         }
 
         /// <summary>
-        /// A one-shot sound plays over the source without changing its state; clips are silent.
+        /// A one-shot sound plays over the source, for its clip's length, without changing the
+        /// source's state; clips are silent.
         /// </summary>
         public void PlayOneShot(AudioClip oneShot)
         {
+            if (oneShot != null) oneShots.Add((oneShot, oneShot.length));
         }
 
         internal override bool ticks { get { return true; } }
 
         internal override void Tick(float deltaTime, float unscaledDeltaTime)
         {
+            for (int i = oneShots.Count - 1; i >= 0; i--)
+            {
+                oneShots[i] = (oneShots[i].clip, oneShots[i].left - unscaledDeltaTime * pitch);
+                if (oneShots[i].left <= 0) oneShots.RemoveAt(i);
+            }
             if (!playing || clip == null || !enabled) return;
             position += unscaledDeltaTime * pitch;
             if (position < clip.length) return;
