@@ -49,7 +49,8 @@ namespace Host
 
         /// <summary>
         /// The match settings: each slot turns with left/right through its LeftRightSelection,
-        /// and Start goes.
+        /// and Start goes. The AI-count slot is inactive: the match's AIs come from the lobby's AI
+        /// buttons.
         /// </summary>
         public static void MatchSelection(Transform canvas)
         {
@@ -60,7 +61,7 @@ namespace Host
             Slot(content, "Music_slct", "music", 200, settings, "ChangeMusicLeft", "ChangeMusicRight").gameObject.Add<FirstActiveButton>();
             Slot(content, "Stage_slct", "select_stage", 100, settings, "ChangeStageLeft", "ChangeStageRight");
             Slot(content, "Difficulty_slct", "select_difficulty", 0, settings, "ChangeDifficultyLeft", "ChangeDifficultyRight");
-            Slot(content, "Ai_slct", "add_cpu", -100, settings, "RemoveAI", "AddAI");
+            Slot(content, "Ai_slct", "add_cpu", -100, settings, "RemoveAI", "AddAI").gameObject.SetActive(false);
             Button(content, "Start", "confirm", 0, -250, settings, "StartMatch");
         }
 

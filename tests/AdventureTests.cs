@@ -91,7 +91,7 @@ namespace Tests
             SaveFile.Field<GameSettings>(save, "settings").enableRandomDialoges = true;
             SaveFile.Write(data, save);
             string output = Start.Run(Typed.Joined + Typed.AddAIAndBoard + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; "
-                + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; press Space; wait 5.5; look", data);
+                + "press DownArrow; wait 0.3; press Space; wait 5.5; look", data);
             Assert.Matches(@"DialogueCanvas/characterName: (Lady Metal|Epic Nico)", Start.Look(output, 1));
             Assert.Contains("DialogueCanvas/chat: ", Start.Look(output, 1));
         }

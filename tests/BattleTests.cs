@@ -14,8 +14,8 @@ namespace Tests
         public void SettingsCycleRefuseLockedChoicesAndStartTheChosenArena()
         {
             string output = Start.Run(ToSettings + Typed.Keys("RightArrow", 2) + "look; " + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 2) + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 2)
-                + Typed.Keys("DownArrow", 2) + "press Space; wait 2; look; " + Typed.Keys("UpArrow", 4) + Typed.Keys("RightArrow", 1) + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 1)
-                + Typed.Keys("DownArrow", 3) + "press Space; wait 3; look");
+                + Typed.Keys("DownArrow", 1) + "press Space; wait 2; look; " + Typed.Keys("UpArrow", 3) + Typed.Keys("RightArrow", 1) + Typed.Keys("DownArrow", 1) + Typed.Keys("RightArrow", 1)
+                + Typed.Keys("DownArrow", 2) + "press Space; wait 3; look");
             Assert.Contains("Music_slct/Text: ???", Start.Look(output, 1));
             Assert.Contains("monitor/body: Locked", Start.Look(output, 1));
             Assert.Contains("Stage_slct/Text: ???", Start.Look(output, 2));

@@ -19,7 +19,7 @@ namespace Tests
 
         /// <summary>In the match settings: the first song and the first arena, then Start.</summary>
         public const string StartMetalFactory = "press RightArrow; wait 0.3; press DownArrow; wait 0.3; press RightArrow; wait 0.3; "
-            + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; press DownArrow; wait 0.3; press Space; ";
+            + "press DownArrow; wait 0.3; press DownArrow; wait 0.3; press Space; ";
 
         public static string Keys(string key, int times, float wait = 0.3f)
         {
