@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Build;
 
@@ -49,8 +50,8 @@ namespace Host
 
         /// <summary>
         /// The match settings: each slot turns with left/right through its LeftRightSelection,
-        /// and Start goes. The AI-count slot is inactive: the match's AIs come from the lobby's AI
-        /// buttons.
+        /// selecting a slot or Start shows its information on the monitor, and Start goes. The
+        /// AI-count slot is inactive: the match's AIs come from the lobby's AI buttons.
         /// </summary>
         public static void MatchSelection(Transform canvas)
         {
@@ -58,11 +59,22 @@ namespace Host
             screen.Add<Image>(i => i.sprite = Sprite("MatchSelection_bg"));
             Transform content = UI("content", screen.transform).transform;
             MatchSettings settings = screen.Add<MatchSettings>();
-            Slot(content, "Music_slct", "music", 200, settings, "ChangeMusicLeft", "ChangeMusicRight").gameObject.Add<FirstActiveButton>();
-            Slot(content, "Stage_slct", "select_stage", 100, settings, "ChangeStageLeft", "ChangeStageRight");
-            Slot(content, "Difficulty_slct", "select_difficulty", 0, settings, "ChangeDifficultyLeft", "ChangeDifficultyRight");
+            OnSelect(Slot(content, "Music_slct", "music", 200, settings, "ChangeMusicLeft", "ChangeMusicRight"), settings, "DisplayTrackInfo").gameObject.Add<FirstActiveButton>();
+            OnSelect(Slot(content, "Stage_slct", "select_stage", 100, settings, "ChangeStageLeft", "ChangeStageRight"), settings, "DisplayMapInfo");
+            OnSelect(Slot(content, "Difficulty_slct", "select_difficulty", 0, settings, "ChangeDifficultyLeft", "ChangeDifficultyRight"), settings, "DisplayDifficultyInfo");
             Slot(content, "Ai_slct", "add_cpu", -100, settings, "RemoveAI", "AddAI").gameObject.SetActive(false);
-            Button(content, "Start", "confirm", 0, -250, settings, "StartMatch");
+            OnSelect(Button(content, "Start", "confirm", 0, -250, settings, "StartMatch"), settings, "DisplayReady");
+        }
+
+        /// <summary>
+        /// Selecting the button calls settings.method, through an EventTrigger's Select entry.
+        /// </summary>
+        static Button OnSelect(Button button, MatchSettings settings, string method)
+        {
+            EventTrigger.Entry entry = new EventTrigger.Entry { eventID = EventTriggerType.Select };
+            entry.callback.AddPersistentListener(settings, method);
+            button.gameObject.Add<EventTrigger>().triggers.Add(entry);
+            return button;
         }
 
         static Button Slot(Transform content, string name, string labelID, float y, MatchSettings settings, string left, string right)

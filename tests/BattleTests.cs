@@ -26,6 +26,16 @@ namespace Tests
         }
 
         [Fact]
+        public void SelectingStartWithALockedPickShowsTheErrorAndWithUnlockedPicksReady()
+        {
+            string output = Start.Run(ToSettings + Typed.Keys("RightArrow", 2) + Typed.Keys("DownArrow", 3) + "look; "
+                + Typed.Keys("UpArrow", 3) + Typed.Keys("LeftArrow", 1) + Typed.Keys("DownArrow", 3) + "look");
+            Assert.Contains("monitor/title: > Error", Start.Look(output, 1));
+            Assert.Contains("monitor/body:  / Select unlocked / stage/music.", Start.Look(output, 1));
+            Assert.Contains("monitor/title: > Ready", Start.Look(output, 2));
+        }
+
+        [Fact]
         public void AMatchPlaysTheSongShowsTheResultsSavesAndReturnsToTheLobby()
         {
             string data = Start.NewDataFolder();

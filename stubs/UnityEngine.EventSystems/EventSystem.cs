@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.EventSystems: the event system holds the selected UI object. Input
-// modules are not rebuilt; the game's own UINavigator moves and presses the selection.
+// Stand-in for UnityEngine.EventSystems: the event system holds the selected UI object and, when
+// the selection changes, fires the newly selected object's EventTrigger Select. Input modules are
+// not rebuilt; the game's own UINavigator moves and presses the selection.
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData
@@ -17,7 +18,10 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selectedObject)
         {
+            if (selected == selectedObject) return;
             selected = selectedObject;
+            EventTrigger trigger = selected ? selected.GetComponent<EventTrigger>() : null;
+            if (trigger) trigger.OnSelect(new BaseEventData());
         }
 
         internal override void InternalEnable()
