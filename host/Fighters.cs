@@ -42,7 +42,7 @@ namespace Host
                 c.size = new Vector2(0.6f, 1.6f);
                 c.offset = new Vector2(0, 0.8f);
             });
-            Animation(f, ("guitar_attack1", 0.3f), ("guitar_attack2", 0.3f), ("guitar_attack3", 0.3f), ("guitar_counter1", 0.3f),
+            Animation(f, ("guitar_attack1", 0.7f), ("guitar_attack2", 0.7f), ("guitar_attack3", 0.7f), ("guitar_counter1", 0.3f),
                 ("item_take", 0.2f), ("item_throw", 0.3f), ("play_instrument", 0.5f));
             f.Add<CharacterInterface>(c =>
             {
