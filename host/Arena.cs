@@ -18,13 +18,13 @@ namespace Host
 
         public static void Register()
         {
-            Engine.RegisterScene("Arena_1", () => Build(16, new[] { -4f, 4f }, 2.2f));
+            Engine.RegisterScene("Arena_1", () => Build(16, new[] { -4f, 4f }, 3.5f));
             Engine.RegisterScene("Arena_2", () => Build(14, new[] { 0f }, 2.5f));
             Engine.RegisterScene("Arena_3", () =>
             {
-                Build(18, new[] { -6f, 0f, 6f }, 2.3f);
+                Build(18, new[] { -6f, 0f, 6f }, 3.5f);
                 // Over the middle platform the air lifts whoever stands in it.
-                Obj("NoGravityZone", GameObject.Find("stage").transform, 0, 4.5f).With<BoxCollider2D>(b =>
+                Obj("NoGravityZone", GameObject.Find("stage").transform, 0, 6f).With<BoxCollider2D>(b =>
                 {
                     b.size = new Vector2(3, 3);
                     b.isTrigger = true;
