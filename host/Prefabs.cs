@@ -47,8 +47,9 @@ namespace Host
             c.lobbyDialoguePanel = LobbyDialogue();
             root.Add<DifficultySettings>(d =>
             {
-                // A note hit on time (value 0.5) scores highest; easier levels forgive more.
-                d.noteScore_EasyMode = new AnimationCurve(new Keyframe(0, 0.4f), new Keyframe(0.5f, 1), new Keyframe(1, 0.4f));
+                // A note hit on time (value 0.5) scores highest; easier levels forgive more, but a press
+                // outside the window (value 0) stays under the 0.3 that plays a note.
+                d.noteScore_EasyMode = new AnimationCurve(new Keyframe(0, 0.25f), new Keyframe(0.5f, 1), new Keyframe(1, 0.25f));
                 d.noteScore_NormalMode = new AnimationCurve(new Keyframe(0, 0.15f), new Keyframe(0.5f, 1), new Keyframe(1, 0.15f));
                 d.noteScore_HardMode = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
             });

@@ -75,6 +75,17 @@ namespace Tests
         }
 
         [Fact]
+        public void OnEasyAPressBeforeTheNotesWindowIsMissed()
+        {
+            CharacterInterface a = InProcess.Match(1)[0];
+            DifficultySettings.instance.difficulty = Difficulty.easy;
+            for (int i = 0; i < 120 && MusicSheet.GetCurrentNoteTime() - MusicSheet.clipTime > 0.45f; i++) Engine.Step();
+            a.Attack1();
+            Assert.Equal("MISSED", a.transform.Find("indicator").GetComponent<CharacterIndicator>().noteText.text);
+            DifficultySettings.instance.difficulty = Difficulty.normal;
+        }
+
+        [Fact]
         public void ResultsGoByScoreAndTiesByTheShareOfNotesPlayed()
         {
             CharacterInterface[] f = InProcess.Match(3);
