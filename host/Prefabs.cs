@@ -33,7 +33,7 @@ namespace Host
             c.musics = new[]
             {
                 Song("Metal Opening", 20, false, Difficulty.easy, "metal_opening", 8, 6),
-                Song("Thunder Road", 40, true, Difficulty.normal, "thunder_road", 12, 10, 28, 8)
+                Song("Thunder Road", 40, true, Difficulty.normal, "thunder_road", 8, 10, 30, 8)
             };
             c.inGameCanvas = InGameCanvas();
             c.stage_elevator_standard = StageElevator();
