@@ -8,7 +8,7 @@ namespace Tests
     /// <summary>
     /// The rules fights rest on, in an arena match run in this process: damage, deaths and kills,
     /// the score, the shield, the final attack's notes, the kill-streak voices, the AI's
-    /// difficulty.
+    /// difficulty, overlapping fighters parting.
     /// </summary>
     [Collection("in-process engine")]
     public class FightingRulesTests
@@ -93,6 +93,18 @@ namespace Tests
 
             InProcess.Run(7.5f);
             Assert.False(FinalGUIManager.isActive);
+        }
+
+        [Fact]
+        public void AFighterOverlappingAnotherFromAboveIsLiftedAndTheOtherStaysOnTheFloor()
+        {
+            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface a = f[0], b = f[1];
+            a.transform.position = new Vector3(0, 0, 0);
+            b.transform.position = new Vector3(0.1f, 1.2f, 0);
+            InProcess.Run(0.05f);
+            Assert.True(b.transform.position.y > 1.2f);
+            Assert.Equal(0f, a.transform.position.y, 3);
         }
 
         static void OnNote()

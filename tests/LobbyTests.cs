@@ -23,7 +23,7 @@ namespace Tests
         [Fact]
         public void TheTutorialRoomOpensWhenAllStandAtItsDoorAndClosesAtItsExit()
         {
-            string output = Start.Run(Typed.Joined + "press RightArrow 1.2; wait 2; look; press LeftArrow 0.5; wait 2; look");
+            string output = Start.Run(Typed.Joined + "press RightArrow 1.2; wait 2.1; look; press LeftArrow 0.5; wait 2; look");
             Assert.Contains("Steam: achievement unlocked: tutorial_room", output);
             Assert.Contains("screens: Title TutorialRoom", Start.Look(output, 1));
             Assert.Contains("station_attack/prompt/hint: Hit the ATTACK in time with music", Start.Look(output, 1));

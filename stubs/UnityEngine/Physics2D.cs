@@ -1,9 +1,10 @@
 // Stand-in for Unity's 2D physics, kept plain: bodies fall with gravity and move by their velocity,
 // solid colliders (floors, walls, and other bodies) stop them unless their layers ignore each
 // other, one-way platforms (PlatformEffector2D) hold them only from above and only for the layers
-// in the effector's mask, triggers call OnTriggerEnter2D and OnTriggerStay2D, and the queries
-// test axis-aligned boxes by layer mask. Shapes ignore rotation; a body stepping into another
-// moves itself out, it does not push the other.
+// in the effector's mask, a body resting on a solid loses sideways speed by the default friction,
+// triggers call OnTriggerEnter2D and OnTriggerStay2D, and the queries test axis-aligned boxes by
+// layer mask. Shapes ignore rotation; a body stepping into another moves itself out, it does not
+// push the other, and bodies that already overlap part along the smaller overlap, never downward.
 using System;
 using System.Collections.Generic;
 
@@ -79,6 +80,18 @@ namespace UnityEngine
                 if (!c.isTrigger && c.attachedRigidbody == body) own.Add(c);
             }
 
+            foreach (Collider2D solid in live)
+            {
+                // Bodies that already overlap part along the smaller overlap: sideways, or the
+                // upper one up, so no body is moved down through a floor by another.
+                if (own.Count == 0 || solid.attachedRigidbody == null || !Blocks(solid, body, own)) continue;
+                Bounds b = Union(own), s = solid.bounds;
+                if (!Overlaps(b, s, skin)) continue;
+                float ox = Math.Min(b.max.x, s.max.x) - Math.Max(b.min.x, s.min.x), oy = Math.Min(b.max.y, s.max.y) - Math.Max(b.min.y, s.min.y);
+                if (ox <= oy) t.position += new Vector3(b.center.x < s.center.x ? -ox : ox, 0, 0);
+                else (b.center.y >= s.center.y ? t : solid.attachedRigidbody.transform).position += new Vector3(0, oy, 0);
+            }
+
             t.position += new Vector3(v.x * dt, 0, 0);
             if (own.Count > 0)
             {
@@ -119,9 +132,15 @@ namespace UnityEngine
                     else if (v.y <= 0 && b.center.y >= s.center.y || e != null)
                     {
                         t.position += new Vector3(0, s.max.y - b.min.y, 0);
-                        if (v.y < 0) v.y = 0;
+                        if (v.y < 0)
+                        {
+                            // Friction as with the default material (0.4): the ground takes from
+                            // the sideways speed 0.4 times what it takes from the fall.
+                            v.x = Math.Sign(v.x) * Math.Max(0, Math.Abs(v.x) + 0.4f * v.y);
+                            v.y = 0;
+                        }
                     }
-                    else
+                    else if (solid.attachedRigidbody == null)
                     {
                         t.position += new Vector3(0, s.min.y - b.max.y, 0);
                         if (v.y > 0) v.y = 0;
