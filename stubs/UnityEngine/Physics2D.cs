@@ -5,6 +5,7 @@
 // triggers call OnTriggerEnter2D and OnTriggerStay2D, and the queries test axis-aligned boxes by
 // layer mask. Shapes ignore rotation; a body stepping into another moves itself out, it does not
 // push the other, and bodies that already overlap part along the smaller overlap, never downward.
+// The 3D Rigidbody of a sample script only turns by its angular velocity.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +20,7 @@ namespace UnityEngine
         static readonly List<Collider2D> colliders = new List<Collider2D>();
         static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static readonly List<Rigidbody> turning = new List<Rigidbody>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Add(Collider2D c) { colliders.Add(c); }
@@ -35,6 +37,7 @@ namespace UnityEngine
             return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
         }
         internal static void Add(Rigidbody2D b) { bodies.Add(b); }
+        internal static void Add(Rigidbody r) { turning.Add(r); }
 
         static bool Live(Component c)
         {
@@ -59,6 +62,13 @@ namespace UnityEngine
                 if (Live(body) && body.simulated && !body.isKinematic) Move(body, live, dt);
             }
             Triggers(live);
+            turning.RemoveAll(r => r.destroyed);
+            foreach (Rigidbody r in turning)
+            {
+                if (!Live(r)) continue;
+                if (r.angularVelocity.magnitude > r.maxAngularVelocity) r.angularVelocity = r.angularVelocity.normalized * r.maxAngularVelocity;
+                r.transform.rotation = Quaternion.Euler(r.angularVelocity * (dt * 180 / (float)Math.PI)) * r.transform.rotation;
+            }
         }
 
         static void Move(Rigidbody2D body, List<Collider2D> live, float dt)
@@ -469,12 +479,18 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The 3D body of a sample script; it only keeps what it is told.
+    /// The 3D body of a sample script: the physics step turns it by its angular velocity, kept
+    /// within maxAngularVelocity (Unity's default, 7 rad/s); it does not move.
     /// </summary>
     public class Rigidbody : Component
     {
         public Vector3 angularVelocity;
-        public float maxAngularVelocity { get; set; }
+        public float maxAngularVelocity { get; set; } = 7;
+
+        internal override void InternalAwake()
+        {
+            Physics2D.Add(this);
+        }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
