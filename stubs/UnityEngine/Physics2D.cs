@@ -1,9 +1,11 @@
 // Stand-in for Unity's 2D physics, kept plain: bodies fall with gravity and move by their velocity,
 // solid colliders (floors, walls, and other bodies) stop them unless their layers ignore each
 // other, one-way platforms (PlatformEffector2D) hold them only from above and only for the layers
-// in the effector's mask, triggers call OnTriggerEnter2D and OnTriggerStay2D, and the queries
-// test axis-aligned boxes by layer mask. Shapes ignore rotation; a body stepping into another
-// moves itself out, it does not push the other.
+// in the effector's mask, a body resting on a solid loses sideways speed by the default friction,
+// triggers call OnTriggerEnter2D and OnTriggerStay2D, and the queries test axis-aligned boxes by
+// layer mask. Shapes ignore rotation; a body stepping into another moves itself out, it does not
+// push the other, and bodies that already overlap part along the smaller overlap, never downward.
+// The 3D Rigidbody of a sample script only turns by its angular velocity.
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +20,7 @@ namespace UnityEngine
         static readonly List<Collider2D> colliders = new List<Collider2D>();
         static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static readonly List<Rigidbody> turning = new List<Rigidbody>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Add(Collider2D c) { colliders.Add(c); }
@@ -34,6 +37,7 @@ namespace UnityEngine
             return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
         }
         internal static void Add(Rigidbody2D b) { bodies.Add(b); }
+        internal static void Add(Rigidbody r) { turning.Add(r); }
 
         static bool Live(Component c)
         {
@@ -58,6 +62,13 @@ namespace UnityEngine
                 if (Live(body) && body.simulated && !body.isKinematic) Move(body, live, dt);
             }
             Triggers(live);
+            turning.RemoveAll(r => r.destroyed);
+            foreach (Rigidbody r in turning)
+            {
+                if (!Live(r)) continue;
+                if (r.angularVelocity.magnitude > r.maxAngularVelocity) r.angularVelocity = r.angularVelocity.normalized * r.maxAngularVelocity;
+                r.transform.rotation = Quaternion.Euler(r.angularVelocity * (dt * 180 / (float)Math.PI)) * r.transform.rotation;
+            }
         }
 
         static void Move(Rigidbody2D body, List<Collider2D> live, float dt)
@@ -77,6 +88,18 @@ namespace UnityEngine
             foreach (Collider2D c in live)
             {
                 if (!c.isTrigger && c.attachedRigidbody == body) own.Add(c);
+            }
+
+            foreach (Collider2D solid in live)
+            {
+                // Bodies that already overlap part along the smaller overlap: sideways, or the
+                // upper one up, so no body is moved down through a floor by another.
+                if (own.Count == 0 || solid.attachedRigidbody == null || !Blocks(solid, body, own)) continue;
+                Bounds b = Union(own), s = solid.bounds;
+                if (!Overlaps(b, s, skin)) continue;
+                float ox = Math.Min(b.max.x, s.max.x) - Math.Max(b.min.x, s.min.x), oy = Math.Min(b.max.y, s.max.y) - Math.Max(b.min.y, s.min.y);
+                if (ox <= oy) t.position += new Vector3(b.center.x < s.center.x ? -ox : ox, 0, 0);
+                else (b.center.y >= s.center.y ? t : solid.attachedRigidbody.transform).position += new Vector3(0, oy, 0);
             }
 
             t.position += new Vector3(v.x * dt, 0, 0);
@@ -119,9 +142,15 @@ namespace UnityEngine
                     else if (v.y <= 0 && b.center.y >= s.center.y || e != null)
                     {
                         t.position += new Vector3(0, s.max.y - b.min.y, 0);
-                        if (v.y < 0) v.y = 0;
+                        if (v.y < 0)
+                        {
+                            // Friction as with the default material (0.4): the ground takes from
+                            // the sideways speed 0.4 times what it takes from the fall.
+                            v.x = Math.Sign(v.x) * Math.Max(0, Math.Abs(v.x) + 0.4f * v.y);
+                            v.y = 0;
+                        }
                     }
-                    else
+                    else if (solid.attachedRigidbody == null)
                     {
                         t.position += new Vector3(0, s.min.y - b.max.y, 0);
                         if (v.y > 0) v.y = 0;
@@ -450,12 +479,18 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The 3D body of a sample script; it only keeps what it is told.
+    /// The 3D body of a sample script: the physics step turns it by its angular velocity, kept
+    /// within maxAngularVelocity (Unity's default, 7 rad/s); it does not move.
     /// </summary>
     public class Rigidbody : Component
     {
         public Vector3 angularVelocity;
-        public float maxAngularVelocity { get; set; }
+        public float maxAngularVelocity { get; set; } = 7;
+
+        internal override void InternalAwake()
+        {
+            Physics2D.Add(this);
+        }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
