@@ -211,7 +211,7 @@ namespace Host
 
         static string Signed(float seconds)
         {
-            double rounded = Math.Round(seconds, 2);
+            double rounded = Math.Round(seconds, 2) + 0.0; // adding zero makes a negative zero positive
             return (rounded >= 0 ? "+" : "") + rounded.ToString("0.00");
         }
 

@@ -13,14 +13,14 @@ namespace Tests
         const string ToAdventure = Typed.ToMainMenu + "press RightArrow; wait 0.6; press Space; wait 1.5; ";
 
         /// <summary>
-        /// Attacks on every note until the song is over, which outplays the first opponent.
+        /// Defends on every note until the song is over, which outplays the first opponent.
         /// </summary>
         static void PlayEveryNote(Session s)
         {
             for (int i = 0; i < 40; i++)
             {
                 float next = Session.NextNote(s.Look());
-                s.Send(next < 0 ? "wait 0.5" : "wait " + (next - 1f / 60).ToString(CultureInfo.InvariantCulture) + "; press C");
+                s.Send(next < 0 ? "wait 0.5" : "wait " + (next - 1f / 60).ToString(CultureInfo.InvariantCulture) + "; press X");
             }
         }
 
