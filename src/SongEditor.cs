@@ -75,7 +75,13 @@ public class SongEditor : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Changing song while recording first stops and saves the current take.
+	/// </summary>
 	public void LeftSong() {
+		if (recording) {
+			StartStopRecording ();
+		}
 		indexSong--;
 		if (indexSong < 0) {
 			indexSong = CTools.instance.musics.Length - 1;
@@ -84,6 +90,9 @@ public class SongEditor : MonoBehaviour {
 	}
 
 	public void RightSong() {
+		if (recording) {
+			StartStopRecording ();
+		}
 		indexSong++;
 		if (indexSong >= CTools.instance.musics.Length) {
 			indexSong = 0;
@@ -91,13 +100,7 @@ public class SongEditor : MonoBehaviour {
 		SelectCurrentIndexSong ();
 	}
 
-	/// <summary>
-	/// Changing song while recording first stops and saves the current take.
-	/// </summary>
 	private void SelectCurrentIndexSong() {
-		if (recording) {
-			StartStopRecording ();
-		}
 		title.text = CTools.instance.musics [indexSong].name;
 		GetComponent<AudioSource> ().Stop ();
 		GetComponent<AudioSource> ().clip = CTools.instance.musics [indexSong].track;

@@ -71,5 +71,34 @@ namespace Tests
                 Environment.SetEnvironmentVariable("HOME", was);
             }
         }
+
+        [Fact]
+        public void ChangingSongWhileRecordingSavesTheTakeUnderTheSongItWasRecordedOn()
+        {
+            InProcess.Boot();
+            string home = Start.NewDataFolder();
+            Directory.CreateDirectory(Path.Combine(home, "Desktop"));
+            string was = Environment.GetEnvironmentVariable("HOME");
+            Environment.SetEnvironmentVariable("HOME", home);
+            try
+            {
+                Engine.LoadScene("MainMenu");
+                SongEditor editor = CanvasMenu.instance.transform.Find("SongEditor").GetComponent<SongEditor>();
+                InProcess.Run(0.1f);
+                editor.gameObject.SetActive(true);
+                InProcess.Run(1.1f);
+                editor.StartStopRecording();
+                InProcess.Run(1.1f);
+                editor.LeftSong();
+                Assert.Equal("Record", editor.recText.text);
+                Assert.Equal("Thunder Road", editor.title.text);
+                Assert.True(File.Exists(Path.Combine(home, "Desktop", "metal_opening.mkm")));
+                Assert.False(File.Exists(Path.Combine(home, "Desktop", "thunder_road.mkm")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HOME", was);
+            }
+        }
     }
 }
