@@ -76,7 +76,7 @@ public class PauseMenu : MonoBehaviour
 				if(!CharacterInterface.characters[i].isAI && !CharacterInterface.characters[i].GetGamepad().isConnected)
 				{
 					controllerNotConnectedText.enabled = true;
-					controllerNotConnectedText.text = Language.ControllerNotConnected(i+1);
+					controllerNotConnectedText.text = Language.ControllerNotConnected(CharacterInterface.characters[i].characterID + 1);
 
 					if(!anyControllerT) 
 						SetPause(true);
