@@ -137,7 +137,7 @@ public class PauseMenu : MonoBehaviour
 
     public void UpdateVolume(Slider slider)
     {
-        AudioListener.volume = slider.value;
+        AudioListener.volume = SavableData.GetSettings().globalVolume = slider.value;
         slider.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = Language.GetText("volume") + " [" + (int)(AudioListener.volume * 100) + "%]";
     }
 	

@@ -52,6 +52,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheVolumeSliderIsKeptInTheSaveAndLoadedAgain()
+        {
+            InProcess.Match(1, true);
+            Slider volume = Object.FindObjectOfType<PauseMenu>().transform.Find("PausePanel/Volume").GetComponent<Slider>();
+            volume.value = 0.8f;
+            SavableData.LoadData();
+            Assert.Equal(0.8f, AudioListener.volume, 4);
+            volume.value = 0.5f;
+        }
+
+        [Fact]
         public void ASecondToggleWithinATenthOfASecondIsIgnored()
         {
             InProcess.Match(1, true);
