@@ -54,11 +54,10 @@ public class CanvasMenu : MonoBehaviour
     {
         instance = this;
         CTools.LoadDalsazoSDK();
+        CTools.mainCamera = Camera.main;
         QualityManager.SetQuality(SavableData.GetSettings().qualitySettings);
         // Fades from black on load so the first frame is not shown unfaded.
         FadeEffect.FadeToColor(Color.black, Color.clear, 0.5f);
-
-        CTools.mainCamera = Camera.main;
     }
 
     public void AssignMainController()
