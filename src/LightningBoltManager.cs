@@ -23,7 +23,7 @@ public class LightningBoltManager : MonoBehaviour
         bool hasTarget = false;
         if(fulminationEnd > Time.time)
         {
-            if(Vector3.Distance(transform.position, target.transform.position) < fulminationEnd)
+            if(Vector3.Distance(transform.position, target.transform.position) < fulminationRadius)
             {
                 hasTarget = true;
                 // endPos follows the target every frame while the effect is active.
