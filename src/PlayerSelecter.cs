@@ -104,6 +104,7 @@ public class PlayerSelecter : MonoBehaviour
         isAIslot = false;
 		selectedProperty = PlayerProperty.Skin;
 		ready = false;
+		text_ready.gameObject.SetActive(false);
         
 		// SelectSkin resets the outfit to 0, so SelectColor must come after it.
 		SelectSkin(playerID);
