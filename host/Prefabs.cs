@@ -63,7 +63,7 @@ namespace Host
             c.finalAttackHold_fx = Obj("finalAttackHold_fx");
             c.finalAttackCharge_fx = Obj("finalAttackCharge_fx");
             c.objectDisappear_fx = Obj("objectDisappear_fx");
-            c.death_warterfall_fx = Obj("death_warterfall_fx").With<SelfDestroy>();
+            c.death_warterfall_fx = Obj("death_warterfall_fx").With<SelfDestroy>(s => s.lifetime = 3f);
             c.dialoguePanel = DialoguePanel();
             c.guitar_thunder_sprites = Sprites("guitar_thunder", 3);
             c.body_shocked_standard = Sprite("body_shocked_standard");

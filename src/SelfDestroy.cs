@@ -2,11 +2,10 @@ using UnityEngine;
 
 public class SelfDestroy : MonoBehaviour
 {
+	public float lifetime;
+
 	private void Start()
 	{
-	}
-
-	private void Update()
-	{
+		Destroy(gameObject, lifetime);
 	}
 }
