@@ -76,7 +76,7 @@ public class PauseMenu : MonoBehaviour
 				if(!CharacterInterface.characters[i].isAI && !CharacterInterface.characters[i].GetGamepad().isConnected)
 				{
 					controllerNotConnectedText.enabled = true;
-					controllerNotConnectedText.text = Language.ControllerNotConnected(i+1);
+					controllerNotConnectedText.text = Language.ControllerNotConnected(CharacterInterface.characters[i].characterID + 1);
 
 					if(!anyControllerT) 
 						SetPause(true);
@@ -137,7 +137,7 @@ public class PauseMenu : MonoBehaviour
 
     public void UpdateVolume(Slider slider)
     {
-        AudioListener.volume = slider.value;
+        AudioListener.volume = SavableData.GetSettings().globalVolume = slider.value;
         slider.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = Language.GetText("volume") + " [" + (int)(AudioListener.volume * 100) + "%]";
     }
 	
