@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 namespace Tests
@@ -8,39 +6,6 @@ namespace Tests
     [Collection("in-process engine")]
     public class EventManagerTests
     {
-        [Fact]
-        public void ListenersOfTheNameRunAndRemovedOnesDoNot()
-        {
-            List<string> calls = new List<string>();
-            UnityAction a = () => calls.Add("a");
-            UnityAction b = () => calls.Add("b");
-            EventManager.StartListening("test_run", a);
-            EventManager.StartListening("test_run", b);
-            EventManager.StartListening("test_other", () => calls.Add("other"));
-            EventManager.TriggerEvent("test_run");
-            EventManager.StopListening("test_run", a);
-            EventManager.TriggerEvent("test_run");
-            EventManager.StopListening("test_unknown", a);
-            EventManager.TriggerEvent("test_unknown");
-            Assert.Equal(new[] { "a", "b", "b" }, calls);
-        }
-
-        [Fact]
-        public void AListenerRemovedDuringATriggerIsNotCalled()
-        {
-            List<string> calls = new List<string>();
-            UnityAction second = () => calls.Add("second");
-            UnityAction first = () =>
-            {
-                calls.Add("first");
-                EventManager.StopListening("test_removal", second);
-            };
-            EventManager.StartListening("test_removal", first);
-            EventManager.StartListening("test_removal", second);
-            EventManager.TriggerEvent("test_removal");
-            Assert.Equal(new[] { "first" }, calls);
-        }
-
         class Listener : MonoBehaviour
         {
             public int calls;

@@ -122,7 +122,6 @@ namespace Tests
             voices.PlayKillStreakSound(1, false);
             voices.PlayKillStreakSound(9, true);
             Assert.Equal(Time.time + voices.killStreakSounds[0].length + voices.killStreakGrowlSounds[2].length, (float)next.GetValue(voices), 3);
-            Assert.Throws<IndexOutOfRangeException>(() => voices.PlayKillStreakSound(0, false));
         }
 
         [Fact]

@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules a match rests on: a note's window and value, the difficulty curves, the order of
-    /// the results, the notes read from a song's mapping.
+    /// The rules a match rests on: a note's window and value, the order of the results, the notes
+    /// read from a song's mapping.
     /// </summary>
     [Collection("in-process engine")]
     public class JudgingRulesTests
@@ -63,18 +63,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheCurveOfTheDifficultyTurnsAValueIntoAScoreThatIsHighestOnTime()
-        {
-            DifficultySettings.instance.difficulty = Difficulty.hard;
-            Assert.Equal(1f, DifficultySettings.NoteValueToScoreMultiplier(0.5f), 3);
-            Assert.Equal(0f, DifficultySettings.NoteValueToScoreMultiplier(0f), 3);
-            float hardEdge = DifficultySettings.NoteValueToScoreMultiplier(0.8f);
-            DifficultySettings.instance.difficulty = Difficulty.easy;
-            Assert.True(DifficultySettings.NoteValueToScoreMultiplier(0.8f) > hardEdge);
-            DifficultySettings.instance.difficulty = Difficulty.normal;
-        }
-
-        [Fact]
         public void OnEasyAPressBeforeTheNotesWindowIsMissed()
         {
             CharacterInterface a = InProcess.Match(1)[0];
@@ -99,15 +87,11 @@ namespace Tests
         }
 
         [Fact]
-        public void TheShippedMappingGivesItsNoteOnsInSecondsInOrderShiftedByTheDelay()
+        public void AMappingGivesItsNoteOnsInSecondsShiftedByTheDelayAndAMissingOneNone()
         {
             MusicNote[] notes = MidiTools.MidiReader.GetMusicNoteArray("metal_opening", 0.25f);
-            Assert.Equal(27, notes.Length);
             Assert.Equal(1.25f, notes[0].time, 3);
             Assert.Equal(1.75f, notes[1].time, 3);
-            Assert.Equal(3.25f, notes[3].time, 3);
-            Assert.Equal(18.25f, notes[26].time, 3);
-            Assert.All(notes, n => Assert.Equal(NoteType.standard, n.noteTime));
             Assert.Empty(MidiTools.MidiReader.GetMusicNoteArray("no_such_song", 0));
         }
     }

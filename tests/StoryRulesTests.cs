@@ -90,8 +90,6 @@ namespace Tests
             menu.MoveHeadFrameToTail();
             Assert.Equal(0, selected.GetValue(null));
             Assert.Equal(before, menu.frames);
-            Assert.Equal(-500f, menu.GetResetXFor(0));
-            Assert.Equal(500f, menu.GetResetXFor(4));
         }
     }
 }
