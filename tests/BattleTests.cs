@@ -3,8 +3,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 9, 10 and 13 from the start: the match settings, a whole match with a pad player
-    /// against an AI, and the judging of a note.
+    /// Jobs 9, 10, 12 and 13 from the start: the match settings, a whole match with a pad player
+    /// against an AI that plays and scores by itself, and the judging of a note.
     /// </summary>
     public class BattleTests
     {

@@ -5,8 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 11 and 12 from the start: a player's blow on a note, and AIs that fight and score by
-    /// themselves.
+    /// Job 11 from the start: a player's blow on a note.
     /// </summary>
     public class FightTests
     {
@@ -23,17 +22,6 @@ namespace Tests
                 Match life = Regex.Match(s.Look(), @"hud/Player2/life: Life: (\d+)%");
                 Assert.True(int.Parse(life.Groups[1].Value) < 100);
             }
-        }
-
-        [Fact]
-        public void AIsLeftAloneFightAndScore()
-        {
-            string output = Start.Run(Typed.Joined + "press RightArrow 0.3; wait 0.3; press C; wait 0.6; press C; wait 0.6; press LeftArrow 2; wait 2; "
-                + Typed.StartMetalFactory + "wait 36; look");
-            string results = Start.Look(output, 1);
-            Assert.Matches(@"hud/Player3/card/Played: Played: [1-9]\d*%", results);
-            Assert.Matches(@"hud/Player4/card/Played: Played: [1-9]\d*%", results);
-            Assert.Matches(@"winner_text: \w+ \w+ WINS", results);
         }
     }
 }
