@@ -38,6 +38,7 @@ namespace Tests
                 + "press Space; wait 0.2; press Space; wait 0.2; press Space; wait 0.5; look; "
                 + "press LeftArrow; wait 0.2; press LeftArrow; wait 0.2; look");
             Assert.Contains("PlayerSelecter1/Selection_character: ???", Start.Look(output, 1));
+            Assert.Contains("PlayerSelecter1/Selection_character: ???", Start.Look(output, 2));
             Assert.DoesNotContain("(Clone)/lobbyDialoguePanel", Start.Look(output, 2));
             Assert.Contains("PlayerSelecter1/Selection_character: Steppen Joe", Start.Look(output, 3));
         }

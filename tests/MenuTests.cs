@@ -72,8 +72,9 @@ namespace Tests
         [Fact]
         public void AWrongKeyRestartsTheCodeSequence()
         {
-            string output = Start.Run(Typed.ToMainMenu + Type("corvx") + Type("olock") + "wait 1");
-            Assert.DoesNotContain("USELESS STUFF UNLOCKED", output);
+            string output = Start.Run(Typed.ToMainMenu + Type("corvx") + Type("olock") + "wait 1; look; " + Type("corvolock") + "wait 1");
+            Assert.DoesNotContain("USELESS STUFF UNLOCKED", Start.Look(output, 0));
+            Assert.Contains("USELESS STUFF UNLOCKED", Start.Look(output, 1));
         }
     }
 }
