@@ -4,8 +4,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 7 and 8: the lobby and the tutorial room, run from the start with the keyboard
-    /// player.
+    /// Jobs 7 and 8, and job 19's door: the lobby and the tutorial room, run from the start with
+    /// the keyboard player.
     /// </summary>
     public class LobbyTests
     {
@@ -21,14 +21,19 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTutorialRoomOpensWhenAllStandAtItsDoorAndClosesAtItsExit()
+        public void TheTutorialRoomOpensWhenAllStandAtItsEntranceABlowOpensItsDoorToTheDummyAndItClosesAtItsExit()
         {
-            string output = Start.Run(Typed.Joined + "press RightArrow 1.2; wait 2.1; look; press LeftArrow 0.5; wait 2; look");
+            // The door plays a hit sound only when a blow opens or shuts it; the dummy behind it
+            // then reaches the fighter with its own blows on the notes.
+            string output = Start.Run(Typed.Joined + "press RightArrow 1.2; wait 2.1; look; press RightArrow 2.5; press C; wait 0.1; look; "
+                + "press RightArrow 0.3; wait 0.2; look; press LeftArrow 4; wait 2; look");
             Assert.Contains("Steam: achievement unlocked: tutorial_room", output);
             Assert.Contains("screens: Title TutorialRoom", Start.Look(output, 1));
             Assert.Contains("station_attack/prompt/hint: Hit the ATTACK in time with music", Start.Look(output, 1));
             Assert.Matches(@"notes \(s to the line\): [-+]\d\.\d\d \+\d\.\d\d", Start.Look(output, 1));
-            Assert.Contains("screens: Title BattleMenu", Start.Look(output, 2));
+            Assert.Matches(@"playing: .*hit_\d", Start.Look(output, 2));
+            Assert.Matches(@"playing: .*hit_\d", Start.Look(output, 3));
+            Assert.Contains("screens: Title BattleMenu", Start.Look(output, 4));
         }
 
         [Fact]

@@ -4,13 +4,14 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Job 19: a few of the scene pieces acting in the scenes the start builds.
+    /// Job 19: a few of the scene pieces acting in the scenes the start builds (the door is
+    /// opened from the start in LobbyTests).
     /// </summary>
     [Collection("in-process engine")]
     public class ScenePiecesTests
     {
         [Fact]
-        public void TheGearTurnsTheRaisedForegroundFadesTheDoorTogglesAndTheCrowdPicksItsLooks()
+        public void TheGearTurnsTheRaisedForegroundFadesAndTheCrowdPicksItsLooks()
         {
             InProcess.Boot();
             Engine.LoadScene("MainMenu");
@@ -26,14 +27,6 @@ namespace Tests
             CanvasMenu.instance.map_up.transform.position = Vector3.zero;
             InProcess.Run(1f);
             Assert.True(foreground.color.a > 0.95f);
-
-            Door door = map.Find("door").GetComponent<Door>();
-            GameObject closed = door.doorClosed;
-            Assert.True(closed.activeSelf);
-            door.OnHit();
-            Assert.False(closed.activeSelf);
-            door.OnHit();
-            Assert.True(closed.activeSelf);
 
             InProcess.Match(1);
             SpriteRenderer fan = GameObject.Find("fan_0").GetComponent<SpriteRenderer>();
