@@ -48,7 +48,7 @@ namespace Tests
         public void AJunkSaveLogsTheErrorAndAFreshSaveIsWritten()
         {
             string data = Start.NewDataFolder();
-            string file = Path.Combine(data, "saves", "irfam_data.csd");
+            string file = SaveFile.PathIn(data);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, "junk");
             string output = Start.Run("wait 3; look", data);

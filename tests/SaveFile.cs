@@ -5,14 +5,14 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace Tests
 {
     /// <summary>
-    /// Reads and writes the game's save (saves/irfam_data.csd in a data folder), so a test can see
-    /// what a run kept or start a run from a prepared save.
+    /// Reads and writes the game's save (the save file in saves/ in a data folder), so a test can
+    /// see what a run kept or start a run from a prepared save.
     /// </summary>
     static class SaveFile
     {
-        static string PathIn(string data)
+        public static string PathIn(string data)
         {
-            return Path.Combine(data, "saves", "irfam_data.csd");
+            return Path.Combine(data, "saves", (string)typeof(SavableData).GetField("outputFile", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
         }
 
 #pragma warning disable SYSLIB0011
