@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -15,17 +14,9 @@ namespace Tests
         readonly Process process;
         readonly StringBuilder all = new StringBuilder();
 
-        public Session(string dataFolder = null)
+        public Session()
         {
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-                WorkingDirectory = AppContext.BaseDirectory
-            };
-            info.Environment["PERSISTENT_DATA_PATH"] = dataFolder ?? Start.NewDataFolder();
-            process = Process.Start(info);
+            process = Start.Launch(null, null);
         }
 
         public string output { get { return all.ToString(); } }
@@ -65,7 +56,7 @@ namespace Tests
         public void Dispose()
         {
             process.StandardInput.Close();
-            all.Append(process.StandardOutput.ReadToEnd());
+            all.Append(process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd());
             process.WaitForExit();
             process.Dispose();
         }

@@ -17,7 +17,10 @@ namespace Tests
             return dir;
         }
 
-        public static string Run(string input, string dataFolder = null, string scene = null, params (string name, string value)[] env)
+        /// <summary>
+        /// The start running with its input and outputs redirected.
+        /// </summary>
+        public static Process Launch(string dataFolder, string scene, params (string name, string value)[] env)
         {
             ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"" + (scene != null ? " " + scene : ""))
             {
@@ -29,7 +32,12 @@ namespace Tests
             };
             info.Environment["PERSISTENT_DATA_PATH"] = dataFolder ?? NewDataFolder();
             foreach ((string name, string value) in env) info.Environment[name] = value;
-            using (Process p = Process.Start(info))
+            return Process.Start(info);
+        }
+
+        public static string Run(string input, string dataFolder = null, string scene = null, params (string name, string value)[] env)
+        {
+            using (Process p = Launch(dataFolder, scene, env))
             {
                 p.StandardInput.Write(input.Replace("; ", "\n") + "\n");
                 p.StandardInput.Close();
