@@ -71,7 +71,7 @@ namespace Host
         /// </summary>
         static Button OnSelect(Button button, MatchSettings settings, string method)
         {
-            EventTrigger.Entry entry = new EventTrigger.Entry { eventID = EventTriggerType.Select };
+            EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.callback.AddPersistentListener(settings, method);
             button.gameObject.Add<EventTrigger>().triggers.Add(entry);
             return button;

@@ -17,7 +17,6 @@ namespace Steamworks
         // One virtual controller, numbered by the host; its Steam Input handle value is the number.
         internal class Pad
         {
-            public int number;
             public bool connected;
             public readonly HashSet<string> held = new HashSet<string>();
             public readonly Dictionary<string, float[]> analog = new Dictionary<string, float[]>();
@@ -145,7 +144,6 @@ namespace Steamworks
             if (!pads.TryGetValue(n, out pad))
             {
                 pad = new Pad();
-                pad.number = n;
                 pads.Add(n, pad);
                 pad.connected = true;
                 connectionOrder.Add(n);

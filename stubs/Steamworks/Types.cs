@@ -1,10 +1,8 @@
 // Stand-in for the Steamworks API value types (a Steam client with Steam Input): not the real
 // client; only the handles, data structs and enums the game scripts use.
-using System;
-
 namespace Steamworks
 {
-    public struct ControllerHandle_t : IEquatable<ControllerHandle_t>
+    public struct ControllerHandle_t
     {
         public ulong m_ControllerHandle;
 
@@ -23,14 +21,9 @@ namespace Steamworks
             return a.m_ControllerHandle != b.m_ControllerHandle;
         }
 
-        public bool Equals(ControllerHandle_t other)
-        {
-            return m_ControllerHandle == other.m_ControllerHandle;
-        }
-
         public override bool Equals(object obj)
         {
-            return obj is ControllerHandle_t && Equals((ControllerHandle_t)obj);
+            return obj is ControllerHandle_t && this == (ControllerHandle_t)obj;
         }
 
         public override int GetHashCode()
@@ -128,12 +121,7 @@ namespace Steamworks
         k_ESteamInputType_XBoxOneController = 3,
         k_ESteamInputType_GenericGamepad = 4,
         k_ESteamInputType_PS4Controller = 5,
-        k_ESteamInputType_AppleMFiController = 6,
-        k_ESteamInputType_AndroidController = 7,
-        k_ESteamInputType_SwitchJoyConPair = 8,
-        k_ESteamInputType_SwitchJoyConSingle = 9,
         k_ESteamInputType_SwitchProController = 10,
-        k_ESteamInputType_MobileTouch = 11,
         k_ESteamInputType_PS3Controller = 12,
     }
 }

@@ -6,8 +6,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { Select }
-
     public class EventTrigger : MonoBehaviour
     {
         [Serializable]
@@ -18,7 +16,6 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 

@@ -82,17 +82,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call)
-        {
-            listeners.Add(call);
-        }
-
         public void Invoke()
         {
             InvokePersistent(null, false);
-            foreach (UnityAction a in listeners.ToArray()) a();
         }
     }
 

@@ -28,16 +28,16 @@ namespace UnityEngine.UI
         public bool interactable = true;
 
         /// <summary>
-        /// Explicit neighbours for the start's layouts; when none is set for a direction the
-        /// neighbour is found by position, as Unity's automatic navigation does.
+        /// Explicit neighbours up and down, as an open dropdown's list sets them; when none is set
+        /// for a direction the neighbour is found by position, as Unity's automatic navigation does.
         /// </summary>
-        public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+        public Selectable selectOnUp, selectOnDown;
         public bool explicitNavigation;
 
         public Selectable FindSelectableOnUp() { return Neighbour(selectOnUp, Vector2.up); }
         public Selectable FindSelectableOnDown() { return Neighbour(selectOnDown, Vector2.down); }
-        public Selectable FindSelectableOnLeft() { return Neighbour(selectOnLeft, new Vector2(-1, 0)); }
-        public Selectable FindSelectableOnRight() { return Neighbour(selectOnRight, Vector2.right); }
+        public Selectable FindSelectableOnLeft() { return Neighbour(null, new Vector2(-1, 0)); }
+        public Selectable FindSelectableOnRight() { return Neighbour(null, Vector2.right); }
 
         Selectable Neighbour(Selectable set, Vector2 dir)
         {

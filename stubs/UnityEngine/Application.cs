@@ -56,7 +56,7 @@ namespace UnityEngine
         public static CursorLockMode lockState { get; set; }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { Locked = 1 }
 
     public enum RuntimePlatform
     {

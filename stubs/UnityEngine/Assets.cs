@@ -80,7 +80,7 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Point }
 
     public enum TextureFormat { ARGB32 = 5 }
 }

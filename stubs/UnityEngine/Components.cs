@@ -316,5 +316,5 @@ namespace UnityEngine
         }
     }
 
-    public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+    public enum FFTWindow { Rectangular }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
         public Color textColor { get; set; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerLeft = 6 }
 
     public static class Gizmos
     {

@@ -15,10 +15,6 @@ namespace UnityEngine
         [NonSerialized] int layerValue;
         [NonSerialized] public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, new Type[0])
         {
         }

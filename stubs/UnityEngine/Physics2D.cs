@@ -384,10 +384,9 @@ namespace UnityEngine
         }
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
     }
 
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
+    public enum CollisionDetectionMode2D { Continuous = 1 }
 
     public class Collider2D : Behaviour
     {
@@ -498,5 +497,5 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Acceleration = 5 }
 }

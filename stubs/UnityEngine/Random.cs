@@ -6,14 +6,6 @@ namespace UnityEngine
         static System.Random source = new System.Random(12345);
 
         /// <summary>
-        /// For the start and tests: restarts the sequence from a seed.
-        /// </summary>
-        public static void InitState(int seed)
-        {
-            source = new System.Random(seed);
-        }
-
-        /// <summary>
         /// Both ends included.
         /// </summary>
         public static float Range(float min, float max)
