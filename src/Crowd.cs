@@ -25,7 +25,7 @@ public class Crowd : MonoBehaviour
         }
     }
 
-    public bool isExulting
+    private bool isExulting
     {
         get { return Time.time < exultEnd; }
     }

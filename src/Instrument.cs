@@ -14,7 +14,6 @@ public class Instrument : MonoBehaviour
     protected SpriteRenderer instrumentSprite;
     private Vector3 restScale = Vector3.one;
     private float waveStart, waveEnd, waveRange;
-    private float swingEnd;
 
     protected void Awake()
     {
@@ -42,12 +41,6 @@ public class Instrument : MonoBehaviour
     /// </summary>
     public virtual void OnAttack(float attackDuration, bool clockwise)
     {
-        swingEnd = Time.time + attackDuration;
-    }
-
-    public bool isSwinging
-    {
-        get { return Time.time < swingEnd; }
     }
 
     public virtual Vector3 GetShootPos()
