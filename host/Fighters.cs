@@ -13,8 +13,8 @@ namespace Host
     {
         public static GameObject[] All()
         {
-            CharacterName[] names = (CharacterName[])Enum.GetValues(typeof(CharacterName));
-            GameObject[] all = new GameObject[names.Length - 1];
+            CharacterName[] names = Array.FindAll((CharacterName[])Enum.GetValues(typeof(CharacterName)), n => n != CharacterName.Unknown);
+            GameObject[] all = new GameObject[names.Length];
             for (int i = 0; i < all.Length; i++) all[i] = Fighter(names[i]);
             return all;
         }
