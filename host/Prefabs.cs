@@ -36,8 +36,8 @@ namespace Host
                 Song("Thunder Road", 40, true, Difficulty.normal, "thunder_road", 8, 10, 30, 8)
             };
             c.inGameCanvas = InGameCanvas();
-            c.stage_elevator_standard = StageElevator();
-            c.scoreboard_elevator_standard = ScoreboardElevator();
+            c.stage_elevator_standard = Elevator<StageElevator>("stage_elevator_standard", "elevator", true);
+            c.scoreboard_elevator_standard = Elevator<ScoreboardElevator>("scoreboard_elevator_standard", "scoreboard", false);
             c.podiumScore = PodiumScore();
             c.crowdToStageLauncher = CrowdLauncher();
             c.shoot_effect_1 = Obj("shoot_effect_1").With<SpriteRenderer>(r => r.sprite = Sprite("shoot")).With<Shoot>();
@@ -172,24 +172,16 @@ namespace Host
         }
 
         /// <summary>
-        /// A lit stage that comes down over the arena: a drop-through platform with its light.
+        /// A lit stage or scoreboard that comes down over the arena with its light; the stage is
+        /// a drop-through platform.
         /// </summary>
-        static GameObject StageElevator()
+        static GameObject Elevator<T>(string name, string sprite, bool dropThrough) where T : Stage
         {
-            GameObject e = Obj("stage_elevator_standard");
-            SpriteObj(e.transform, "elevator");
+            GameObject e = Obj(name);
+            SpriteObj(e.transform, sprite);
             e.Add<BoxCollider2D>(b => b.size = new Vector2(3, 0.4f));
-            e.Add<PlatformEffector2D>(p => p.colliderMask = ~(1 << 1));
-            e.Add<StageElevator>(s => s.light = SpriteObj(e.transform, "light", 0, 2).gameObject);
-            return e;
-        }
-
-        static GameObject ScoreboardElevator()
-        {
-            GameObject e = Obj("scoreboard_elevator_standard");
-            SpriteObj(e.transform, "scoreboard");
-            e.Add<BoxCollider2D>(b => b.size = new Vector2(3, 0.4f));
-            e.Add<ScoreboardElevator>(s => s.light = SpriteObj(e.transform, "light", 0, 2).gameObject);
+            if (dropThrough) e.Add<PlatformEffector2D>(p => p.colliderMask = ~(1 << 1));
+            e.Add<T>(s => s.light = SpriteObj(e.transform, "light", 0, 2).gameObject);
             return e;
         }
 
