@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using static Host.Build;
 
@@ -34,14 +32,7 @@ namespace Host
 
         static void Build(float width, float[] platforms, float platformHeight)
         {
-            GameObject cam = Obj("Main Camera", null, 0, 0);
-            cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 0, -10);
-            cam.Add<Camera>(c => c.orthographicSize = 5);
-            cam.Add<PostProcessingBehaviour>(p => p.profile = Project.postProcessing);
-            cam.Add<AudioListener>();
-            cam.Add<GameCamera>();
-            Obj("EventSystem").Add<EventSystem>();
+            MainCamera(5, -10).Add<GameCamera>();
             Obj("UINavigator").Add<UINavigator>();
 
             Transform world = Obj("stage").transform;

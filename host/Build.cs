@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 
 namespace Host
@@ -35,6 +37,22 @@ namespace Host
             ((RectTransform)go.transform).anchoredPosition = new Vector2(x, y);
             if (!active) go.SetActive(false);
             return go;
+        }
+
+        /// <summary>
+        /// A scene's main camera at the given size and distance z, post-processed with the
+        /// project's profile and with the audio listener; then the scene's event system.
+        /// </summary>
+        public static GameObject MainCamera(float orthographicSize, float z)
+        {
+            GameObject cam = Obj("Main Camera");
+            cam.tag = "MainCamera";
+            cam.transform.position = new Vector3(0, 0, z);
+            cam.Add<Camera>(c => c.orthographicSize = orthographicSize);
+            cam.Add<PostProcessingBehaviour>(p => p.profile = Project.postProcessing);
+            cam.Add<AudioListener>();
+            Obj("EventSystem").Add<EventSystem>();
+            return cam;
         }
 
         public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using static Host.Build;
 
@@ -15,12 +13,7 @@ namespace Host
     {
         public static void Build()
         {
-            GameObject cam = Obj("Main Camera", null, 0, 0);
-            cam.tag = "MainCamera";
-            cam.Add<Camera>(c => c.orthographicSize = 5.4f);
-            cam.Add<PostProcessingBehaviour>(p => p.profile = Project.postProcessing);
-            cam.Add<AudioListener>();
-            Obj("EventSystem").Add<EventSystem>();
+            MainCamera(5.4f, 0);
             GameObject managers = Obj("Managers");
             managers.Add<UINavigator>();
             managers.Add<CheatCodes>();
