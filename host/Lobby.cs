@@ -139,10 +139,7 @@ namespace Host
             description.waitingPlayerNum = waiting;
 
             TutorialRoomWaitZone wait = Obj("TutorialRoomWaitZone", map, 8.5f, 1).Add<TutorialRoomWaitZone>();
-            wait.insideColl = Trigger(wait.gameObject, 1.4f, 2);
-            wait.enabledColliders = Solid("tutorial_door", map, 9.6f, 3, 0.4f, 6);
-            wait.playerInsideCounter = Obj("playerInsideCounter", wait.transform, 0, 2.5f);
-            WorldText(wait.playerInsideCounter.transform, "count", "");
+            (wait.insideColl, wait.enabledColliders, wait.playerInsideCounter) = Zone(wait.gameObject, map, "tutorial_door", 9.6f);
             WorldText(wait.transform, "sign", "", 0, 3.2f).gameObject.Add<Translator>(t => t.translationID = "tutorial");
             // The lobby's signs show only while the map is up on screen.
             map.gameObject.Add<DisableObjectsOnHeight>(d =>
@@ -153,10 +150,7 @@ namespace Host
             });
 
             TutorialRoomExitZone exit = Obj("TutorialRoomExitZone", map, 11, 1).Add<TutorialRoomExitZone>();
-            exit.insideColl = Trigger(exit.gameObject, 1.4f, 2);
-            exit.enabledColliders = Solid("tutorial_exit_wall", map, 10.2f, 3, 0.4f, 6);
-            exit.playerInsideCounter = Obj("playerInsideCounter", exit.transform, 0, 2.5f);
-            WorldText(exit.playerInsideCounter.transform, "count", "");
+            (exit.insideColl, exit.enabledColliders, exit.playerInsideCounter) = Zone(exit.gameObject, map, "tutorial_exit_wall", 10.2f);
 
             Station(map, "station_attack", 14, ControllerButton.B_LEFT, "tut_1", "tut_3", "tut_4");
             Station(map, "station_mosh", 17, ControllerButton.B_UP, "tut_6");
@@ -168,6 +162,19 @@ namespace Host
             spawner.spawnPosition = Obj("spawnPosition", spawner.transform, 0, 3).transform;
             Door(map, 26.5f);
             Cartonato(map, 28.5f);
+        }
+
+        /// <summary>
+        /// A zone on the way into or out of the tutorial room: the trigger the fighters gather in,
+        /// the wall that stands while the zone may move them, and the count of those inside.
+        /// </summary>
+        static (Collider2D, GameObject, GameObject) Zone(GameObject zone, Transform map, string wall, float wallX)
+        {
+            Collider2D inside = Trigger(zone, 1.4f, 2);
+            GameObject colliders = Solid(wall, map, wallX, 3, 0.4f, 6);
+            GameObject counter = Obj("playerInsideCounter", zone.transform, 0, 2.5f);
+            WorldText(counter.transform, "count", "");
+            return (inside, colliders, counter);
         }
 
         static BoxCollider2D Trigger(GameObject go, float width, float height)
