@@ -41,8 +41,11 @@ namespace Tests
     [Collection("in-process engine")]
     public class SongEditorRulesTests
     {
-        [Fact]
-        public void RecordingTogglesAtMostOnceASecond()
+        /// <summary>
+        /// Opens the song editor with HOME at a folder that has a Desktop, starts recording, then
+        /// runs the test with the editor and that Desktop folder.
+        /// </summary>
+        static void WhileRecording(Action<SongEditor, string> test)
         {
             InProcess.Boot();
             string home = Start.NewDataFolder();
@@ -57,14 +60,7 @@ namespace Tests
                 editor.gameObject.SetActive(true);
                 InProcess.Run(1.1f);
                 editor.StartStopRecording();
-                Assert.Equal("Stop", editor.recText.text);
-                InProcess.Run(0.9f);
-                editor.StartStopRecording();
-                Assert.Equal("Stop", editor.recText.text);
-                InProcess.Run(0.2f);
-                editor.StartStopRecording();
-                Assert.Equal("Record", editor.recText.text);
-                Assert.True(File.Exists(Path.Combine(home, "Desktop", "metal_opening.mkm")));
+                test(editor, Path.Combine(home, "Desktop"));
             }
             finally
             {
@@ -73,32 +69,33 @@ namespace Tests
         }
 
         [Fact]
+        public void RecordingTogglesAtMostOnceASecond()
+        {
+            WhileRecording((editor, desktop) =>
+            {
+                Assert.Equal("Stop", editor.recText.text);
+                InProcess.Run(0.9f);
+                editor.StartStopRecording();
+                Assert.Equal("Stop", editor.recText.text);
+                InProcess.Run(0.2f);
+                editor.StartStopRecording();
+                Assert.Equal("Record", editor.recText.text);
+                Assert.True(File.Exists(Path.Combine(desktop, "metal_opening.mkm")));
+            });
+        }
+
+        [Fact]
         public void ChangingSongWhileRecordingSavesTheTakeUnderTheSongItWasRecordedOn()
         {
-            InProcess.Boot();
-            string home = Start.NewDataFolder();
-            Directory.CreateDirectory(Path.Combine(home, "Desktop"));
-            string was = Environment.GetEnvironmentVariable("HOME");
-            Environment.SetEnvironmentVariable("HOME", home);
-            try
+            WhileRecording((editor, desktop) =>
             {
-                Engine.LoadScene("MainMenu");
-                SongEditor editor = CanvasMenu.instance.transform.Find("SongEditor").GetComponent<SongEditor>();
-                InProcess.Run(0.1f);
-                editor.gameObject.SetActive(true);
-                InProcess.Run(1.1f);
-                editor.StartStopRecording();
                 InProcess.Run(1.1f);
                 editor.LeftSong();
                 Assert.Equal("Record", editor.recText.text);
                 Assert.Equal("Thunder Road", editor.title.text);
-                Assert.True(File.Exists(Path.Combine(home, "Desktop", "metal_opening.mkm")));
-                Assert.False(File.Exists(Path.Combine(home, "Desktop", "thunder_road.mkm")));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HOME", was);
-            }
+                Assert.True(File.Exists(Path.Combine(desktop, "metal_opening.mkm")));
+                Assert.False(File.Exists(Path.Combine(desktop, "thunder_road.mkm")));
+            });
         }
     }
 }
