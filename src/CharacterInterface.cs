@@ -1606,7 +1606,7 @@ public class CharacterInterface : Hittable
             //calcola il danno che verrà effettivamente fatto ai nemici. 
             //Prendiamo qui danni e multipliers perchè non sappiamo se il randro del giocatore
             //verrà effettivamente respinto, nel qual caso il danno sarà maggiore 
-            float damage = 0;
+            float damage = (2.7f + (float)comboLen / 3f) * immediateScore;
             float throwMult = 0;
 
             CharacterInterface[] victim = GetEnemyInMeleeRange();

@@ -54,11 +54,24 @@ namespace Tests
         }
 
         [Fact]
-        public void AShieldTurnsBlowsOnlyAboveThreeQuartersPrecision()
+        public void AShieldTurnsBlowsOnlyAboveThreeQuartersPrecisionAndTheBlowHurtsItsAttacker()
         {
-            CharacterInterface a = InProcess.Match(1)[0];
+            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface a = f[0], b = f[1];
             Assert.False(a.isValidShield(0.75f));
             Assert.True(a.isValidShield(0.76f));
+
+            a.transform.position = new Vector3(-3, 0, 0);
+            a.transform.localScale = Vector3.one;
+            b.transform.position = new Vector3(-2, 0, 0);
+            InProcess.Run(0.1f);
+            OnNote();
+            b.PlayInstrument();
+            float precision = MusicSheet.GetScoreValueNow();
+            a.Attack1();
+            InProcess.Run(0.1f);
+            Assert.Equal(100f, b.characterLife, 3);
+            Assert.Equal(100f - (2.7f + 1 / 3f) * precision * 0.5f, a.characterLife, 2);
         }
 
         [Fact]
