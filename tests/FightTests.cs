@@ -14,7 +14,7 @@ namespace Tests
         {
             using (Session s = new Session())
             {
-                s.Send(Typed.Joined + "pad 1 pause_menu; wait 0.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; "
+                s.Send(Typed.Joined + Typed.PadJoins
                     + "pad 1 move -1 0 2; press LeftArrow 2; wait 2; " + Typed.StartMetalFactory + "wait 4; press RightArrow 0.35; wait 0.3");
                 string before = s.Look();
                 Assert.Contains("hud/Player2/life: Life: 100%", before);

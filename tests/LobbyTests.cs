@@ -52,7 +52,7 @@ namespace Tests
         public void OneReadyPlayerWaitsAndAIButtonsFillFromTheLastSlotAndFreeTheFirstAISlot()
         {
             string output = Start.Run(Typed.Joined + "press LeftArrow 2; wait 2; look; "
-                + "pad 1 pause_menu; wait 0.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; "
+                + Typed.PadJoins
                 + "pad 1 move 1 0 0.3; wait 0.3; pad 1 attack_1; wait 0.6; pad 1 attack_1; wait 0.6; look; "
                 + "pad 1 move 1 0 0.2; wait 0.2; pad 1 attack_1; wait 0.6; look");
             Assert.Contains("LobbyDescription: Waiting for another player/AI", Start.Look(output, 1));

@@ -14,6 +14,9 @@ namespace Tests
         /// <summary>From boot to a joined lobby player standing at the spawn point.</summary>
         public const string Joined = ToMainMenu + JoinLobby;
 
+        /// <summary>Pad 1 joins the lobby and takes fighter, outfit and guitar.</summary>
+        public const string PadJoins = "pad 1 pause_menu; wait 0.5; pad 1 jump; wait 0.2; pad 1 jump; wait 0.2; pad 1 jump; wait 1; ";
+
         /// <summary>Hits the add-AI button, then walks into the van: the match settings open.</summary>
         public const string AddAIAndBoard = "press RightArrow 0.3; wait 0.3; press C; wait 0.5; press LeftArrow 2; wait 2; ";
 
