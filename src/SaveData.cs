@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Steamworks;
@@ -148,7 +149,7 @@ public class SavableData
 
 		BinaryFormatter bf = new BinaryFormatter();
 
-		using (FileStream file = File.Open(fullPath, FileMode.OpenOrCreate))
+		using (FileStream file = File.Open(fullPath, FileMode.Create))
 		{
 			bf.Serialize(file, SavableData.savedData);
 
@@ -165,6 +166,7 @@ public class SavableData
 		string fullPath = Path.Combine(persistentPath, gamedataFilename);
 
 		BinaryFormatter bf = new BinaryFormatter();
+		bf.Binder = new SaveTypesBinder();
 
 		if(File.Exists(fullPath))
 		{
@@ -212,13 +214,30 @@ public class SavableData
 		foreach(string s in badCharacters)
 			str = str.Replace(s, string.Empty);
 
-		if(str[str.Length -1] == '.')
+		if(str.EndsWith("."))
 			str = str.Remove(str.Length -1);
 
 		return str;
 	}
 }
 
+
+/// <summary>
+/// Lets a loaded save name only the types a save holds, so a replaced file cannot make others.
+/// </summary>
+class SaveTypesBinder : SerializationBinder
+{
+	static readonly Type[] saveTypes = { typeof(SavableData), typeof(GameSettings), typeof(PlayStatistics), typeof(StoryProgresses),
+		typeof(UnlockedObject), typeof(languages), typeof(KeyboardLayout), typeof(CharacterName) };
+
+	public override Type BindToType(string assemblyName, string typeName)
+	{
+		foreach(Type t in saveTypes)
+			if(t.FullName == typeName)
+				return t;
+		throw new SerializationException("Not a save type: " + typeName);
+	}
+}
 
 [System.Serializable]
 public class UnlockedObject
