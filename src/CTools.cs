@@ -109,9 +109,10 @@ public class CTools : MonoBehaviour
         else
         {
             Destroy(this.gameObject);
+            return;
         }
 
-        // Everything from here runs for the kept instance and for a copy being destroyed alike.
+        // Everything from here runs for the kept instance only.
         Application.targetFrameRate = 60;
 
         Cursor.visible = false;

@@ -10,14 +10,20 @@ public class DifficultySettings : MonoBehaviour
 
     static DifficultySettings _inst;
     public static DifficultySettings instance { get { return _inst; } }
+    /// <summary>
+    /// The first instance to wake is kept, as with the CTools object it may sit on; a later copy
+    /// being destroyed leaves it in place.
+    /// </summary>
     private void Awake()
     {
-        _inst = this;
+        if (_inst == null)
+            _inst = this;
     }
 
     private void OnDestroy()
     {
-        _inst = null;
+        if (_inst == this)
+            _inst = null;
     }
 
     /// <summary>

@@ -5,8 +5,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules the menu jobs rest on, run in this process: the save's unlocks, the three
-    /// quality levels.
+    /// The rules the menu jobs rest on, run in this process: the save's unlocks, the one tools
+    /// object, the three quality levels.
     /// </summary>
     [Collection("in-process engine")]
     public class SaveAndSettingsRulesTests
@@ -30,6 +30,18 @@ namespace Tests
             Assert.All(data.GetUnlockedStuff(), u => Assert.True(u.IsRedeemed()));
             Assert.True(data.IsUnlocked("Rolling Ton"));
             Assert.False(data.IsUnlocked("Arena_8"));
+        }
+
+        [Fact]
+        public void ASecondToolsCopyGoesWithoutTakingTheSoundSourceOrReloadingTheSave()
+        {
+            AudioSource sound = CTools.soundEffects;
+            SavableData save = SavableData.GetData();
+            CTools.instance.StartCoroutine(CTools.LoadDalsazoSDKAsync());
+            InProcess.Run(0.1f);
+            Assert.Same(sound, CTools.soundEffects);
+            Assert.Same(save, SavableData.GetData());
+            Assert.NotNull(DifficultySettings.instance);
         }
 
         [Fact]
