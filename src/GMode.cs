@@ -266,7 +266,8 @@ public class GMode : MonoBehaviour
 
     public void AchievementsCheck(CharacterInterface[] sortedWinners)
     {
-        if (!MatchSettings.IsAdventure())
+        // A concert counts as won only when a human tops the scores.
+        if (!MatchSettings.IsAdventure() && !sortedWinners[0].isAI)
         {
             switch (DifficultySettings.instance.difficulty)
             {

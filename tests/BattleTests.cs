@@ -4,7 +4,7 @@ namespace Tests
 {
     /// <summary>
     /// Jobs 9, 10, 12 and 13 from the start: the match settings, a whole match with a pad player
-    /// against an AI that plays and scores by itself, and the judging of a note.
+    /// against an AI that plays, scores and wins by itself, and the judging of a note.
     /// </summary>
     public class BattleTests
     {
@@ -50,14 +50,15 @@ namespace Tests
             Assert.Contains("hud/Player1/card/name: Lady Metal", match);
             Assert.Matches(@"notes \(s to the line\): [-+]\d", match);
             Assert.Matches(@"pad 1: connected, LED \d+,\d+,\d+", match);
-            Assert.Matches(@"winner_text: (LADY METAL|EPIC NICO) WINS", results);
+            Assert.Contains("winner_text: EPIC NICO WINS", results);
             Assert.Matches(@"hud/Player4/card/Score: Fans: \d+% / \[Score: -?\d+\]", results);
             Assert.Matches(@"hud/Player1/card/Deaths: Deaths: \d+", results);
             Assert.Matches(@"hud/Player4/card/kills: Kills: \d+", results);
             Assert.Matches(@"hud/Player4/card/Played: Played: [1-9]\d*%", results);
             Assert.Matches(@"hud/Player[14]/card/position: 1", results);
             Assert.Contains("screens: Title BattleMenu", Start.Look(output, 3));
-            Assert.Equal(1, SaveFile.Field<PlayStatistics>(SaveFile.Read(data), "playStatistics").concertNormalWon);
+            // The AI won, so the save counts no concert won.
+            Assert.Equal(0, SaveFile.Field<PlayStatistics>(SaveFile.Read(data), "playStatistics").concertNormalWon);
         }
 
         [Fact]

@@ -7,8 +7,8 @@ namespace Tests
 {
     /// <summary>
     /// The rules fights rest on, in an arena match run in this process: damage, deaths and kills,
-    /// the score, the shield, the final attack's notes, the kill-streak voices, the AI's
-    /// difficulty, overlapping fighters parting.
+    /// the score, the concert a human wins, the keytar's bolt, the shield, the final attack's
+    /// notes, the kill-streak voices, the AI's difficulty, overlapping fighters parting.
     /// </summary>
     [Collection("in-process engine")]
     public class FightingRulesTests
@@ -54,6 +54,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AMatchAHumanWinsCountsAsAConcertWon()
+        {
+            InProcess.Match(2);
+            DifficultySettings.instance.difficulty = Difficulty.normal;
+            int won = SavableData.GetStatistics().concertNormalWon;
+            GMode.currentGameMode.AchievementsCheck(GMode.GetSortedPlayersByHigherScore());
+            Assert.Equal(won + 1, SavableData.GetStatistics().concertNormalWon);
+        }
+
+        [Fact]
         public void AShieldTurnsBlowsOnlyAboveThreeQuartersPrecisionAndTheBlowHurtsItsAttacker()
         {
             CharacterInterface[] f = InProcess.Match(2);
@@ -72,6 +82,25 @@ namespace Tests
             InProcess.Run(0.1f);
             Assert.Equal(100f, b.characterLife, 3);
             Assert.Equal(100f - (2.7f + 1 / 3f) * precision * 0.5f, a.characterLife, 2);
+        }
+
+        [Fact]
+        public void TheKeytarsBoltFollowsTheStruckEnemyOnlyWithinItsRange()
+        {
+            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface a = f[0], b = f[1];
+            a.transform.position = new Vector3(-3, 0, 0);
+            a.transform.localScale = Vector3.one;
+            b.transform.position = new Vector3(-1.7f, 0, 0);
+            InProcess.Run(0.1f);
+            a.SetItem(Array.FindIndex(CTools.instance.items, i => i.GetComponent<LightningBoltManager>()));
+            LightningBoltManager keytar = a.GetItem().GetComponent<LightningBoltManager>();
+            a.GetItem().Use(a);
+            InProcess.Run(0.05f);
+            Assert.True(keytar.lightningEffect.activeSelf);
+            b.transform.position = new Vector3(0, 0, 0);
+            InProcess.Run(0.05f);
+            Assert.False(keytar.lightningEffect.activeSelf);
         }
 
         [Fact]
