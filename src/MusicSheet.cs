@@ -164,6 +164,7 @@ public class MusicSheet : MonoBehaviour {
 		audioSource.clip = music.track;
 		realStartTime = Time.time;
 		currentNoteID = 0;
+		nextNoteToPlayID = 0;
 	}
 
 	public virtual void Stop() {
@@ -228,8 +229,8 @@ public class MusicSheet : MonoBehaviour {
 	private static int nextNoteToPlayID = 0;
 	/// <summary>
 	/// Moves a shared cursor past notes due within 0.1 s and returns the real time of the next one.
-	/// Past the last note it returns 10000000. Only this method moves the cursor, and never
-	/// backwards.
+	/// Past the last note it returns 10000000. Only this method moves the cursor forwards; Play
+	/// sets it back to the first note.
 	/// </summary>
 	public static float GetNextNoteTime() {
 		while (Time.time >= RealtimeNoteTimeOf (nextNoteToPlayID) - 0.1f) {
