@@ -15,8 +15,8 @@ public class TutorialRoomExitZone : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Starts as the opposite of the wait zone's static flag, which depends on which Start ran
-        // last in the scene.
+        // Starts as the opposite of the wait zone's static flag; when the wait zone's Start runs
+        // later, it closes the exit itself.
         canGoOutside = !TutorialRoomWaitZone.canGoInside;
         enabledColliders.SetActive(canGoOutside);
         if (playerInsideCounter)

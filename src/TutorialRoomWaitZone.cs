@@ -18,8 +18,10 @@ public class TutorialRoomWaitZone : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Forced true on every scene load, because static values survive scene reloads.
+        // Forced true on every scene load, because static values survive scene reloads; the exit
+        // zone closes with it, whichever Start runs first.
         canGoInside = true;
+        TutorialRoomExitZone.canGoOutside = false;
         enabledColliders.SetActive(canGoInside);
         if (playerInsideCounter)
             startPICsizeX = playerInsideCounter.transform.localScale.x;
@@ -49,8 +51,6 @@ public class TutorialRoomWaitZone : MonoBehaviour
         if (Time.time <= nextTutorialMove)
             return;
 
-        // Unlike the exit zone, this branch does not check playerInsideCounter for null before
-        // using it.
         if (canGoInside)
         {
             if(ContainsAllPlayers())
@@ -62,7 +62,7 @@ public class TutorialRoomWaitZone : MonoBehaviour
                 TutorialRoomExitZone.canGoOutside = true;
                 ResetPICSize();
             }
-            else
+            else if (playerInsideCounter)
             {
                 int pic = CountPlayerInside();
                 if (pic == 0)
