@@ -40,10 +40,12 @@ public class SongEditor : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Leaving the editor mid-recording still saves what was recorded.
+	/// Leaving the editor mid-recording still saves what was recorded, even within the one-second
+	/// toggle limit.
 	/// </summary>
 	void OnDisable() {
 		if (recording) {
+			nextExport = 0;
 			StartStopRecording ();
 		}
 	}
@@ -76,10 +78,12 @@ public class SongEditor : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Changing song while recording first stops and saves the current take.
+	/// Changing song while recording first stops and saves the current take, even within the
+	/// one-second toggle limit.
 	/// </summary>
 	public void LeftSong() {
 		if (recording) {
+			nextExport = 0;
 			StartStopRecording ();
 		}
 		indexSong--;
@@ -91,6 +95,7 @@ public class SongEditor : MonoBehaviour {
 
 	public void RightSong() {
 		if (recording) {
+			nextExport = 0;
 			StartStopRecording ();
 		}
 		indexSong++;
