@@ -2552,9 +2552,9 @@ public class CharacterInterface : Hittable
         GameObject instrument = Instantiate(CTools.instance.guitars[instrumentID], instrument_pos.position,
             instrument_pos.rotation, instrument_pos);
         currentInstrument = instrument.GetComponent<Instrument>();
-        // Assumes the new child is at index 0. This holds once RemoveInstrument has removed the
-        // previous one, since Destroy is deferred to the end of the frame.
-        instrument_pos.GetChild(0).localScale = Vector3.one;
+        // The new instrument itself: the previous one is destroyed only at the end of the frame,
+        // so it may still be child 0.
+        instrument.transform.localScale = Vector3.one;
 
         if (transform.Find("guitar_back"))
         {
@@ -2571,7 +2571,7 @@ public class CharacterInterface : Hittable
         GameObject instrument = Instantiate(CTools.instance.items[itemID], instrument_pos.position,
             instrument_pos.rotation, instrument_pos);
         currentItem = instrument.GetComponent<Item>();
-        instrument_pos.GetChild(0).localScale = Vector3.one;
+        instrument.transform.localScale = Vector3.one;
         MoveGuitarInBack();
         currentItem.OnItemTaken(this);
         
@@ -3113,13 +3113,10 @@ public class CharacterInterface : Hittable
             {
                 charactersInFinal[i].UnlockFromFinal();
 
-                foreach (CharacterInterface character in charactersInFinal)
+                if (charactersInFinal[i].life <= 0f)
                 {
-                    if (character.life <= 0f)
-                    {
-                        character.KillAndRespawn();
-                        kills++;
-                    }
+                    charactersInFinal[i].KillAndRespawn();
+                    kills++;
                 }
             }
             
