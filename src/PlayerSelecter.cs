@@ -141,8 +141,10 @@ public class PlayerSelecter : MonoBehaviour
 
 	private void Redraw()
 	{
+		// SelectSkin resets the outfit to 0, so the stored one is read before it.
+		int color = selectedColor;
 		SelectSkin(selectedSkin);
-		SelectColor(selectedColor);
+		SelectColor(color);
 		SelectGuitar(selectedGuitar);
 		SelectTeam(selectedTeam);
 	}

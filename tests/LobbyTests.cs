@@ -21,6 +21,15 @@ namespace Tests
         }
 
         [Fact]
+        public void AnOutfitTakenInTheLobbyIsStillShownAfterTheMatchSettingsAreLeft()
+        {
+            string output = Start.Run(Typed.ToMainMenu + "press Space; wait 1.5; press Space; wait 0.2; press RightArrow; wait 0.2; press Space; wait 0.2; press Space; wait 1; "
+                + Typed.AddAIAndBoard + "press Escape; wait 1; look");
+            Assert.Contains("screens: Title BattleMenu", Start.Look(output, 1));
+            Assert.Contains("PlayerSelecter1/Selection_color: Outfits 2", Start.Look(output, 1));
+        }
+
+        [Fact]
         public void TheTutorialRoomOpensWhenAllStandAtItsEntranceABlowOpensItsDoorToTheDummyAndItClosesAtItsExit()
         {
             // The door plays a hit sound only when a blow opens or shuts it; the dummy behind it
