@@ -518,8 +518,7 @@ public class VirtualGamepad : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Values inside the dead zone become 0. A magnitude over 1 becomes +1, including negative
-	/// input.
+	/// Values inside the dead zone become 0. A magnitude over 1 becomes +1 or -1, keeping its sign.
 	/// </summary>
 	public static float DeadZoneFix(float axisValue)
 	{
@@ -529,7 +528,7 @@ public class VirtualGamepad : MonoBehaviour
 		}
 		if (Mathf.Abs(axisValue) > 1f)
 		{
-			return 1f;
+			return Mathf.Sign(axisValue);
 		}
 		return axisValue;
 	}

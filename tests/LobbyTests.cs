@@ -58,6 +58,13 @@ namespace Tests
         }
 
         [Fact]
+        public void APadStickPushedLeftPastItsRangePicksThePreviousFighter()
+        {
+            string output = Start.Run(Typed.ToMainMenu + "press Space; wait 1.5; pad 1 pause_menu; wait 0.5; pad 1 move -1.5 0 0.2; wait 0.2; look");
+            Assert.Contains("PlayerSelecter2/Selection_character: Lady Metal", Start.Look(output, 1));
+        }
+
+        [Fact]
         public void OneReadyPlayerWaitsAndAIButtonsFillFromTheLastSlotAndFreeTheFirstAISlot()
         {
             string output = Start.Run(Typed.Joined + "press LeftArrow 2; wait 2; look; "
