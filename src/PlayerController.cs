@@ -56,7 +56,7 @@ public class PlayerController : MonoBehaviour {
             if (!contJump)
                 contJump = gamepad.GetButtonDown(ControllerButton.AlternativeJump);
             if (!analogJump)
-                analogJump = gamepad.GetButtonDown(ControllerButton.AlternativeJump);
+                analogJump = gamepad.GetButton(ControllerButton.AlternativeJump);
 
             bool attackDown = gamepad.GetButtonDown(ControllerButton.B_RIGHT);
             bool inComboHeld = gamepad.GetButton(ControllerButton.B_LEFT);

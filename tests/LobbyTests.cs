@@ -30,6 +30,13 @@ namespace Tests
         }
 
         [Fact]
+        public void AJumpAskedInTheAirWithTheUpKeyStillHeldFiresOnLanding()
+        {
+            string output = Start.Run(Typed.Joined + "press Space; wait 0.2; hold RightArrow; hold UpArrow; wait 0.5; look");
+            Assert.Matches(@"playing: .*\bjump\b", Start.Look(output, 1));
+        }
+
+        [Fact]
         public void TheTutorialRoomOpensWhenAllStandAtItsEntranceABlowOpensItsDoorToTheDummyAndItClosesAtItsExit()
         {
             // The door plays a hit sound only when a blow opens or shuts it; the dummy behind it
