@@ -122,9 +122,9 @@ public class GMode : MonoBehaviour
                 {
                     int index = CanvasMenu.CountJoined() + countJoined;
                     int divisionHelper = GamepadsAPI.maxPlayers - 1;
-                    // Integer division in the divisor: with maxPlayers 4, divisionHelper 3 divides
-                    // by 1, so index 0..3 maps to -1.5..1.5 before the ×3 shift.
-                    float xPos = ((divisionHelper * ((float)index / divisionHelper)) - divisionHelper / 2f) / (divisionHelper / 2);
+                    // With maxPlayers 4, divisionHelper 3 maps index 0..3 to -1..1 before the ×3
+                    // shift.
+                    float xPos = ((divisionHelper * ((float)index / divisionHelper)) - divisionHelper / 2f) / (divisionHelper / 2f);
                     if (stages != null && stages.Length > i)
                     {
                         createdCharacter = AddAI(i, stages[i].transform.position);
@@ -161,7 +161,7 @@ public class GMode : MonoBehaviour
         {
             int index = CanvasMenu.CountJoined() + waitingToSpawn;
             int divisionHelper = GamepadsAPI.maxPlayers - 1;
-            float xPos = ((divisionHelper * ((float)index / divisionHelper)) - divisionHelper / 2f) / (divisionHelper / 2);
+            float xPos = ((divisionHelper * ((float)index / divisionHelper)) - divisionHelper / 2f) / (divisionHelper / 2f);
             if (stages != null && stages.Length > waitingToSpawn)
             {
                 AddAI(index, stages[waitingToSpawn].transform.position);

@@ -30,9 +30,8 @@ public class VirtualGamepad : MonoBehaviour
 		get
 		{
 			int num = GamepadsAPI.maxPlayers - 1;
-			// With maxPlayers 4 (num 3) this maps slot 0..3 to -1, -1/3, 1/3, 1; num/2 is integer
-			// division, so an even num divides by a rounded-down half.
-			return ((float)num * ((float)playerIndexSet / (float)num) - (float)num / 2f) / (float)(num / 2);
+			// With maxPlayers 4 (num 3) this maps slot 0..3 to -1, -1/3, 1/3, 1.
+			return ((float)num * ((float)playerIndexSet / (float)num) - (float)num / 2f) / ((float)num / 2f);
 		}
 	}
 
