@@ -949,9 +949,9 @@ public class PressedButtonRegistry
 	public PressedButtonRegistry(PressState newState)
 	{
 		lastState = newState;
-		// A new entry counts as changed in its creation frame, so a first query made while the
-		// button is held already reports justPressed.
-		pressedAtFrame = Time.renderedFrameCount;
+		// A new entry counts as changed in its creation frame only when the button is held, so a
+		// first query made while it is held already reports justPressed, and none reports a release.
+		pressedAtFrame = newState == PressState.pressed ? Time.renderedFrameCount : -1;
 	}
 
 	public void UpdateState(PressState newState)
