@@ -103,7 +103,7 @@ public class GamepadsAPI : MonoBehaviour {
                         newDetectedGamepads.Add(controller, false);
                     }
 
-                    detectedSteamInputs = newDetectedGamepads;
+                    detectedSteamInputs = new Dictionary<ulong, bool>(newDetectedGamepads);
 
                     newDetectedGamepads.Clear();
                     for (int i = 0; i < steamControllersConnected; i++) {
