@@ -890,8 +890,8 @@ public class VirtualGamepad : MonoBehaviour
 			vibrationStopped = false;
 			if (GamepadsAPI.steamInputActive)
 			{
-				// The casts fit in ushort: 2000000 wraps modulo 65536, and 10000 stays as it is.
-				ushort num = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? 2000000 : 10000);
+				// LOW runs the motors at full speed, HIGH at 10000.
+				ushort num = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? ushort.MaxValue : 10000);
 				SteamController.TriggerVibration(steamInput, num, num);
 			}
 		}
