@@ -30,9 +30,8 @@ public class VirtualGamepad : MonoBehaviour
 		get
 		{
 			int num = GamepadsAPI.maxPlayers - 1;
-			// With maxPlayers 4 (num 3) this maps slot 0..3 to -1, -1/3, 1/3, 1; num/2 is integer
-			// division, so an even num divides by a rounded-down half.
-			return ((float)num * ((float)playerIndexSet / (float)num) - (float)num / 2f) / (float)(num / 2);
+			// With maxPlayers 4 (num 3) this maps slot 0..3 to -1, -1/3, 1/3, 1.
+			return ((float)num * ((float)playerIndexSet / (float)num) - (float)num / 2f) / ((float)num / 2f);
 		}
 	}
 
@@ -518,8 +517,7 @@ public class VirtualGamepad : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Values inside the dead zone become 0. A magnitude over 1 becomes +1, including negative
-	/// input.
+	/// Values inside the dead zone become 0. A magnitude over 1 becomes +1 or -1, keeping its sign.
 	/// </summary>
 	public static float DeadZoneFix(float axisValue)
 	{
@@ -529,7 +527,7 @@ public class VirtualGamepad : MonoBehaviour
 		}
 		if (Mathf.Abs(axisValue) > 1f)
 		{
-			return 1f;
+			return Mathf.Sign(axisValue);
 		}
 		return axisValue;
 	}
@@ -892,8 +890,8 @@ public class VirtualGamepad : MonoBehaviour
 			vibrationStopped = false;
 			if (GamepadsAPI.steamInputActive)
 			{
-				// The casts fit in ushort: 2000000 wraps modulo 65536, and 10000 stays as it is.
-				ushort num = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? 2000000 : 10000);
+				// LOW runs the motors at full speed, HIGH at 10000.
+				ushort num = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? ushort.MaxValue : 10000);
 				SteamController.TriggerVibration(steamInput, num, num);
 			}
 		}
@@ -951,9 +949,9 @@ public class PressedButtonRegistry
 	public PressedButtonRegistry(PressState newState)
 	{
 		lastState = newState;
-		// A new entry counts as changed in its creation frame, so a first query made while the
-		// button is held already reports justPressed.
-		pressedAtFrame = Time.renderedFrameCount;
+		// A new entry counts as changed in its creation frame only when the button is held, so a
+		// first query made while it is held already reports justPressed, and none reports a release.
+		pressedAtFrame = newState == PressState.pressed ? Time.renderedFrameCount : -1;
 	}
 
 	public void UpdateState(PressState newState)

@@ -21,6 +21,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnOutfitTakenInTheLobbyIsStillShownAfterTheMatchSettingsAreLeft()
+        {
+            string output = Start.Run(Typed.ToMainMenu + "press Space; wait 1.5; press Space; wait 0.2; press RightArrow; wait 0.2; press Space; wait 0.2; press Space; wait 1; "
+                + Typed.AddAIAndBoard + "press Escape; wait 1; look");
+            Assert.Contains("screens: Title BattleMenu", Start.Look(output, 1));
+            Assert.Contains("PlayerSelecter1/Selection_color: Outfits 2", Start.Look(output, 1));
+        }
+
+        [Fact]
+        public void AJumpAskedInTheAirWithTheUpKeyStillHeldFiresOnLanding()
+        {
+            string output = Start.Run(Typed.Joined + "press Space; wait 0.2; hold RightArrow; hold UpArrow; wait 0.5; look");
+            Assert.Matches(@"playing: .*\bjump\b", Start.Look(output, 1));
+        }
+
+        [Fact]
         public void TheTutorialRoomOpensWhenAllStandAtItsEntranceABlowOpensItsDoorToTheDummyAndItClosesAtItsExit()
         {
             // The door plays a hit sound only when a blow opens or shuts it; the dummy behind it
@@ -46,6 +62,13 @@ namespace Tests
             Assert.Contains("PlayerSelecter1/Selection_character: ???", Start.Look(output, 2));
             Assert.DoesNotContain("(Clone)/lobbyDialoguePanel", Start.Look(output, 2));
             Assert.Contains("PlayerSelecter1/Selection_character: Steppen Joe", Start.Look(output, 3));
+        }
+
+        [Fact]
+        public void APadStickPushedLeftPastItsRangePicksThePreviousFighter()
+        {
+            string output = Start.Run(Typed.ToMainMenu + "press Space; wait 1.5; pad 1 pause_menu; wait 0.5; pad 1 move -1.5 0 0.2; wait 0.2; look");
+            Assert.Contains("PlayerSelecter2/Selection_character: Lady Metal", Start.Look(output, 1));
         }
 
         [Fact]
