@@ -1520,9 +1520,9 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "Jugador " + GetColoredText( "" + playerN, colorCss );
             case languages.chinese:
-                return "玩家" + GetColoredText( "" + playerN, colorCss ) + "加入";
+                return "玩家" + GetColoredText( "" + playerN, colorCss );
             case languages.japanese:
-                return "プレイヤー" + GetColoredText( "" + playerN, colorCss ) + "が参加しました";
+                return "プレイヤー" + GetColoredText( "" + playerN, colorCss );
             case languages.russian:
                 return "Игрок "  + GetColoredText( "" + playerN, colorCss );
 
@@ -1569,13 +1569,13 @@ public class Language : MonoBehaviour {
             case languages.italian:
                 return "Premi " + GetColoredText( keyToString, colorCss ) + " per lasciare";
             case languages.spanish:
-                return "Presione" + GetColoredText( keyToString, colorCss )  + " para desunir";
+                return "Presione " + GetColoredText( keyToString, colorCss )  + " para desunir";
             case languages.chinese:
                 return "按" + GetColoredText( keyToString, colorCss )+ "取消加入";
             case languages.japanese:
                 return GetColoredText( keyToString, colorCss ) + "を押して参加を解除します";
             case languages.russian:
-                return "Нажмите" + GetColoredText( keyToString, colorCss ) + ", чтобы присоединиться";
+                return "Нажмите " + GetColoredText( keyToString, colorCss ) + ", чтобы отсоединиться";
 
         }
     }
@@ -2175,7 +2175,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "Mantener";
             case languages.chinese:
-                return "按住X";
+                return "按住";
             case languages.japanese:
                 return "ホールド";
             case languages.russian:
@@ -2767,7 +2767,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "PERDIDA";
             case languages.chinese:
-                return "请注意";
+                return "错过";
             case languages.japanese:
                 return "ノートミゼ";
             case languages.russian:
