@@ -60,7 +60,7 @@ public class DialoguesList {
         new DialogueData("steppen_vegard_01", new DialogueData.Sentence[] {
             new DialogueData.Sentence("I don't like unbalanced fights.", CharacterName.SteppenJoe),
             new DialogueData.Sentence("Are you asking me to take it easy?", CharacterName.VegardDoom),
-            new DialogueData.Sentence("I'm warning you it's going to be tough for you.", CharacterName.EpicNico)
+            new DialogueData.Sentence("I'm warning you it's going to be tough for you.", CharacterName.SteppenJoe)
         }),
         new DialogueData("steppen_01", new DialogueData.Sentence[] {
             new DialogueData.Sentence("I never wanted it to end like this.", CharacterName.SteppenJoe),
@@ -83,9 +83,9 @@ public class DialoguesList {
             new DialogueData.Sentence("That's a lie.", CharacterName.VegardDoom)
         }),
         new DialogueData("thrash_rolling_01", new DialogueData.Sentence[] {
-            new DialogueData.Sentence("You can't know metal. You don't know it yet in your era.", CharacterName.VegardDoom),
+            new DialogueData.Sentence("You can't know metal. You don't know it yet in your era.", CharacterName.ThrashAustin),
             new DialogueData.Sentence("So why are you afraid of me?", CharacterName.RollingTon),
-            new DialogueData.Sentence("I'm just afraid of killing you too much.", CharacterName.VegardDoom)
+            new DialogueData.Sentence("I'm just afraid of killing you too much.", CharacterName.ThrashAustin)
         }),
         new DialogueData("rolling_01", new DialogueData.Sentence[] {
             new DialogueData.Sentence("My tribe kicked me out. They consider me a sorcerer.", CharacterName.RollingTon),
