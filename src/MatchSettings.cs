@@ -46,7 +46,7 @@ public class MatchSettings : MonoBehaviour
 		{
 			transform.GetChild(0).Find("Stage_slct/Text").GetComponent<Text>().color = new Color(1, 0.2f, 0.2f, 1);
 			transform.GetChild(0).Find("Stage_slct/Text").GetComponent<Text>().text = "???";
-			monitor.WriteCommand(Language.GetText("select_track"), Language.Locked());
+			monitor.WriteCommand(Language.GetText("select_stage"), Language.Locked());
 			return;
 		}
 
