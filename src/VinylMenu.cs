@@ -12,9 +12,8 @@ public class VinylMenu : MonoBehaviour {
 		get{return activeMenus.Length;}
 	}
 	private float rotationAngle {
-		// Integer division, so 7 menus give 51 degrees per step. With no active menu this divides
-		// by zero.
-		get{return 360/menuCount;}
+		// With no active menu this divides by zero.
+		get{return 360f/menuCount;}
 	}
 	private int currentPointed;
 	private int currentRotation;
