@@ -34,7 +34,7 @@ public class FlashingText : MonoBehaviour
         }
         if (im)
         {
-            im.color = ((int)(Time.time * flashingSpeed)) % 3 == 0 ? Color.clear : TextMeshColor;
+            im.color = ((int)(Time.time * flashingSpeed)) % 3 == 0 ? TextMeshColor : Color.clear;
         }
     }
 }
