@@ -243,7 +243,7 @@ public class Language : MonoBehaviour {
                     case languages.chinese:
                         return "继续";
                     case languages.japanese:
-                        return "履歴書";
+                        return "再開";
                     case languages.russian:
                         return "Продолжить";
                 }
@@ -868,7 +868,7 @@ public class Language : MonoBehaviour {
                     case languages.italian:
                         return "Ammiratori";
                     case languages.spanish:
-                        return "Abanicos";
+                        return "Aficionados";
                     case languages.chinese:
                         return "圈粉";
                     case languages.japanese:
@@ -1610,7 +1610,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "Ejecución";
             case languages.chinese:
-                return "难易度";
+                return "演奏";
             case languages.japanese:
                 return "実行";
             case languages.russian:
@@ -2312,7 +2312,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "% DESCUENTO";
             case languages.chinese:
-                return "折优惠";
+                return "%折扣";
             case languages.japanese:
                 return "％オフ";
             case languages.russian:
@@ -2580,7 +2580,7 @@ public class Language : MonoBehaviour {
         switch( currentlanguage ) {
             case languages.english:
             default:
-                return "Lenght";
+                return "Length";
             case languages.italian:
                 return "Durata";
             case languages.spanish:
