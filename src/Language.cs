@@ -243,7 +243,7 @@ public class Language : MonoBehaviour {
                     case languages.chinese:
                         return "继续";
                     case languages.japanese:
-                        return "履歴書";
+                        return "再開";
                     case languages.russian:
                         return "Продолжить";
                 }
@@ -868,7 +868,7 @@ public class Language : MonoBehaviour {
                     case languages.italian:
                         return "Ammiratori";
                     case languages.spanish:
-                        return "Abanicos";
+                        return "Aficionados";
                     case languages.chinese:
                         return "圈粉";
                     case languages.japanese:
@@ -1520,9 +1520,9 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "Jugador " + GetColoredText( "" + playerN, colorCss );
             case languages.chinese:
-                return "玩家" + GetColoredText( "" + playerN, colorCss ) + "加入";
+                return "玩家" + GetColoredText( "" + playerN, colorCss );
             case languages.japanese:
-                return "プレイヤー" + GetColoredText( "" + playerN, colorCss ) + "が参加しました";
+                return "プレイヤー" + GetColoredText( "" + playerN, colorCss );
             case languages.russian:
                 return "Игрок "  + GetColoredText( "" + playerN, colorCss );
 
@@ -1569,13 +1569,13 @@ public class Language : MonoBehaviour {
             case languages.italian:
                 return "Premi " + GetColoredText( keyToString, colorCss ) + " per lasciare";
             case languages.spanish:
-                return "Presione" + GetColoredText( keyToString, colorCss )  + " para desunir";
+                return "Presione " + GetColoredText( keyToString, colorCss )  + " para desunir";
             case languages.chinese:
                 return "按" + GetColoredText( keyToString, colorCss )+ "取消加入";
             case languages.japanese:
                 return GetColoredText( keyToString, colorCss ) + "を押して参加を解除します";
             case languages.russian:
-                return "Нажмите" + GetColoredText( keyToString, colorCss ) + ", чтобы присоединиться";
+                return "Нажмите " + GetColoredText( keyToString, colorCss ) + ", чтобы отсоединиться";
 
         }
     }
@@ -1610,7 +1610,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "Ejecución";
             case languages.chinese:
-                return "难易度";
+                return "演奏";
             case languages.japanese:
                 return "実行";
             case languages.russian:
@@ -2175,7 +2175,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "Mantener";
             case languages.chinese:
-                return "按住X";
+                return "按住";
             case languages.japanese:
                 return "ホールド";
             case languages.russian:
@@ -2312,7 +2312,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "% DESCUENTO";
             case languages.chinese:
-                return "折优惠";
+                return "%折扣";
             case languages.japanese:
                 return "％オフ";
             case languages.russian:
@@ -2580,7 +2580,7 @@ public class Language : MonoBehaviour {
         switch( currentlanguage ) {
             case languages.english:
             default:
-                return "Lenght";
+                return "Length";
             case languages.italian:
                 return "Durata";
             case languages.spanish:
@@ -2767,7 +2767,7 @@ public class Language : MonoBehaviour {
             case languages.spanish:
                 return "PERDIDA";
             case languages.chinese:
-                return "请注意";
+                return "错过";
             case languages.japanese:
                 return "ノートミゼ";
             case languages.russian:
