@@ -66,15 +66,11 @@ namespace Tests
         [Fact]
         public void AShieldTurnsBlowsOnlyAboveThreeQuartersPrecisionAndTheBlowHurtsItsAttacker()
         {
-            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface[] f = FaceToFace(-2);
             CharacterInterface a = f[0], b = f[1];
             Assert.False(a.isValidShield(0.75f));
             Assert.True(a.isValidShield(0.76f));
 
-            a.transform.position = new Vector3(-3, 0, 0);
-            a.transform.localScale = Vector3.one;
-            b.transform.position = new Vector3(-2, 0, 0);
-            InProcess.Run(0.1f);
             OnNote();
             b.PlayInstrument();
             float precision = MusicSheet.GetScoreValueNow();
@@ -87,12 +83,8 @@ namespace Tests
         [Fact]
         public void TheKeytarsBoltFollowsTheStruckEnemyOnlyWithinItsRange()
         {
-            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface[] f = FaceToFace(-1.7f);
             CharacterInterface a = f[0], b = f[1];
-            a.transform.position = new Vector3(-3, 0, 0);
-            a.transform.localScale = Vector3.one;
-            b.transform.position = new Vector3(-1.7f, 0, 0);
-            InProcess.Run(0.1f);
             a.SetItem(Array.FindIndex(CTools.instance.items, i => i.GetComponent<LightningBoltManager>()));
             LightningBoltManager keytar = a.GetItem().GetComponent<LightningBoltManager>();
             a.GetItem().Use(a);
@@ -106,12 +98,8 @@ namespace Tests
         [Fact]
         public void TheFinalAttacksNotesHurtTheCaughtOnlyInTheirDirection()
         {
-            CharacterInterface[] f = InProcess.Match(2);
+            CharacterInterface[] f = FaceToFace(-1.4f);
             CharacterInterface a = f[0], b = f[1];
-            a.transform.position = new Vector3(-3, 0, 0);
-            a.transform.localScale = Vector3.one;
-            b.transform.position = new Vector3(-1.4f, 0, 0);
-            InProcess.Run(0.1f);
             a.finalAttackCharge = 1;
             a.DoFinalAttack();
             for (int i = 0; i < 600 && !FinalGUIManager.isActive; i++) Engine.Step();
@@ -147,6 +135,19 @@ namespace Tests
             InProcess.Run(0.05f);
             Assert.True(b.transform.position.y > 1.2f);
             Assert.Equal(0f, a.transform.position.y, 3);
+        }
+
+        /// <summary>
+        /// Two fighters in a match, the first at x -3 facing right towards the second at bX.
+        /// </summary>
+        static CharacterInterface[] FaceToFace(float bX)
+        {
+            CharacterInterface[] f = InProcess.Match(2);
+            f[0].transform.position = new Vector3(-3, 0, 0);
+            f[0].transform.localScale = Vector3.one;
+            f[1].transform.position = new Vector3(bX, 0, 0);
+            InProcess.Run(0.1f);
+            return f;
         }
 
         static void OnNote()
