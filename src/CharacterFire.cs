@@ -21,7 +21,7 @@ public class CharacterFire : MonoBehaviour
 	private void FixedUpdate()
 	{
 		float characterDamage = character.characterDamage;
-		if (characterDamage < (float)minDamageForFireNew)
+		if (characterDamage < minDamageForFireNew)
 		{
 			// Below 25 damage the colour is written only when it changes.
 			if (fireSpriteNew.color != Color.clear)
@@ -41,21 +41,21 @@ public class CharacterFire : MonoBehaviour
 	{
 		// Maps damage 25..100 to 0..1, truncated to tenths: damage 70 gives 0.6, so size grows in
 		// steps.
-		float num = (float)(characterDamage - (float)minDamageForFireNew) / (float)(100 - minDamageForFireNew);
-		num = (int)(num * 10f) / 10f;
+		float fireLevel = (characterDamage - minDamageForFireNew) / (100 - minDamageForFireNew);
+		fireLevel = (int)(fireLevel * 10f) / 10f;
 		// Lerp clamps, so damage above 100 stays at 0.7.
-		return Vector2.Lerp(new Vector2(0.35f, 0.35f), new Vector2(0.7f, 0.7f), num);
+		return Vector2.Lerp(new Vector2(0.35f, 0.35f), new Vector2(0.7f, 0.7f), fireLevel);
 	}
 
 	public static Color CalculateFireColor(float characterDamage)
 	{
-		if (characterDamage < (float)minDamageForFireNew)
+		if (characterDamage < minDamageForFireNew)
 		{
 			return Color.clear;
 		}
-		float num = (float)(characterDamage - (float)minDamageForFireNew) / (float)(100 - minDamageForFireNew);
-		num = (int)(num * 10f) / 10f;
+		float fireLevel = (characterDamage - minDamageForFireNew) / (100 - minDamageForFireNew);
+		fireLevel = (int)(fireLevel * 10f) / 10f;
 		// Alpha steps from 0.5 to 0.92; a factor of 0.6 gives about 0.75.
-		return Color.Lerp(new Color(1f, 1f, 1f, 0.5f), new Color(1f, 1f, 1f, 0.92f), num);
+		return Color.Lerp(new Color(1f, 1f, 1f, 0.5f), new Color(1f, 1f, 1f, 0.92f), fireLevel);
 	}
 }
