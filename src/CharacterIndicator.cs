@@ -4,7 +4,7 @@ public class CharacterIndicator : MonoBehaviour
 {
 	private static float noteTextStartY = 1.855f;
 
-	private static float noteTextSEndY = 2.5f;
+	private static float noteTextEndY = 2.5f;
 
 	public TextMesh noteText;
 
@@ -122,9 +122,9 @@ public class CharacterIndicator : MonoBehaviour
 			}
 			// Progress over the duration raises the text from 1.855 to 2.5 and fades it out;
 			// halfway gives y≈2.18, alpha 0.5.
-			float num = (Time.time - startShowTime) / (stopShowTime - startShowTime);
-			noteText.transform.localPosition = new Vector3(0f, Mathf.Lerp(noteTextStartY, noteTextSEndY, num), 0f);
-			noteText.color = new Color(noteText.color.r, noteText.color.g, noteText.color.b, 1f - num);
+			float progress = (Time.time - startShowTime) / (stopShowTime - startShowTime);
+			noteText.transform.localPosition = new Vector3(0f, Mathf.Lerp(noteTextStartY, noteTextEndY, progress), 0f);
+			noteText.color = new Color(noteText.color.r, noteText.color.g, noteText.color.b, 1f - progress);
 		}
 		// Matching the parent's x scale squares it in world space, so a parent flipped to -1
 		// leaves the text unmirrored.
