@@ -31,9 +31,9 @@ public class AIAdder : Hittable
 			RemoveAI();
 		}
 		PlayHitSound();
-		ParticleSystem component = Object.Instantiate(CTools.instance.hit_effect_1, hitPosition.position, Quaternion.identity).GetComponent<ParticleSystem>();
+		ParticleSystem effect = Object.Instantiate(CTools.instance.hit_effect_1, hitPosition.position, Quaternion.identity).GetComponent<ParticleSystem>();
 		// Each spawned effect is removed after one main duration, so instances do not accumulate.
-		Object.Destroy(component.gameObject, component.main.duration);
+		Object.Destroy(effect.gameObject, effect.main.duration);
 	}
 
 	private IEnumerator PressButton(Color startColor)
@@ -55,11 +55,11 @@ public class AIAdder : Hittable
 	{
 		// Scans from the end, so a new AI takes the highest free slot; with none free, nothing
 		// happens.
-		for (int num = CanvasMenu.instance.playerSelecters.Count - 1; num >= 0; num--)
+		for (int i = CanvasMenu.instance.playerSelecters.Count - 1; i >= 0; i--)
 		{
-			if (!CanvasMenu.instance.playerSelecters[num].isAssigned)
+			if (!CanvasMenu.instance.playerSelecters[i].isAssigned)
 			{
-				CanvasMenu.instance.playerSelecters[num].SetupRandomAI();
+				CanvasMenu.instance.playerSelecters[i].SetupRandomAI();
 				break;
 			}
 		}
@@ -81,11 +81,11 @@ public class AIAdder : Hittable
 	public void RemoveSlot()
 	{
 		// Frees the highest assigned slot, whatever its isAIslot value.
-		for (int num = CanvasMenu.instance.playerSelecters.Count - 1; num >= 0; num--)
+		for (int i = CanvasMenu.instance.playerSelecters.Count - 1; i >= 0; i--)
 		{
-			if (CanvasMenu.instance.playerSelecters[num].isAssigned)
+			if (CanvasMenu.instance.playerSelecters[i].isAssigned)
 			{
-				CanvasMenu.instance.playerSelecters[num].StartAssignment();
+				CanvasMenu.instance.playerSelecters[i].StartAssignment();
 				break;
 			}
 		}

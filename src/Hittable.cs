@@ -8,9 +8,9 @@ public class Hittable : MonoBehaviour
     public virtual void OnHit()
     {
         PlayHitSound();
-        ParticleSystem current = Instantiate(CTools.instance.hit_effect_1, transform.position, Quaternion.identity).GetComponent<ParticleSystem>();
+        ParticleSystem effect = Instantiate(CTools.instance.hit_effect_1, transform.position, Quaternion.identity).GetComponent<ParticleSystem>();
         // The effect object is destroyed after one cycle of the particle system's main duration.
-        Destroy(current.gameObject, current.main.duration);
+        Destroy(effect.gameObject, effect.main.duration);
     }
     public void PlayHitSound()
     {
