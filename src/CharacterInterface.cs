@@ -58,7 +58,7 @@ public class CharacterInterface : Hittable
         {
             // Example: 4 kills, 2 deaths and 80% of the song's notes played give 60 - 10 + 24 =
             // 74. The cast truncates toward zero, and the result can be negative.
-            return (int)( (float)kills * 15f - (float)deaths * 5f + (GetPlayedSongPercent() * 30));
+            return (int)( kills * 15f - deaths * 5f + (GetPlayedSongPercent() * 30));
         }
     }
 
@@ -1606,7 +1606,7 @@ public class CharacterInterface : Hittable
             //calcola il danno che verrà effettivamente fatto ai nemici. 
             //Prendiamo qui danni e multipliers perchè non sappiamo se il randro del giocatore
             //verrà effettivamente respinto, nel qual caso il danno sarà maggiore 
-            float damage = (2.7f + (float)comboLen / 3f) * immediateScore;
+            float damage = (2.7f + comboLen / 3f) * immediateScore;
             float throwMult = 0;
 
             CharacterInterface[] victim = GetEnemyInMeleeRange();
@@ -1662,7 +1662,7 @@ public class CharacterInterface : Hittable
                     // Damage grows with the chain and scales with timing. Example: comboLen 3 and
                     // precision 0.9 give (2.7 + 1) × 0.9 = 3.33. A perfect hit (above 0.98) adds
                     // 6.
-                    damage = (2.7f + (float)comboLen / 3f) * immediateScore;
+                    damage = (2.7f + comboLen / 3f) * immediateScore;
 
                     // The throw grows with the victim's damage, the timing and the chain. The
                     // chain factor is 1 + comboLen^0.2, so 1 + 1 = 2 at comboLen 1 and about 2.25
@@ -3339,7 +3339,7 @@ public class CharacterInterface : Hittable
         if (MusicSheet.song == null)
             return 0f;
 
-        return ((float)totalScore) / ((float)MusicSheet.song.notesArray.Length);
+        return (float)totalScore / MusicSheet.song.notesArray.Length;
     }
 
     public void SetKneeled(bool kneeled)
