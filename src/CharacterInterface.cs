@@ -1765,14 +1765,14 @@ public class CharacterInterface : Hittable
 
                     float velox = 9f + 15 * immediateScore;
 
-                    GameObject t_bullet = Instantiate(CTools.instance.shoot_effect_1, currentInstrument.GetShootPos(), Quaternion.identity);
-                    Shoot sh = t_bullet.GetComponent<Shoot>();
-                    sh.StartShoot(Vector3.right * velox * transform.localScale.x, 0.4f, this, (immediateScore * 0.6f), 0.6f);
+                    GameObject bullet = Instantiate(CTools.instance.shoot_effect_1, currentInstrument.GetShootPos(), Quaternion.identity);
+                    Shoot shot = bullet.GetComponent<Shoot>();
+                    shot.StartShoot(Vector3.right * velox * transform.localScale.x, 0.4f, this, (immediateScore * 0.6f), 0.6f);
                 }else if (CTools.onMainMenu)
                 {
-                    GameObject t_bullet = Instantiate(CTools.instance.shoot_effect_1, currentInstrument.GetShootPos(), Quaternion.identity);
-                    Shoot sh = t_bullet.GetComponent<Shoot>();
-                    sh.StartShoot(Vector3.right * 17f * transform.localScale.x, 0.4f, this, 0f, 0f);
+                    GameObject bullet = Instantiate(CTools.instance.shoot_effect_1, currentInstrument.GetShootPos(), Quaternion.identity);
+                    Shoot shot = bullet.GetComponent<Shoot>();
+                    shot.StartShoot(Vector3.right * 17f * transform.localScale.x, 0.4f, this, 0f, 0f);
                 }
             }
 			if (immediateScore > 0.4f)
@@ -2087,7 +2087,7 @@ public class CharacterInterface : Hittable
 
 	public Hittable GetHittableInMeleeRange()
 	{
-		Hittable obj = null;
+		Hittable closestHittable = null;
         // Melee range is a 0.7 radius circle just ahead of the hand. It picks the closest Hittable
         // other than this fighter, which can include objects that are not fighters.
         Collider2D[] enemies = Physics2D.OverlapCircleAll(handPosition + transform.right * 0.4f * transform.localScale.x, 0.7f);
@@ -2095,13 +2095,13 @@ public class CharacterInterface : Hittable
 		{
 			if (enemies [i].GetComponent<Hittable> () != null && enemies[i].gameObject != gameObject)
 			{
-				if (obj == null || Vector2.Distance (enemies[i].transform.position, transform.position) < Vector2.Distance (obj.transform.position, transform.position)) {
-					obj = enemies [i].GetComponent<Hittable> ();
+				if (closestHittable == null || Vector2.Distance (enemies[i].transform.position, transform.position) < Vector2.Distance (closestHittable.transform.position, transform.position)) {
+					closestHittable = enemies [i].GetComponent<Hittable> ();
 				}
 			}
 		}
 
-		return obj;
+		return closestHittable;
 	}
 
     public bool IsInElectricBlinkTime()
@@ -2568,10 +2568,10 @@ public class CharacterInterface : Hittable
     {
         RemoveItem();
 
-        GameObject instrument = Instantiate(CTools.instance.items[itemID], instrument_pos.position,
+        GameObject item = Instantiate(CTools.instance.items[itemID], instrument_pos.position,
             instrument_pos.rotation, instrument_pos);
-        currentItem = instrument.GetComponent<Item>();
-        instrument.transform.localScale = Vector3.one;
+        currentItem = item.GetComponent<Item>();
+        item.transform.localScale = Vector3.one;
         MoveGuitarInBack();
         currentItem.OnItemTaken(this);
         
@@ -2795,14 +2795,14 @@ public class CharacterInterface : Hittable
         {
             droppingItemEnd = Time.time + 0.3f;
 
-            Item t = currentItem;
+            Item thrownItem = currentItem;
             DropItem();
 
             animation.Stop();
             PlayAnimation("item_throw");
 
             // The thrown item keeps 110% of the fighter's speed, plus 3 forward and 2 upward.
-            t.itemRigidBody.velocity = rigidbody.velocity*1.1f + new Vector2( 3 * transform.localScale.x, 2);
+            thrownItem.itemRigidBody.velocity = rigidbody.velocity*1.1f + new Vector2( 3 * transform.localScale.x, 2);
         }
 
     }
