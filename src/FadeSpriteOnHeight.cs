@@ -17,11 +17,11 @@ public class FadeSpriteOnHeight : MonoBehaviour
     private void FixedUpdate()
     {
         // True means hide; exactly at height it shows.
-        var direction = this.direction == DisableDirecion.Up ?
+        var hide = direction == DisableDirecion.Up ?
             transform.position.y > height : transform.position.y < height;
 
         // Closes 15*deltaTime of the gap each step, e.g. 0.3 at 0.02s.
         sr.color = Color.Lerp(sr.color,
-            direction ? fadeOutColor : fadeInColor, Time.deltaTime * 15);
+            hide ? fadeOutColor : fadeInColor, Time.deltaTime * 15);
     }
 }
