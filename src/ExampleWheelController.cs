@@ -32,10 +32,10 @@ public class ExampleWheelController : MonoBehaviour
 			m_Rigidbody.AddRelativeTorque(new Vector3(1f * acceleration, 0f, 0f), ForceMode.Acceleration);
 		}
 		// Spin scaled by the 100 cap: -10 rad/s on x gives 0.1, clamped to ±0.25.
-		float y = (0f - m_Rigidbody.angularVelocity.x) / 100f;
-		if ((bool)motionVectorRenderer)
+		float motionAmount = (0f - m_Rigidbody.angularVelocity.x) / 100f;
+		if (motionVectorRenderer)
 		{
-			motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(y, -0.25f, 0.25f));
+			motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(motionAmount, -0.25f, 0.25f));
 		}
 	}
 }
