@@ -143,7 +143,7 @@ public class AIController : MonoBehaviour {
             }
             else {
                 float minDestinationDistance = 6;
-                float minDistance = Mathf.Abs(transform.position.x - finalDestination.x);
+                float distanceX = Mathf.Abs(transform.position.x - finalDestination.x);
 
                 // When falling faster than 2 units/s, it steers straight at the target.
                 if (character.rigidbody.velocity.y < -2f) {
@@ -154,7 +154,7 @@ public class AIController : MonoBehaviour {
                     // This is a 3.5 s phase of walking straight toward the target's x. It ends
                     // early once within 1 unit.
                     if (Time.time < nextSearchEnemyUnderTime) {
-                        if (minDistance > 1)
+                        if (distanceX > 1)
                             direction = new Vector2(finalDestination.x - transform.position.x, 0).normalized;
                         else {
                             direction = Vector2.zero;
@@ -167,18 +167,18 @@ public class AIController : MonoBehaviour {
                         // rolls (values 31–99). If there is no floor there, the other side is
                         // tried.
                         if (!HasIntermidianDestinations()) {
-                            float interpolant = 3.5f;
-                            int negative = transform.position.x < 0 ? 1 : -1;
+                            float sideStep = 3.5f;
+                            int towardCentre = transform.position.x < 0 ? 1 : -1;
                             int rand = (Random.Range(0, 100) > 30) ? 1 : -1;
-                            rand *= negative;
+                            rand *= towardCentre;
 
-                            Vector3 position = new Vector3(transform.position.x + interpolant * rand, transform.position.y, transform.position.z);
+                            Vector3 position = new Vector3(transform.position.x + sideStep * rand, transform.position.y, transform.position.z);
                             if (character.HasFloorAt(position, 30)) {
                                 GoToIntermediateDestination(position);
                             }
                             else {
                                 rand *= -1;
-                                position = new Vector3(transform.position.x + interpolant * rand, transform.position.y, transform.position.z);
+                                position = new Vector3(transform.position.x + sideStep * rand, transform.position.y, transform.position.z);
                                 if (character.HasFloorAt(position, 30))
                                     GoToIntermediateDestination(position);
                             }
@@ -192,7 +192,7 @@ public class AIController : MonoBehaviour {
 
                         // When more than 6 units away horizontally, the AI switches to the
                         // direct-walk phase above.
-                        if (minDistance > minDestinationDistance) {
+                        if (distanceX > minDestinationDistance) {
                             nextSearchEnemyUnderTime = Time.time + 3.5f;
                             intermedianDestinations.Clear();
                         }
