@@ -60,10 +60,10 @@ public class WaveManager : MonoBehaviour
             UpdateSpectrum(optionjalAudioSource.GetComponent<AudioSource>());
         else
             Reset();
-        JobGlow();
+        UpdateGlow();
     }
 
-    private void JobGlow()
+    private void UpdateGlow()
     {
         // Fades from yellow to clear over the window set by Glow.
         if (Time.time < glowEnd)
@@ -90,7 +90,7 @@ public class WaveManager : MonoBehaviour
                 intensity = spectrum[end - (end - start) / 2];
                 // Higher bars are boosted quadratically, since high frequencies are quieter; with
                 // 8 pins bar 0 gets (1/9)^2 times 10, about 0.12, and bar 7 about 7.9.
-                intensity *= (float)Mathf.Pow(((float)(i + 1) / (pins.Length + 1)), 2) * 10;
+                intensity *= Mathf.Pow(((float)(i + 1) / (pins.Length + 1)), 2) * 10;
                 float target = minY + intensity * minYmultiplier * multiplier;
                 pins[i].transform.localScale = new Vector3(
                     pins[i].transform.localScale.x,
