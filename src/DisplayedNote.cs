@@ -186,15 +186,15 @@ public class DisplayedNote : MonoBehaviour {
 	}
 
 	public float GetNoteScoreAtTime(float songTime) {
-		float val = DifficultySettings.NoteValueToScoreMultiplier (GetNoteValueAtTime (songTime));
+		float score = DifficultySettings.NoteValueToScoreMultiplier (GetNoteValueAtTime (songTime));
 		//caps the score
-		if (val > 1) {
-			val = 1;
-		} else if (val < 0) {
-			val = 0;
+		if (score > 1) {
+			score = 1;
+		} else if (score < 0) {
+			score = 0;
 		}
 
-		return val;
+		return score;
 	}
 
 	public bool initialized {

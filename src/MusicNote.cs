@@ -10,8 +10,8 @@ public class MusicNote {
 	/// </summary>
 	public NoteType noteTime;
 
-	public MusicNote(float _time, NoteType _noteTyme) {
+	public MusicNote(float _time, NoteType _noteType) {
 		time = _time;
-		noteTime = _noteTyme;
+		noteTime = _noteType;
 	}
 }

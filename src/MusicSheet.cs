@@ -100,11 +100,11 @@ public class MusicSheet : MonoBehaviour {
 				}
 
 				// The background goes from dim to yellow as the current score rises.
-				float val = 1 - GetScoreValueNow();
-				if(val < 0) {
-					val = 0;
+				float dimness = 1 - GetScoreValueNow();
+				if(dimness < 0) {
+					dimness = 0;
 				}
-				GetComponent<Image> ().color = Color.Lerp (new Color(1, 1, 0, 0.47058824f), new Color(0, 0, 0, 0.39215687f), val);
+				GetComponent<Image> ().color = Color.Lerp (new Color(1, 1, 0, 0.47058824f), new Color(0, 0, 0, 0.39215687f), dimness);
 			}
 		} else if (!started) {
 			if (realStartTime > -100) {
@@ -143,7 +143,7 @@ public class MusicSheet : MonoBehaviour {
 	protected void TryGenerateNextNote() {
 		if (song != null && song.notesArray != null && currentNoteID < song.notesArray.Length
 			&& song.notesArray [currentNoteID].time <= MusicSheet.clipTime + showDuration + 0.5f) { //the 0.5 is lag time
-			GameObject note = (GameObject) Instantiate (CTools.instance.notePrefab, noteRoot);
+			GameObject note = Instantiate (CTools.instance.notePrefab, noteRoot);
 			note.GetComponent<DisplayedNote> ().SetUp (song.notesArray [currentNoteID], currentNoteID);
 			
 			currentNoteID++;

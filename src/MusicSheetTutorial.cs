@@ -55,9 +55,9 @@ public class MusicSheetTutorial : MusicSheet {
 	protected void TryGenerateNextNote() {
 		// Generates notes without end, at most one per frame, spaced noteLen apart.
 		if (noteLen * currentNoteID <= GetTimeFromActivation() + showDuration + 0.5f) { //the 0.5 is lag time
-			DisplayedNote newNote = ((GameObject) Instantiate (CTools.instance.notePrefab, noteRoot)).GetComponent<DisplayedNote>();
+			DisplayedNote newNote = Instantiate (CTools.instance.notePrefab, noteRoot).GetComponent<DisplayedNote>();
 			MusicNote data = new MusicNote(noteLen * currentNoteID, NoteType.standard);
-			newNote.SetUp(data, (uint)currentNoteID, true);
+			newNote.SetUp(data, currentNoteID, true);
 			currentNoteID ++;
 		}
 	}
