@@ -217,55 +217,55 @@ public class CTools : MonoBehaviour
     /// </summary>
     public static int GetRandomUnlockedSongID()
     {
-        List<int> charsAvaible = new List<int>();
+        List<int> songIDs = new List<int>();
         for (int i = 0; i < instance.musics.Length; i++)
         {
             if (!instance.musics[i].mustBeUnlocked || SavableData.GetData().IsUnlocked(instance.musics[i].name))
             {
-                charsAvaible.Add(i);
+                songIDs.Add(i);
             }
         }
-        int r = charsAvaible[Random.Range(0, charsAvaible.Count)];
-        charsAvaible.Clear();
+        int r = songIDs[Random.Range(0, songIDs.Count)];
+        songIDs.Clear();
         return r;
     }
     public static int GetRandomUnlockedStageID()
     {
-        List<int> charsAvaible = new List<int>();
+        List<int> stageIDs = new List<int>();
         for (int i = 0; i < instance.maps.Length; i++)
         {
             if (AssetUnlockChecker.IsMapUnlocked(instance.maps[i]))
             {
-                charsAvaible.Add(i);
+                stageIDs.Add(i);
             }
         }
-        int r = charsAvaible[Random.Range(0, charsAvaible.Count)];
-        charsAvaible.Clear();
+        int r = stageIDs[Random.Range(0, stageIDs.Count)];
+        stageIDs.Clear();
         return r;
     }
     public static string[] GetUnlockedMaps()
     {
-        List<string> charsAvaible = new List<string>();
+        List<string> unlockedMaps = new List<string>();
         for (int i = 0; i < instance.maps.Length; i++)
         {
             if (AssetUnlockChecker.IsMapUnlocked(instance.maps[i]))
             {
-                charsAvaible.Add(instance.maps[i]);
+                unlockedMaps.Add(instance.maps[i]);
             }
         }
-        return charsAvaible.ToArray();
+        return unlockedMaps.ToArray();
     }
     public static GameMusic[] GetUnlockedSongs()
     {
-        List<GameMusic> charsAvaible = new List<GameMusic>();
+        List<GameMusic> unlockedSongs = new List<GameMusic>();
         for (int i = 0; i < instance.musics.Length; i++)
         {
             if (!instance.musics[i].mustBeUnlocked || SavableData.GetData().IsUnlocked(instance.musics[i].name))
             {
-                charsAvaible.Add(instance.musics[i]);
+                unlockedSongs.Add(instance.musics[i]);
             }
         }
-        return charsAvaible.ToArray();
+        return unlockedSongs.ToArray();
     }
     public static string sceneArg = null;
     /// <summary>
@@ -309,7 +309,7 @@ public class CTools : MonoBehaviour
     /// </summary>
     public static float Round(float value, int digits)
     {
-        float mult = Mathf.Pow(10.0f, (float)digits);
+        float mult = Mathf.Pow(10.0f, digits);
         return Mathf.Round(value * mult) / mult;
     }
     /// <summary>
@@ -409,13 +409,13 @@ public class CTools : MonoBehaviour
     /// </summary>
     public static void UnlockAll()
     {
-        if ((bool)CanvasMenu.instance)
+        if (CanvasMenu.instance)
         {
             foreach (StoryData s in CanvasMenu.instance.transform.Find("AdventureMenu").GetComponent<AdventureMenu>().stories)
             {
-                foreach (string size in s.unlocks)
+                foreach (string unlockID in s.unlocks)
                 {
-                    SavableData.GetData().UnlockStuff(size);
+                    SavableData.GetData().UnlockStuff(unlockID);
                 }
             }
         }
