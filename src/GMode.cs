@@ -93,7 +93,7 @@ public class GMode : MonoBehaviour
     }
     public void SpawnMissingPlayers()
     {
-        int countJoined = 0;
+        int spawnedAIs = 0;
         for (int i = 0; i < PlayerSelecter.configurations.Length; i++)
         {
             if (PlayerSelecter.configurations[i].isAssigned(i))
@@ -120,7 +120,7 @@ public class GMode : MonoBehaviour
                 }
                 else
                 {
-                    int index = CanvasMenu.CountJoined() + countJoined;
+                    int index = CanvasMenu.CountJoined() + spawnedAIs;
                     int divisionHelper = GamepadsAPI.maxPlayers - 1;
                     // With maxPlayers 4, divisionHelper 3 maps index 0..3 to -1..1 before the ×3
                     // shift.
@@ -133,7 +133,7 @@ public class GMode : MonoBehaviour
                     {
                         createdCharacter = AddAI(i, GetNormalizedLRShiftVector3(xPos * 3f));
                     }
-                    countJoined++;
+                    spawnedAIs++;
                 }
                 if (createdCharacter)
                 {
@@ -292,15 +292,15 @@ public class GMode : MonoBehaviour
         {
             CTools.SetAchievement("flawless_victory");
         }
-        int players = 0;
+        int humans = 0;
         for (int i = 0; i < sortedWinners.Length; i++)
         {
             if (!sortedWinners[i].isAI)
             {
-                players++;
+                humans++;
             }
         }
-        if (players >= 4)
+        if (humans >= 4)
         {
             CTools.SetAchievement("play_4_players");
         }
