@@ -23,7 +23,7 @@ public class ExternalVoices
     /// length of 0 or less gives index -1, which throws. The growl array is indexed with that same
     /// clamp, so it must be at least as long.
     /// </summary>
-    public void PlayKillStreakSound(int killStreackLenght, bool isGrwol)
+    public void PlayKillStreakSound(int killStreackLenght, bool isGrowl)
     {
         killStreackLenght --;
         if (enableKillStreak)
@@ -35,12 +35,12 @@ public class ExternalVoices
             AudioClip sound = null;
             // If a growl is requested but its slot is null, nothing plays. There is no fallback to
             // the normal clip.
-            if (isGrwol && killStreakGrowlSounds[killStreackLenght] != null)
+            if (isGrowl && killStreakGrowlSounds[killStreackLenght] != null)
             {
                 if (killStreakGrowlSounds[killStreackLenght] != null)
                     sound = killStreakGrowlSounds[killStreackLenght];
             }
-            else if(!isGrwol && killStreakSounds[killStreackLenght] != null && killStreakSounds[killStreackLenght] != null)
+            else if(!isGrowl && killStreakSounds[killStreackLenght] != null && killStreakSounds[killStreackLenght] != null)
             {
                     sound = killStreakSounds[killStreackLenght];
             }
@@ -58,14 +58,14 @@ public class ExternalVoices
                     timeToWait = nextFreeTime - Time.time;
                 }
 
-                CTools.instance.StartCoroutine(PlayQueUed(sound, timeToWait));
+                CTools.instance.StartCoroutine(PlayQueued(sound, timeToWait));
 
                 nextFreeTime += sound.length;
             }
         }
     }
 
-    System.Collections.IEnumerator PlayQueUed(AudioClip clip, float waitTime)
+    System.Collections.IEnumerator PlayQueued(AudioClip clip, float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         CTools.soundEffects.PlayOneShot(clip);
