@@ -522,7 +522,7 @@ public class ScoreManager : MonoBehaviour
                 {
                     c = CharacterInterface.characters[i];
 
-                    // El personaje no es el que act칩 y visualiz칩 el bot칩n y no se ha mostrado o ya se ha mostrado
+                    // El personaje no es el que actó y visualizó el botón y no se ha mostrado o ya se ha mostrado
                     if (playerSM[c.characterID].gameObject.activeSelf)
                     {
                         if (c.characterID != playerID && 
