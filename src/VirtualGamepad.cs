@@ -29,9 +29,9 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		get
 		{
-			int num = GamepadsAPI.maxPlayers - 1;
-			// With maxPlayers 4 (num 3) this maps slot 0..3 to -1, -1/3, 1/3, 1.
-			return ((float)num * ((float)playerIndexSet / (float)num) - (float)num / 2f) / ((float)num / 2f);
+			int lastSlot = GamepadsAPI.maxPlayers - 1;
+			// With maxPlayers 4 (lastSlot 3) this maps slot 0..3 to -1, -1/3, 1/3, 1.
+			return (lastSlot * ((float)playerIndexSet / lastSlot) - lastSlot / 2f) / (lastSlot / 2f);
 		}
 	}
 
@@ -167,12 +167,12 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		// The type is chosen only from the device name's length or text. A Pro Controller name
 		// returns Unknown, which callers skip.
-		float num = GamepadsAPI.connectedGamepads[index].Length;
-		if (num == 19f)
+		int nameLength = GamepadsAPI.connectedGamepads[index].Length;
+		if (nameLength == 19)
 		{
 			return GamepadType.PlayStation;
 		}
-		if (num == 33f)
+		if (nameLength == 33)
 		{
 			return GamepadType.XBox;
 		}
@@ -270,9 +270,9 @@ public class VirtualGamepad : MonoBehaviour
 			int buttonID = GetButtonID(gamepadType, button, out outString);
 			// Steam Input entries return 1 when an action name is set. Select returns 1 with a
 			// null name, so the lookup uses whatever handle a null name yields.
-			bool flag = buttonID >= 1 && SteamController.GetDigitalActionData(steamInput, SteamController.GetDigitalActionHandle(outString)).bState >= 1;
-			SteamButtonPressedRegistryUpdate(controllerID, button, flag ? PressState.pressed : PressState.released);
-			return flag;
+			bool pressed = buttonID >= 1 && SteamController.GetDigitalActionData(steamInput, SteamController.GetDigitalActionHandle(outString)).bState >= 1;
+			SteamButtonPressedRegistryUpdate(controllerID, button, pressed ? PressState.pressed : PressState.released);
+			return pressed;
 		}
 		// Buttons with no mapping report -1 and read as not held.
 		return GetButtonID(gamepadType, button) >= 0 && GetButton(controllerID, gamepadType, button);
@@ -312,9 +312,9 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		if (gamepadType == GamepadType.SteamInput)
 		{
-			bool flag = GetButtonID(gamepadType, button, out var outString) >= 1 && SteamController.GetDigitalActionData(GamepadsAPI.controllerHandles[controllerID], SteamController.GetDigitalActionHandle(outString)).bState >= 1;
-			SteamButtonPressedRegistryUpdate(controllerID, button, flag ? PressState.pressed : PressState.released);
-			return flag;
+			bool pressed = GetButtonID(gamepadType, button, out var outString) >= 1 && SteamController.GetDigitalActionData(GamepadsAPI.controllerHandles[controllerID], SteamController.GetDigitalActionHandle(outString)).bState >= 1;
+			SteamButtonPressedRegistryUpdate(controllerID, button, pressed ? PressState.pressed : PressState.released);
+			return pressed;
 		}
 		int buttonID = GetButtonID(gamepadType, button);
 		if (buttonID >= 0)
@@ -613,11 +613,11 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		// Only the first of up to 8 origins is used. "???" is returned when the action has no
 		// bound origin.
-		EControllerActionOrigin[] array = new EControllerActionOrigin[8];
+		EControllerActionOrigin[] origins = new EControllerActionOrigin[8];
 		GetButtonID(GamepadType.SteamInput, button, out string actionName);
-		if (SteamController.GetDigitalActionOrigins(steamInput, SteamController.GetCurrentActionSet(steamInput), SteamController.GetDigitalActionHandle(actionName), array) > 0)
+		if (SteamController.GetDigitalActionOrigins(steamInput, SteamController.GetCurrentActionSet(steamInput), SteamController.GetDigitalActionHandle(actionName), origins) > 0)
 		{
-			return SteamController.GetStringForActionOrigin(array[0]);
+			return SteamController.GetStringForActionOrigin(origins[0]);
 		}
 		return "???";
 	}
@@ -778,7 +778,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Generic:
 				return 7;
 			case GamepadType.Keyboard:
-				return 27;
+				return (int)KeyCode.Escape;
 			case GamepadType.SteamInput:
 				outString = "pause_menu";
 				return 1;
@@ -812,7 +812,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.ProController:
 				return 0;
 			case GamepadType.Keyboard:
-				return 32;
+				return (int)KeyCode.Space;
 			case GamepadType.SteamInput:
 				outString = "jump";
 				return 1;
@@ -830,7 +830,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.ProController:
 				return 1;
 			case GamepadType.Keyboard:
-				return 27;
+				return (int)KeyCode.Escape;
 			case GamepadType.SteamInput:
 				outString = "attack_3";
 				return 1;
@@ -847,7 +847,7 @@ public class VirtualGamepad : MonoBehaviour
 				// On joysticks, Join reuses the Start mapping.
 				return GetButtonID(gamepadType, ControllerButton.Start, out outString);
 			case GamepadType.Keyboard:
-				return 32;
+				return (int)KeyCode.Space;
 			case GamepadType.SteamInput:
 				outString = "pause_menu";
 				return 1;
@@ -858,7 +858,7 @@ public class VirtualGamepad : MonoBehaviour
 		case ControllerButton.AlternativeJump:
 			if (gamepadType == GamepadType.Keyboard)
 			{
-				return 273;
+				return (int)KeyCode.UpArrow;
 			}
 			// Outside the keyboard, AlternativeJump is the same as B_DOWN.
 			return GetButtonID(gamepadType, ControllerButton.B_DOWN);
@@ -891,8 +891,8 @@ public class VirtualGamepad : MonoBehaviour
 			if (GamepadsAPI.steamInputActive)
 			{
 				// LOW runs the motors at full speed, HIGH at 10000.
-				ushort num = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? ushort.MaxValue : 10000);
-				SteamController.TriggerVibration(steamInput, num, num);
+				ushort motorSpeed = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? ushort.MaxValue : 10000);
+				SteamController.TriggerVibration(steamInput, motorSpeed, motorSpeed);
 			}
 		}
 	}
@@ -923,10 +923,8 @@ public class VirtualGamepad : MonoBehaviour
 
 	public static KeyCode GetFirstKeyPressed()
 	{
-		// Scans KeyCode values 97 through 122. Escape is returned when none is held.
-		int num = 97;
-		int num2 = 123;
-		for (int i = num; i < num2; i++)
+		// Scans the keys A through Z. Escape is returned when none is held.
+		for (int i = (int)KeyCode.A; i <= (int)KeyCode.Z; i++)
 		{
 			if (UnityEngine.Input.GetKey((KeyCode)i))
 			{
