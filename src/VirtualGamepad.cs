@@ -266,11 +266,11 @@ public class VirtualGamepad : MonoBehaviour
 		}
 		if (gamepadType == GamepadType.SteamInput)
 		{
-			string outString;
-			int buttonID = GetButtonID(gamepadType, button, out outString);
+			string actionName;
+			int buttonID = GetButtonID(gamepadType, button, out actionName);
 			// Steam Input entries return 1 when an action name is set. Select returns 1 with a
 			// null name, so the lookup uses whatever handle a null name yields.
-			bool pressed = buttonID >= 1 && SteamController.GetDigitalActionData(steamInput, SteamController.GetDigitalActionHandle(outString)).bState >= 1;
+			bool pressed = buttonID >= 1 && SteamController.GetDigitalActionData(steamInput, SteamController.GetDigitalActionHandle(actionName)).bState >= 1;
 			SteamButtonPressedRegistryUpdate(controllerID, button, pressed ? PressState.pressed : PressState.released);
 			return pressed;
 		}
@@ -312,7 +312,7 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		if (gamepadType == GamepadType.SteamInput)
 		{
-			bool pressed = GetButtonID(gamepadType, button, out var outString) >= 1 && SteamController.GetDigitalActionData(GamepadsAPI.controllerHandles[controllerID], SteamController.GetDigitalActionHandle(outString)).bState >= 1;
+			bool pressed = GetButtonID(gamepadType, button, out var actionName) >= 1 && SteamController.GetDigitalActionData(GamepadsAPI.controllerHandles[controllerID], SteamController.GetDigitalActionHandle(actionName)).bState >= 1;
 			SteamButtonPressedRegistryUpdate(controllerID, button, pressed ? PressState.pressed : PressState.released);
 			return pressed;
 		}
@@ -647,18 +647,17 @@ public class VirtualGamepad : MonoBehaviour
 
 	public static int GetButtonID(GamepadType gamepadType, ControllerButton button)
 	{
-		string outString;
-		return GetButtonID(gamepadType, button, out outString);
+		return GetButtonID(gamepadType, button, out _);
 	}
 
 	/// <summary>
 	/// The return value means different things by type. Keyboard gives a KeyCode value, a joystick
-	/// gives a button index, Steam Input gives 1 with the action name in outString, and -1 means
+	/// gives a button index, Steam Input gives 1 with the action name in actionName, and -1 means
 	/// unmapped.
 	/// </summary>
-	public static int GetButtonID(GamepadType gamepadType, ControllerButton button, out string outString)
+	public static int GetButtonID(GamepadType gamepadType, ControllerButton button, out string actionName)
 	{
-		outString = null;
+		actionName = null;
 		switch (button)
 		{
 		case ControllerButton.B_DOWN:
@@ -673,7 +672,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.jumpButton;
 			case GamepadType.SteamInput:
-				outString = "jump";
+				actionName = "jump";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -691,7 +690,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.defenseButton;
 			case GamepadType.SteamInput:
-				outString = "attack_3";
+				actionName = "attack_3";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -709,7 +708,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.attackButton;
 			case GamepadType.SteamInput:
-				outString = "attack_1";
+				actionName = "attack_1";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -726,7 +725,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.moshButton;
 			case GamepadType.SteamInput:
-				outString = "attack_2";
+				actionName = "attack_2";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -745,7 +744,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.slideButton;
 			case GamepadType.SteamInput:
-				outString = "left_smash";
+				actionName = "left_smash";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -763,7 +762,7 @@ public class VirtualGamepad : MonoBehaviour
 				// On the keyboard, R1 uses the same key as L1.
 				return (int)GamepadsAPI.keyboardBinding.slideButton;
 			case GamepadType.SteamInput:
-				outString = "right_smash";
+				actionName = "right_smash";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -780,7 +779,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)KeyCode.Escape;
 			case GamepadType.SteamInput:
-				outString = "pause_menu";
+				actionName = "pause_menu";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -814,7 +813,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)KeyCode.Space;
 			case GamepadType.SteamInput:
-				outString = "jump";
+				actionName = "jump";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -832,7 +831,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)KeyCode.Escape;
 			case GamepadType.SteamInput:
-				outString = "attack_3";
+				actionName = "attack_3";
 				return 1;
 			default:
 				return -1;
@@ -845,11 +844,11 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Generic:
 			case GamepadType.ProController:
 				// On joysticks, Join reuses the Start mapping.
-				return GetButtonID(gamepadType, ControllerButton.Start, out outString);
+				return GetButtonID(gamepadType, ControllerButton.Start, out actionName);
 			case GamepadType.Keyboard:
 				return (int)KeyCode.Space;
 			case GamepadType.SteamInput:
-				outString = "pause_menu";
+				actionName = "pause_menu";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -940,7 +939,7 @@ public class VirtualGamepad : MonoBehaviour
 /// </summary>
 public class PressedButtonRegistry
 {
-	private int pressedAtFrame;
+	private int changedAtFrame;
 
 	private PressState lastState = PressState.released;
 
@@ -949,7 +948,7 @@ public class PressedButtonRegistry
 		lastState = newState;
 		// A new entry counts as changed in its creation frame only when the button is held, so a
 		// first query made while it is held already reports justPressed, and none reports a release.
-		pressedAtFrame = newState == PressState.pressed ? Time.renderedFrameCount : -1;
+		changedAtFrame = newState == PressState.pressed ? Time.renderedFrameCount : -1;
 	}
 
 	public void UpdateState(PressState newState)
@@ -957,7 +956,7 @@ public class PressedButtonRegistry
 		if (newState != lastState)
 		{
 			lastState = newState;
-			pressedAtFrame = Time.renderedFrameCount;
+			changedAtFrame = Time.renderedFrameCount;
 		}
 	}
 
@@ -967,7 +966,7 @@ public class PressedButtonRegistry
 		{
 			// A press or release counts only in the rendered frame where the state change was
 			// recorded. If no query happens that frame, the edge is missed.
-			if (Time.renderedFrameCount == pressedAtFrame)
+			if (Time.renderedFrameCount == changedAtFrame)
 			{
 				return lastState == PressState.pressed;
 			}
@@ -979,7 +978,7 @@ public class PressedButtonRegistry
 	{
 		get
 		{
-			if (Time.renderedFrameCount == pressedAtFrame)
+			if (Time.renderedFrameCount == changedAtFrame)
 			{
 				return lastState == PressState.released;
 			}
