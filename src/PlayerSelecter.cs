@@ -11,7 +11,7 @@ public class PlayerSelecter : MonoBehaviour
 	/// </summary>
 	[Range(0, 3)] public int playerID = 0;
 	RectTransform rectTransoform;
-	Text text;
+	Text nameText;
     
 	public bool ready = false;
 
@@ -58,7 +58,7 @@ public class PlayerSelecter : MonoBehaviour
 	void Awake()
 	{
 		rectTransoform = GetComponent<RectTransform>();
-		text = transform.Find("name").GetComponent<Text>();
+		nameText = transform.Find("name").GetComponent<Text>();
         arrows = transform.Find("arrows").GetComponent<RectTransform>();
 		sel_char = transform.Find("Selection_character").GetComponent<Text>();		
 		sel_color = transform.Find("Selection_color").GetComponent<Text>();
@@ -88,7 +88,7 @@ public class PlayerSelecter : MonoBehaviour
 	public void Unassign()
 	{
 		// Puts this slot's gamepad back into assignment mode so a controller can claim it.
-		if(GamepadsAPI.ready) GamepadsAPI.gamepads[playerID].StartAssignment((byte)playerID);
+		if(GamepadsAPI.ready) GamepadsAPI.gamepads[playerID].StartAssignment(playerID);
 	}
 
 	public void Reset()
@@ -135,7 +135,7 @@ public class PlayerSelecter : MonoBehaviour
 		if(GamepadsAPI.ready)
 		{
 			if(!GamepadsAPI.gamepads[playerID].assigned)
-				GamepadsAPI.gamepads[playerID].StartAssignment((byte)playerID);
+				GamepadsAPI.gamepads[playerID].StartAssignment(playerID);
 		}
 	}
 
@@ -218,12 +218,12 @@ public class PlayerSelecter : MonoBehaviour
 						ready = false;
 
 						rectTransoform.anchoredPosition = new Vector2(rectTransoform.anchoredPosition.x, Mathf.Lerp(rectTransoform.anchoredPosition.y, -100, Time.deltaTime * 10));
-						text.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -20);
-						text.text = "Player " + (playerID + 1);
+						nameText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -20);
+						nameText.text = "Player " + (playerID + 1);
                     
 						// Accept steps forward and can reach Done (3). It does nothing while the
 						// shown character is locked.
-						if(GamepadsAPI.gamepads[playerID].GetButtonDown(ControllerButton.Accept) && (int)selectedProperty < 3 && IsSelectedCharacterUnlocked())
+						if(GamepadsAPI.gamepads[playerID].GetButtonDown(ControllerButton.Accept) && selectedProperty < PlayerProperty.Done && IsSelectedCharacterUnlocked())
                         {
                             selectedProperty++;
                         }
@@ -242,12 +242,12 @@ public class PlayerSelecter : MonoBehaviour
                             selectionChanged = true;
 							// Up moves to the previous property. Down stops at Guitar, so Done is
 							// reached only with Accept.
-							if((int)selectedProperty >= 1) selectedProperty--;
+							if(selectedProperty >= PlayerProperty.Color) selectedProperty--;
 						}
                         else if(GamepadsAPI.gamepads[playerID].GetAxis(ControllerAxis.LeftStickY) < -0.15f)
                         {
                             selectionChanged = true;
-							if((int)selectedProperty < 2 && IsSelectedCharacterUnlocked()) selectedProperty++;
+							if(selectedProperty < PlayerProperty.Guitar && IsSelectedCharacterUnlocked()) selectedProperty++;
                         }
                         else if(GamepadsAPI.gamepads[playerID].GetAxis(ControllerAxis.LeftStickX) > 0.15f)
                         {
@@ -322,9 +322,9 @@ public class PlayerSelecter : MonoBehaviour
                 else
                 {
 					rectTransoform.anchoredPosition = new Vector2(rectTransoform.anchoredPosition.x, Mathf.Lerp(rectTransoform.anchoredPosition.y, 100, Time.deltaTime * 10));
-					text.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -260);
+					nameText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -260);
 					// A slot with no controller shows the join prompt lower on the panel.
-					text.text = VirtualGamepad.GetSplusLString();
+					nameText.text = VirtualGamepad.GetSplusLString();
                 }
 			}
 		}
@@ -333,16 +333,16 @@ public class PlayerSelecter : MonoBehaviour
 			if(!ready)
 			{
 				rectTransoform.anchoredPosition = new Vector2(rectTransoform.anchoredPosition.x, Mathf.Lerp(rectTransoform.anchoredPosition.y, 100, Time.deltaTime * 10));
-				text.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -260);
-				text.text = "AI";
+				nameText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -260);
+				nameText.text = "AI";
 			}
 			else
 			{
 				rectTransoform.anchoredPosition = new Vector2(rectTransoform.anchoredPosition.x, Mathf.Lerp(rectTransoform.anchoredPosition.y, -100, Time.deltaTime * 10));
-				text.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -20);
+				nameText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -20);
 				// AI labels count from the last slot. With four selecters, slot 3 shows "AI 1" and
 				// slot 1 shows "AI 3".
-				text.text = "AI " + (CanvasMenu.instance.playerSelecters.Count - playerID);
+				nameText.text = "AI " + (CanvasMenu.instance.playerSelecters.Count - playerID);
 			}
 		}
 	}
@@ -564,7 +564,7 @@ public class PlayerSelecter : MonoBehaviour
 			text_ready.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(-65, 65));
             text_ready.gameObject.SetActive(true);
             arrows.gameObject.SetActive(false);
-			text.text = "AI";
+			nameText.text = "AI";
 
 			GamepadsAPI.gamepads[playerID].StopAssignment();
 
