@@ -48,15 +48,15 @@ public class PlayerController : MonoBehaviour {
         if (gamepadAssigned) {
             leftAnalog = Vector2.zero;
 
-            bool contJump = gamepad.GetButtonDown(ControllerButton.B_DOWN);
-            bool analogJump = gamepad.GetButton(ControllerButton.B_DOWN);
+            bool jumpDown = gamepad.GetButtonDown(ControllerButton.B_DOWN);
+            bool jumpHeld = gamepad.GetButton(ControllerButton.B_DOWN);
 
 
             // AlternativeJump counts as a jump press and as a held jump.
-            if (!contJump)
-                contJump = gamepad.GetButtonDown(ControllerButton.AlternativeJump);
-            if (!analogJump)
-                analogJump = gamepad.GetButton(ControllerButton.AlternativeJump);
+            if (!jumpDown)
+                jumpDown = gamepad.GetButtonDown(ControllerButton.AlternativeJump);
+            if (!jumpHeld)
+                jumpHeld = gamepad.GetButton(ControllerButton.AlternativeJump);
 
             bool attackDown = gamepad.GetButtonDown(ControllerButton.B_RIGHT);
             bool inComboHeld = gamepad.GetButton(ControllerButton.B_LEFT);
@@ -98,7 +98,7 @@ public class PlayerController : MonoBehaviour {
 
             // jumpRequested stays set until a jump succeeds. The stick crossing 0.18 upward also
             // requests a jump.
-            if (contJump || previousLeftAnalog.y < 0.18f && leftAnalog.y >= 0.18f)
+            if (jumpDown || previousLeftAnalog.y < 0.18f && leftAnalog.y >= 0.18f)
                 jumpRequested = true;
 
 
@@ -149,7 +149,7 @@ public class PlayerController : MonoBehaviour {
 
             if (character.CanJump() || character.IsFinalAttacking()) {
                 // The jump fires only while the button is held or the stick is pushed up.
-                if (jumpRequested && (analogJump | getUpWhileKneeling)) {
+                if (jumpRequested && (jumpHeld | getUpWhileKneeling)) {
                     if(character.Jump())
                         jumpRequested = false;
                 }
