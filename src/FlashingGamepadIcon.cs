@@ -24,9 +24,9 @@ public class FlashingGamepadIcon : MonoBehaviour
     {
         // UNKNOWN, the default, means follow gamepad 0's current type, so the icon changes when
         // the player switches devices.
-        GamepadType gt = forcedGamepadType == GamepadType.UNKNOWN ? GamepadsAPI.gamepads[0].gamepadType : forcedGamepadType;
+        GamepadType gamepadType = forcedGamepadType == GamepadType.UNKNOWN ? GamepadsAPI.gamepads[0].gamepadType : forcedGamepadType;
         // Shows the icon 2 of every 3 ticks. At speed 5 that is 0.4 s shown and 0.2 s blank.
-        Sprite sprite = ((int)(Time.time * flashingSpeed)) % 3 != 0 ? CTools.instance.gamepadIcons.GetIcon(gt, button) : CTools.instance.gamepadIcons.GetIcon(gt, ControllerButton.NoButton);
+        Sprite sprite = ((int)(Time.time * flashingSpeed)) % 3 != 0 ? CTools.instance.gamepadIcons.GetIcon(gamepadType, button) : CTools.instance.gamepadIcons.GetIcon(gamepadType, ControllerButton.NoButton);
         if (sr != null)
         {
             // The sprite is assigned only on change, to avoid needless refreshes.

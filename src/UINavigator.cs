@@ -167,9 +167,9 @@ public class UINavigator : MonoBehaviour
     /// <summary>
     /// A selectable is pressable only when it is active in the hierarchy, enabled and interactable.
     /// </summary>
-    public static bool isPressableButton(GameObject obj)
+    public static bool isPressableButton(GameObject uiObject)
     {
-        return obj != null && obj.activeInHierarchy &&
-            obj.GetComponent<Selectable>() && obj.GetComponent<Selectable>().enabled && obj.GetComponent<Selectable>().interactable;
+        return uiObject != null && uiObject.activeInHierarchy &&
+            uiObject.GetComponent<Selectable>() && uiObject.GetComponent<Selectable>().enabled && uiObject.GetComponent<Selectable>().interactable;
     }
 }
