@@ -29,9 +29,9 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		get
 		{
-			int num = GamepadsAPI.maxPlayers - 1;
-			// With maxPlayers 4 (num 3) this maps slot 0..3 to -1, -1/3, 1/3, 1.
-			return ((float)num * ((float)playerIndexSet / (float)num) - (float)num / 2f) / ((float)num / 2f);
+			int lastSlot = GamepadsAPI.maxPlayers - 1;
+			// With maxPlayers 4 (lastSlot 3) this maps slot 0..3 to -1, -1/3, 1/3, 1.
+			return (lastSlot * ((float)playerIndexSet / lastSlot) - lastSlot / 2f) / (lastSlot / 2f);
 		}
 	}
 
@@ -167,12 +167,12 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		// The type is chosen only from the device name's length or text. A Pro Controller name
 		// returns Unknown, which callers skip.
-		float num = GamepadsAPI.connectedGamepads[index].Length;
-		if (num == 19f)
+		int nameLength = GamepadsAPI.connectedGamepads[index].Length;
+		if (nameLength == 19)
 		{
 			return GamepadType.PlayStation;
 		}
-		if (num == 33f)
+		if (nameLength == 33)
 		{
 			return GamepadType.XBox;
 		}
@@ -266,13 +266,13 @@ public class VirtualGamepad : MonoBehaviour
 		}
 		if (gamepadType == GamepadType.SteamInput)
 		{
-			string outString;
-			int buttonID = GetButtonID(gamepadType, button, out outString);
+			string actionName;
+			int buttonID = GetButtonID(gamepadType, button, out actionName);
 			// Steam Input entries return 1 when an action name is set. Select returns 1 with a
 			// null name, so the lookup uses whatever handle a null name yields.
-			bool flag = buttonID >= 1 && SteamController.GetDigitalActionData(steamInput, SteamController.GetDigitalActionHandle(outString)).bState >= 1;
-			SteamButtonPressedRegistryUpdate(controllerID, button, flag ? PressState.pressed : PressState.released);
-			return flag;
+			bool pressed = buttonID >= 1 && SteamController.GetDigitalActionData(steamInput, SteamController.GetDigitalActionHandle(actionName)).bState >= 1;
+			SteamButtonPressedRegistryUpdate(controllerID, button, pressed ? PressState.pressed : PressState.released);
+			return pressed;
 		}
 		// Buttons with no mapping report -1 and read as not held.
 		return GetButtonID(gamepadType, button) >= 0 && GetButton(controllerID, gamepadType, button);
@@ -312,9 +312,9 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		if (gamepadType == GamepadType.SteamInput)
 		{
-			bool flag = GetButtonID(gamepadType, button, out var outString) >= 1 && SteamController.GetDigitalActionData(GamepadsAPI.controllerHandles[controllerID], SteamController.GetDigitalActionHandle(outString)).bState >= 1;
-			SteamButtonPressedRegistryUpdate(controllerID, button, flag ? PressState.pressed : PressState.released);
-			return flag;
+			bool pressed = GetButtonID(gamepadType, button, out var actionName) >= 1 && SteamController.GetDigitalActionData(GamepadsAPI.controllerHandles[controllerID], SteamController.GetDigitalActionHandle(actionName)).bState >= 1;
+			SteamButtonPressedRegistryUpdate(controllerID, button, pressed ? PressState.pressed : PressState.released);
+			return pressed;
 		}
 		int buttonID = GetButtonID(gamepadType, button);
 		if (buttonID >= 0)
@@ -613,11 +613,11 @@ public class VirtualGamepad : MonoBehaviour
 	{
 		// Only the first of up to 8 origins is used. "???" is returned when the action has no
 		// bound origin.
-		EControllerActionOrigin[] array = new EControllerActionOrigin[8];
+		EControllerActionOrigin[] origins = new EControllerActionOrigin[8];
 		GetButtonID(GamepadType.SteamInput, button, out string actionName);
-		if (SteamController.GetDigitalActionOrigins(steamInput, SteamController.GetCurrentActionSet(steamInput), SteamController.GetDigitalActionHandle(actionName), array) > 0)
+		if (SteamController.GetDigitalActionOrigins(steamInput, SteamController.GetCurrentActionSet(steamInput), SteamController.GetDigitalActionHandle(actionName), origins) > 0)
 		{
-			return SteamController.GetStringForActionOrigin(array[0]);
+			return SteamController.GetStringForActionOrigin(origins[0]);
 		}
 		return "???";
 	}
@@ -647,18 +647,17 @@ public class VirtualGamepad : MonoBehaviour
 
 	public static int GetButtonID(GamepadType gamepadType, ControllerButton button)
 	{
-		string outString;
-		return GetButtonID(gamepadType, button, out outString);
+		return GetButtonID(gamepadType, button, out _);
 	}
 
 	/// <summary>
 	/// The return value means different things by type. Keyboard gives a KeyCode value, a joystick
-	/// gives a button index, Steam Input gives 1 with the action name in outString, and -1 means
+	/// gives a button index, Steam Input gives 1 with the action name in actionName, and -1 means
 	/// unmapped.
 	/// </summary>
-	public static int GetButtonID(GamepadType gamepadType, ControllerButton button, out string outString)
+	public static int GetButtonID(GamepadType gamepadType, ControllerButton button, out string actionName)
 	{
-		outString = null;
+		actionName = null;
 		switch (button)
 		{
 		case ControllerButton.B_DOWN:
@@ -673,7 +672,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.jumpButton;
 			case GamepadType.SteamInput:
-				outString = "jump";
+				actionName = "jump";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -691,7 +690,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.defenseButton;
 			case GamepadType.SteamInput:
-				outString = "attack_3";
+				actionName = "attack_3";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -709,7 +708,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.attackButton;
 			case GamepadType.SteamInput:
-				outString = "attack_1";
+				actionName = "attack_1";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -726,7 +725,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.moshButton;
 			case GamepadType.SteamInput:
-				outString = "attack_2";
+				actionName = "attack_2";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -745,7 +744,7 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Keyboard:
 				return (int)GamepadsAPI.keyboardBinding.slideButton;
 			case GamepadType.SteamInput:
-				outString = "left_smash";
+				actionName = "left_smash";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -763,7 +762,7 @@ public class VirtualGamepad : MonoBehaviour
 				// On the keyboard, R1 uses the same key as L1.
 				return (int)GamepadsAPI.keyboardBinding.slideButton;
 			case GamepadType.SteamInput:
-				outString = "right_smash";
+				actionName = "right_smash";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -778,9 +777,9 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Generic:
 				return 7;
 			case GamepadType.Keyboard:
-				return 27;
+				return (int)KeyCode.Escape;
 			case GamepadType.SteamInput:
-				outString = "pause_menu";
+				actionName = "pause_menu";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -812,9 +811,9 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.ProController:
 				return 0;
 			case GamepadType.Keyboard:
-				return 32;
+				return (int)KeyCode.Space;
 			case GamepadType.SteamInput:
-				outString = "jump";
+				actionName = "jump";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -830,9 +829,9 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.ProController:
 				return 1;
 			case GamepadType.Keyboard:
-				return 27;
+				return (int)KeyCode.Escape;
 			case GamepadType.SteamInput:
-				outString = "attack_3";
+				actionName = "attack_3";
 				return 1;
 			default:
 				return -1;
@@ -845,11 +844,11 @@ public class VirtualGamepad : MonoBehaviour
 			case GamepadType.Generic:
 			case GamepadType.ProController:
 				// On joysticks, Join reuses the Start mapping.
-				return GetButtonID(gamepadType, ControllerButton.Start, out outString);
+				return GetButtonID(gamepadType, ControllerButton.Start, out actionName);
 			case GamepadType.Keyboard:
-				return 32;
+				return (int)KeyCode.Space;
 			case GamepadType.SteamInput:
-				outString = "pause_menu";
+				actionName = "pause_menu";
 				return 1;
 			default:
 				Debug.LogError(gamepadType + " dosn't have a button named " + button);
@@ -858,7 +857,7 @@ public class VirtualGamepad : MonoBehaviour
 		case ControllerButton.AlternativeJump:
 			if (gamepadType == GamepadType.Keyboard)
 			{
-				return 273;
+				return (int)KeyCode.UpArrow;
 			}
 			// Outside the keyboard, AlternativeJump is the same as B_DOWN.
 			return GetButtonID(gamepadType, ControllerButton.B_DOWN);
@@ -891,8 +890,8 @@ public class VirtualGamepad : MonoBehaviour
 			if (GamepadsAPI.steamInputActive)
 			{
 				// LOW runs the motors at full speed, HIGH at 10000.
-				ushort num = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? ushort.MaxValue : 10000);
-				SteamController.TriggerVibration(steamInput, num, num);
+				ushort motorSpeed = (ushort)((vibrationFrequency == VibrationFrequency.LOW) ? ushort.MaxValue : 10000);
+				SteamController.TriggerVibration(steamInput, motorSpeed, motorSpeed);
 			}
 		}
 	}
@@ -923,10 +922,8 @@ public class VirtualGamepad : MonoBehaviour
 
 	public static KeyCode GetFirstKeyPressed()
 	{
-		// Scans KeyCode values 97 through 122. Escape is returned when none is held.
-		int num = 97;
-		int num2 = 123;
-		for (int i = num; i < num2; i++)
+		// Scans the keys A through Z. Escape is returned when none is held.
+		for (int i = (int)KeyCode.A; i <= (int)KeyCode.Z; i++)
 		{
 			if (UnityEngine.Input.GetKey((KeyCode)i))
 			{
@@ -942,7 +939,7 @@ public class VirtualGamepad : MonoBehaviour
 /// </summary>
 public class PressedButtonRegistry
 {
-	private int pressedAtFrame;
+	private int changedAtFrame;
 
 	private PressState lastState = PressState.released;
 
@@ -951,7 +948,7 @@ public class PressedButtonRegistry
 		lastState = newState;
 		// A new entry counts as changed in its creation frame only when the button is held, so a
 		// first query made while it is held already reports justPressed, and none reports a release.
-		pressedAtFrame = newState == PressState.pressed ? Time.renderedFrameCount : -1;
+		changedAtFrame = newState == PressState.pressed ? Time.renderedFrameCount : -1;
 	}
 
 	public void UpdateState(PressState newState)
@@ -959,7 +956,7 @@ public class PressedButtonRegistry
 		if (newState != lastState)
 		{
 			lastState = newState;
-			pressedAtFrame = Time.renderedFrameCount;
+			changedAtFrame = Time.renderedFrameCount;
 		}
 	}
 
@@ -969,7 +966,7 @@ public class PressedButtonRegistry
 		{
 			// A press or release counts only in the rendered frame where the state change was
 			// recorded. If no query happens that frame, the edge is missed.
-			if (Time.renderedFrameCount == pressedAtFrame)
+			if (Time.renderedFrameCount == changedAtFrame)
 			{
 				return lastState == PressState.pressed;
 			}
@@ -981,7 +978,7 @@ public class PressedButtonRegistry
 	{
 		get
 		{
-			if (Time.renderedFrameCount == pressedAtFrame)
+			if (Time.renderedFrameCount == changedAtFrame)
 			{
 				return lastState == PressState.released;
 			}
