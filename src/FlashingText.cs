@@ -9,32 +9,32 @@ public class FlashingText : MonoBehaviour
     [Range(1, 30)]
     public float flashingSpeed = 5;
 
-    private Text sr;
-    private TextMesh im;
+    private Text text;
+    private TextMesh textMesh;
     private Color TextMeshColor;
 
     private void Awake()
     {
-        sr = GetComponent<Text>();
-        im = GetComponent<TextMesh>();
-        if (im)
+        text = GetComponent<Text>();
+        textMesh = GetComponent<TextMesh>();
+        if (textMesh)
         {
             // The original colour is cached so it can be restored after the clear phase.
-            TextMeshColor = im.color;
+            TextMeshColor = textMesh.color;
         }
     }
 
     private void FixedUpdate()
     {
-        if (sr)
+        if (text)
         {
             // Text is visible one tick in three, which is the opposite phase to
             // FlashingGamepadIcon.
-            sr.enabled = ((int)(Time.time * flashingSpeed)) % 3 == 0;
+            text.enabled = ((int)(Time.time * flashingSpeed)) % 3 == 0;
         }
-        if (im)
+        if (textMesh)
         {
-            im.color = ((int)(Time.time * flashingSpeed)) % 3 == 0 ? TextMeshColor : Color.clear;
+            textMesh.color = ((int)(Time.time * flashingSpeed)) % 3 == 0 ? TextMeshColor : Color.clear;
         }
     }
 }

@@ -6,7 +6,7 @@ public class LanguageDropdown : MonoBehaviour
 {
     void OnEnable()
 	{
-		Dropdown d = GetComponent<Dropdown>();
+		Dropdown dropdown = GetComponent<Dropdown>();
 		string[] langs = System.Enum.GetNames(typeof(languages));
 
 		List<Dropdown.OptionData> newOptions = new List<Dropdown.OptionData>();
@@ -17,10 +17,10 @@ public class LanguageDropdown : MonoBehaviour
 			newOptions.Add(new Dropdown.OptionData(langs[i]));
 		}
 
-		d.ClearOptions();
+		dropdown.ClearOptions();
 
-		d.AddOptions(newOptions);
+		dropdown.AddOptions(newOptions);
 
-		d.value = (int)Language.currentlanguage;
+		dropdown.value = (int)Language.currentlanguage;
 	}
 }

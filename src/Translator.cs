@@ -33,11 +33,11 @@ public class Translator : MonoBehaviour
         // An empty ID leaves the component's text untouched.
         if (translationID.Length > 0)
         {
-            string str = Language.GetText(translationID);
-            if (str != null)
+            string translation = Language.GetText(translationID);
+            if (translation != null)
             {
-                if(GetComponent<Text>()) GetComponent<Text>().text = str;
-                if (GetComponent<TextMesh>()) GetComponent<TextMesh>().text = str;
+                if(GetComponent<Text>()) GetComponent<Text>().text = translation;
+                if (GetComponent<TextMesh>()) GetComponent<TextMesh>().text = translation;
             }
         }
     }
