@@ -159,9 +159,9 @@ public class CanvasMenu : MonoBehaviour
                 actualSelectedObject.GetComponentInParent<Dropdown>() &&
                 actualSelectedObject.GetComponentInParent<Dropdown>().gameObject != actualSelectedObject)
             {
-                Dropdown dd = actualSelectedObject.GetComponentInParent<Dropdown>();
-                dd.Hide();
-                CTools.SetSelectedUI(dd.gameObject);
+                Dropdown dropdown = actualSelectedObject.GetComponentInParent<Dropdown>();
+                dropdown.Hide();
+                CTools.SetSelectedUI(dropdown.gameObject);
             }
             else if (
                      lastOpenedMenu != "BattleMenu" &&
@@ -196,18 +196,18 @@ public class CanvasMenu : MonoBehaviour
         if (Time.time > checkMissingControllerTime)
         {
             checkMissingControllerTime = Time.time + 0.5f;
-            bool noGamepads = false;
+            bool anyGamepadConnected = false;
             for (int i = 0; i < GamepadsAPI.gamepads.Length; i++)
             {
                 if (GamepadsAPI.gamepads[i].isConnected)
                 {
-                    noGamepads = true;
+                    anyGamepadConnected = true;
                     break;
                 }
             }
             // When no gamepad is connected outside the login screen, controller assignment
             // restarts. The flag is set only when a connected pad is found.
-            if (!noGamepads && lastOpenedMenu != "LoginScreen")
+            if (!anyGamepadConnected && lastOpenedMenu != "LoginScreen")
             {
                 AssignMainController();
             }
@@ -600,9 +600,9 @@ public class CanvasMenu : MonoBehaviour
         SavableData.GetSettings().language = (languages)dropdown.value;
     }
 
-    public void OnRythmHelperChanged(Toggle dropdown)
+    public void OnRythmHelperChanged(Toggle toggle)
     {
-        SavableData.GetSettings().enableRhythmHelper = dropdown.isOn;
+        SavableData.GetSettings().enableRhythmHelper = toggle.isOn;
     }
 
     public void OnLayoutChanged(Dropdown dropdown)

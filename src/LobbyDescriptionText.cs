@@ -6,19 +6,19 @@ public class LobbyDescriptionText : MonoBehaviour
 	public GameObject addAIWarning;
 	public GameObject waitingPlayerNum;
 
-	float startADDAIWsizeX = 1;
-	float waitingPNSize = 1;
+	float addAIWarningSizeX = 1;
+	float waitingPlayerNumSizeX = 1;
     void Start()
     {
         text = GetComponent<TextMesh>();
 		if(addAIWarning)
 		{
-			startADDAIWsizeX = addAIWarning.transform.localScale.x;
+			addAIWarningSizeX = addAIWarning.transform.localScale.x;
 			addAIWarning.transform.localScale = new Vector3(0, addAIWarning.transform.localScale.y, addAIWarning.transform.localScale.z);
 		}
 		if(waitingPlayerNum)
 		{
-			waitingPNSize = waitingPlayerNum.transform.localScale.x;
+			waitingPlayerNumSizeX = waitingPlayerNum.transform.localScale.x;
 			waitingPlayerNum.transform.localScale = new Vector3(0, waitingPlayerNum.transform.localScale.y, waitingPlayerNum.transform.localScale.z);
 		}
     }
@@ -38,11 +38,11 @@ public class LobbyDescriptionText : MonoBehaviour
 					if(!addAIWarning.activeSelf)
 						addAIWarning.SetActive(true);
 
-					addAIWarning.transform.localScale = new Vector3(Mathf.Lerp(addAIWarning.transform.localScale.x, startADDAIWsizeX, Time.deltaTime*20), addAIWarning.transform.localScale.y, addAIWarning.transform.localScale.z);
+					addAIWarning.transform.localScale = new Vector3(Mathf.Lerp(addAIWarning.transform.localScale.x, addAIWarningSizeX, Time.deltaTime*20), addAIWarning.transform.localScale.y, addAIWarning.transform.localScale.z);
 				}
 
 				hideAddAI = true;
-				text.text = Language.WaitingForAnther();;
+				text.text = Language.WaitingForAnther();
 			}
 			else
 			{
@@ -63,7 +63,7 @@ public class LobbyDescriptionText : MonoBehaviour
 					if(!waitingPlayerNum.activeSelf)
 						waitingPlayerNum.SetActive(true);
 
-					waitingPlayerNum.transform.localScale = new Vector3(Mathf.Lerp(waitingPlayerNum.transform.localScale.x, waitingPNSize, Time.deltaTime*20), waitingPlayerNum.transform.localScale.y, waitingPlayerNum.transform.localScale.z);
+					waitingPlayerNum.transform.localScale = new Vector3(Mathf.Lerp(waitingPlayerNum.transform.localScale.x, waitingPlayerNumSizeX, Time.deltaTime*20), waitingPlayerNum.transform.localScale.y, waitingPlayerNum.transform.localScale.z);
 
 				}
 				hideWaiting = true;

@@ -47,7 +47,7 @@ public class PauseMenu : MonoBehaviour
 		SetPause(false);
     }
 
-	private float must_pause_check = 0;
+	private float nextControllerCheckTime = 0;
 
 	void Update ()
 	{
@@ -60,14 +60,14 @@ public class PauseMenu : MonoBehaviour
 
 		// The controller check runs at most every 0.5 s of unscaled time, so it keeps running
 		// while timeScale is 0.
-		if(Time.unscaledTime > must_pause_check)
+		if(Time.unscaledTime > nextControllerCheckTime)
 		{
-			must_pause_check = Time.unscaledTime + 0.5f;
+			nextControllerCheckTime = Time.unscaledTime + 0.5f;
 
 			// Remembers whether the warning was already showing. Pause is forced only on the check
 			// that first finds a missing controller, so a player can still resume while it stays
 			// missing.
-			bool anyControllerT = controllerNotConnectedText.enabled;
+			bool warningWasShown = controllerNotConnectedText.enabled;
 
 			controllerNotConnectedText.enabled = false;
 
@@ -78,7 +78,7 @@ public class PauseMenu : MonoBehaviour
 					controllerNotConnectedText.enabled = true;
 					controllerNotConnectedText.text = Language.ControllerNotConnected(CharacterInterface.characters[i].characterID + 1);
 
-					if(!anyControllerT) 
+					if(!warningWasShown) 
 						SetPause(true);
 				}
 			}
