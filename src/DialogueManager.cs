@@ -139,7 +139,7 @@ public class DialogueManager : MonoBehaviour {
 	IEnumerator MakeCharacterTalk(CharacterInterface character, string sentence) {
 		
 
-		FocusCameraOn(new Vector2((character).transform.position.x, (character).transform.position.y + 0.6f));
+		FocusCameraOn(new Vector2(character.transform.position.x, character.transform.position.y + 0.6f));
 
 		DialogueCanvas.instance.FadeSentence(character.skins[PlayerSelecter.configurations[character.characterID].selectedColor].dialogueFace, sentence, character.characterName);
 
@@ -164,28 +164,28 @@ public class DialogueManager : MonoBehaviour {
 
 		FocusCameraOn(new Vector2(posX, character.transform.position.y + 0.6f));
 
-		Dialogue currentDialogue = Instantiate(CTools.instance.dialoguePanel.GetComponent<Dialogue>(), new Vector3(posX, posY, 0), Quaternion.identity);
+		Dialogue dialoguePanel = Instantiate(CTools.instance.dialoguePanel.GetComponent<Dialogue>(), new Vector3(posX, posY, 0), Quaternion.identity);
 
-		currentDialogue.SetText("");
-		currentDialogue.SetName(character.characterName);
-		currentDialogue.SetIcon(character.skins[PlayerSelecter.configurations[character.characterID].selectedColor].dialogueFace);
+		dialoguePanel.SetText("");
+		dialoguePanel.SetName(character.characterName);
+		dialoguePanel.SetIcon(character.skins[PlayerSelecter.configurations[character.characterID].selectedColor].dialogueFace);
 
 		isSkipping = false;
 
 		for (int letter = 0; letter < sentence.Length; letter++) {
-			currentDialogue.SetText(sentence.Substring(0, letter));
+			dialoguePanel.SetText(sentence.Substring(0, letter));
 			yield return new WaitForSeconds(0.05f);
 			if (isSkipping) {
 				letter += 10;
 			}
 		}
-		currentDialogue.SetText(sentence);
+		dialoguePanel.SetText(sentence);
 
 		isSkipping = false;
 
 		yield return WaitForSkipSentence();
 
-		Destroy(currentDialogue.gameObject);
+		Destroy(dialoguePanel.gameObject);
 
 		yield return new WaitForSeconds(0.2f);
 	}

@@ -1701,23 +1701,23 @@ public class Language : MonoBehaviour {
     }
 
     /// <summary>
-    /// num is appended as its decimal text, e.g. 2 gives "Controller not connected! [Player 2]".
+    /// playerN is appended as its decimal text, e.g. 2 gives "Controller not connected! [Player 2]".
     /// </summary>
-    public static string ControllerNotConnected(int num) {
+    public static string ControllerNotConnected(int playerN) {
         switch( currentlanguage ) {
             case languages.english:
             default:
-                return "Controller not connected! [" + "Player " + num + "]";
+                return "Controller not connected! [" + "Player " + playerN + "]";
             case languages.italian:
-                return "Controller non connesso! [" + "Giocatore " + num + "]";
+                return "Controller non connesso! [" + "Giocatore " + playerN + "]";
             case languages.spanish:
-                return "¡Controlador no conectado! [" + "Jugador " + num + "]";
+                return "¡Controlador no conectado! [" + "Jugador " + playerN + "]";
             case languages.chinese:
-                return "控制器未连接！ [" + "玩家 " + num + "]";
+                return "控制器未连接！ [" + "玩家 " + playerN + "]";
             case languages.japanese:
-                return "コントローラーが接続されていません！ [" + "プレイヤー " + num + "]";
+                return "コントローラーが接続されていません！ [" + "プレイヤー " + playerN + "]";
             case languages.russian:
-                return "Контроллер не подключен! [" + "Игрок " + num + "]";
+                return "Контроллер не подключен! [" + "Игрок " + playerN + "]";
 
         }
     }
