@@ -318,7 +318,7 @@ public class AdventureMenu : MonoBehaviour
             if (stories[nextStoryIndex].IsUnlocked()){
                 frames[i].GetChild(1).GetComponent<Image>().color = Color.white;
                 // Progress fraction; e.g. 3 of 4 battles gives 0.75 fill and "75%".
-                float missionPerc = ((float)SavableData.GetData().GetStoryProgressesFor(nextCharInt.selectedName).missionDone / (float)stories[nextStoryIndex].battles.Length);
+                float missionPerc = ((float)SavableData.GetData().GetStoryProgressesFor(nextCharInt.selectedName).missionDone / stories[nextStoryIndex].battles.Length);
                 frames[i].GetChild(0).GetComponent<Image>().fillAmount = missionPerc;
                 frames[i].GetChild(2).GetComponent<Text>().text = ((int)(missionPerc*100f)).ToString()+"%";
                 
@@ -376,7 +376,7 @@ public class AdventureMenu : MonoBehaviour
     /// <summary>
     /// Rest x of a frame; frame 2 is at 0, frames 0 and 4 at -500 and +500.
     /// </summary>
-    public float GetResetXFor(int fameID){
-        return (fameID-2) * frameToFrameDist;
+    public float GetResetXFor(int frameID){
+        return (frameID-2) * frameToFrameDist;
     }
 }

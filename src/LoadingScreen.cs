@@ -49,11 +49,11 @@ public class LoadingScreen : MonoBehaviour
         while (asyncLoad.progress < 0.9f || waitStep < waitStepSubdivision)
         {
             // Takes the lower of the timer fraction and the load progress.
-            float progress = (((float)waitStep / (float)waitStepSubdivision) < asyncLoad.progress) ? ((float)waitStep / (float)waitStepSubdivision) : asyncLoad.progress;
+            float progress = (((float)waitStep / waitStepSubdivision) < asyncLoad.progress) ? ((float)waitStep / waitStepSubdivision) : asyncLoad.progress;
             // Adds only the missing lines; e.g. 54 max, progress 0.5, 20 shown adds 7.
             DisplayLines((int)(maxLines * progress) - displayedLines);
             waitStep++;
-            yield return new WaitForSeconds(1f / (float)waitStepSubdivision);
+            yield return new WaitForSeconds(1f / waitStepSubdivision);
         }
 
         DisplayLines(maxLines);

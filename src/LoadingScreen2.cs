@@ -14,7 +14,7 @@ public class LoadingScreen2 : MonoBehaviour
     public GameObject BeldaRixSDK;
 
     private bool loaded = false;
-    private CharacterInterface cc;
+    private CharacterInterface selectedCharacter;
     public Sprite[] cartonato_idle;
 
     /// <summary>
@@ -81,11 +81,11 @@ public class LoadingScreen2 : MonoBehaviour
     {
         // Random.Range with ints excludes the upper bound, so any character index is possible.
         selectedChar1 = Random.Range(0, CTools.instance.characters.Length);
-        cc = CTools.instance.characters[selectedChar1].GetComponent<CharacterInterface>();
+        selectedCharacter = CTools.instance.characters[selectedChar1].GetComponent<CharacterInterface>();
 
         //hardware
         character1.transform.Find("guitar").GetComponent<Image>().sprite = CTools.instance.guitars[Random.Range(0, CTools.instance.guitars.Length)].GetComponent<SpriteRenderer>().sprite;
-        character1.transform.Find("arm").GetComponent<Image>().sprite = cc.skins[0].hand;
+        character1.transform.Find("arm").GetComponent<Image>().sprite = selectedCharacter.skins[0].hand;
     }
 
     /// <summary>
@@ -97,12 +97,12 @@ public class LoadingScreen2 : MonoBehaviour
         character1.gameObject.SetActive(true);
         while (!loaded)
         {
-            if (cc != null)
+            if (selectedCharacter != null)
             {
                 // Assigns only when the frame index changes.
-                if (character1.sprite != cc.skins[0].idle[(int)(Time.time * 3) % cc.skins[0].idle.Length])
+                if (character1.sprite != selectedCharacter.skins[0].idle[(int)(Time.time * 3) % selectedCharacter.skins[0].idle.Length])
                 {
-                    character1.sprite = cc.skins[0].idle[(int)(Time.time * 3) % cc.skins[0].idle.Length];
+                    character1.sprite = selectedCharacter.skins[0].idle[(int)(Time.time * 3) % selectedCharacter.skins[0].idle.Length];
                 }
             }
             else

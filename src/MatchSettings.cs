@@ -329,8 +329,8 @@ public class MatchSettings : MonoBehaviour
 		storyDialogue = null;
 
 		CanvasMenu.instance.enabled = false;
-		VanManager v = FindObjectOfType<VanManager>();
-		StartCoroutine(v.StartVan());
+		VanManager van = FindObjectOfType<VanManager>();
+		StartCoroutine(van.StartVan());
 
 		string mapName = "";
 		if(configuration.mapID >= 0)
