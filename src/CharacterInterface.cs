@@ -1847,7 +1847,7 @@ public class CharacterInterface : Hittable
                     if(immediateScore < failImmediateScoreRange && MusicSheet.HaveNote())
                     {
                         OnNoteFailed();
-                        return;;
+                        return;
                     }
                     totalScore++;
 
